@@ -1,0 +1,11 @@
+namespace BrabeNix.DrillholeCollection
+{
+    /// <summary>
+    /// Chooses where hole column names come from.
+    /// </summary>
+    public enum HoleColumnsSource
+    {
+        Config = 0,
+        ExtendedProperties = 1,
+    }
+}

@@ -1,0 +1,23 @@
+using Lanbedex.Drillhole.V2;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace BrabeNix.DrillholeCollection
+{
+    /// <summary>
+    /// Publishes holes into a new drillhole collection or into an existing one.
+    /// </summary>
+    internal interface IDrillholePublishService
+    {
+        /// <summary>
+        /// Succeeded is reported separately from the returned ids, so callers should check it
+        /// before using them.
+        /// </summary>
+        Task<(CollectionId CollectionId, StateId StateId, bool Succeeded)> PublishDrillholeCollectionAsync(
+            string name, 
+            string description,
+            Structure structure,
+            List<PublishHolesStreamRequest.Types.HoleData> holeDataList,
+            CollectionId existingCollectionId);
+    }
+}
