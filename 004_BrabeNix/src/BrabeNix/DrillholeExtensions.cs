@@ -1,4 +1,4 @@
-using BrabeNix.Abstractions;
+using BrabeNix.DrillholeCollection;
 
 namespace BrabeNix
 {

@@ -22,11 +22,10 @@ namespace BrabeNix
         Task<DataHubHost.IDataHubHost> GetDataHubHostAsync();
         Task<string> GetAppletUrlAsync(string appletName);
         /// <summary>
-        /// Returns a pair of Guids; the first is taken to be the entity id given its position in
-        /// the tuple.
+        /// Returns the published entity id and its new version id.
         /// </summary>
-        Task<(Guid, Guid)> PushAsync(string projectPath, EntryService.IContentEntryService entryService, Guid? entityId = null);
-        Task<(Guid, Guid)> PushAsync(string projectPath, ObjectType objectType, string objectSubtype, Guid? entityId = null);
+        Task<(Guid EntityId, Guid VersionId)> PushAsync(string projectPath, EntryService.IContentEntryService entryService, Guid? entityId = null);
+        Task<(Guid EntityId, Guid VersionId)> PushAsync(string projectPath, ObjectType objectType, string objectSubtype, Guid? entityId = null);
         Task<Guid> PullAsync(string projectPath, Guid entityId);
         Task<Guid> PullAsync(string projectPath, Guid entityId, Guid versionId);
         Task<IEnumerable<TenancyDescriptor>> GetTenanciesAsync(bool forceRefresh = false);

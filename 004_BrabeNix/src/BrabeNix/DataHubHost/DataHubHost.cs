@@ -148,7 +148,7 @@ namespace BrabeNix.DataHubHost
         public async Task CloseWebAppAsync(bool success)
         {
             _logger?.LogInformation($"Closing current web applet");
-            AppletClosed?.Invoke(new AppletClosedArgs(success));
+            AppletClosed?.Invoke(new AppletClosedArgs(success, null));
         }
 
         public async Task<string> GetClientAppInfoAsync()

@@ -6,6 +6,7 @@ namespace BrabeNix.DrillholeCollection
     public enum HoleColumnsSource
     {
         Config = 0,
+        Manual = Config,
         ExtendedProperties = 1,
     }
 }

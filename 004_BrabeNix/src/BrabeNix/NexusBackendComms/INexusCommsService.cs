@@ -81,10 +81,10 @@ namespace BrabeNix.NexusBackendComms
         /// </summary>
         Task<TransactionId> BeginDrillholeTransactionAsync(StateId state);
         /// <summary>
-        /// Succeeded is reported beside the new state, so callers should check it before using the
-        /// state.
+        /// Reports beside the new state whether the hub asks for a refresh; the state is null when
+        /// the commit failed.
         /// </summary>
-        Task<(StateId state, bool succeeded)> CommitDrillholeTransactionAsync(TransactionId transaction);
+        Task<(StateId stateId, bool refreshRequired)> CommitDrillholeTransactionAsync(TransactionId transaction);
 
         Task<CollectionId> CreateDrillholeCollectionAsync(NewCollectionRequest request);
         /// <summary>

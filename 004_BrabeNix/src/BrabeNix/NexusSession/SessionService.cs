@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
-using BrabeNix.NexusConnectionManager;
-using BrabeNix.NexusCore;
 using BrabeNix.NexusSession.SessionPersistence;
 using BrabeNix.NexusSession.WebApplets;
 using BrabeNix.Discovery;

@@ -10,11 +10,11 @@ namespace BrabeNix.PermissionsManager
     /// </summary>
     public interface IPermissionsManager
     {
-        Task<Dictionary<string, PermissionResult>> GetObjectsPermissionsAsync(string[] objectIds, string userId, CancellationToken cancellationToken);
+        Task<Dictionary<string, PermissionsManager.PermissionResult>> GetObjectsPermissionsAsync(string[] objectIds, string userId, CancellationToken cancellationToken);
         Task<bool> CheckObjectPermissionAsync(string objectId, Permission.Types.Privilege privilegeType, string userId, CancellationToken cancellationToken);
         /// <summary>
         /// Checks many privileges at once and returns a result for each object id.
         /// </summary>
-        Task<Dictionary<string, PermissionResult>> CheckObjectsPermissionsAsync(string[] objectIds, Permission.Types.Privilege[] privilegeTypes, string userId, CancellationToken cancellationToken);
+        Task<Dictionary<string, PermissionsManager.PermissionResult>> CheckObjectsPermissionsAsync(string[] objectIds, Permission.Types.Privilege[] privilegeTypes, string userId, CancellationToken cancellationToken);
     }
 }

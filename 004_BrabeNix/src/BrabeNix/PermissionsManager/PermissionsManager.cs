@@ -103,7 +103,7 @@ namespace BrabeNix.PermissionsManager
             // A null userId means "the signed-in user"; only a null value reaches this branch,
             // because an empty or whitespace value has already thrown.
             string resolvedUserId = string.IsNullOrWhiteSpace(userId)
-                ? await _authService.GetUserIdAsync(requireAuthentication: true, cancellationToken)
+                ? await _authService.GetUserIdAsync(allowManualLogin: true, cancellationToken)
                 : userId;
 
             // Make API call to check permissions
@@ -144,7 +144,7 @@ namespace BrabeNix.PermissionsManager
             // The user ID is resolved before the empty check, so an empty list can still trigger a
             // user lookup.
             string resolvedUserId = string.IsNullOrWhiteSpace(userId)
-                ? await _authService.GetUserIdAsync(requireAuthentication: true, cancellationToken)
+                ? await _authService.GetUserIdAsync(allowManualLogin: true, cancellationToken)
                 : userId;
 
             // Early return for empty lists
@@ -190,7 +190,7 @@ namespace BrabeNix.PermissionsManager
 
             // Get userId if not provided
             string uid = string.IsNullOrWhiteSpace(userId)
-                ? await _authService.GetUserIdAsync(requireAuthentication: true, cancellationToken)
+                ? await _authService.GetUserIdAsync(allowManualLogin: true, cancellationToken)
                 : userId;
 
             // Early return for empty lists
@@ -305,7 +305,7 @@ namespace BrabeNix.PermissionsManager
             }
             // Get userId if not provided
             string uid = string.IsNullOrWhiteSpace(userId)
-                ? await _authService.GetUserIdAsync(requireAuthentication: true, cancellationToken)
+                ? await _authService.GetUserIdAsync(allowManualLogin: true, cancellationToken)
                 : userId;
 
 

@@ -40,6 +40,11 @@ namespace BrabeNix.EntityLinks.Peristence
 
         }
 
+        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        {
+            modelBuilder.ApplyConfiguration(new EntityLinkMap());
+        }
+
 
 
     }

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using BrabeNix.FileStorage;
-using BrabeNix.NexusCore;
 
 namespace BrabeNix.NexusSession.SessionPersistence
 {
