@@ -5,15 +5,17 @@ using System.Text.Json;
 
 namespace HubServer;
 
-public class HubStore
+public partial class HubStore
 {
     private readonly object _lock = new();
     public Dictionary<string, SeedUser> Users { get; }
     public ConcurrentDictionary<string, byte[]> Blobs { get; } = new();
+    public Dictionary<string, Hub.Api.Mm.V1.CheckOut.CheckOut> CheckOuts { get; } = new();
 
     public HubStore(Seed seed)
     {
         Users = seed.Users.ToDictionary(u => u.Id);
+        SeedTree(seed);
     }
 
     /// <summary>

@@ -34,6 +34,13 @@ public static class Program
         builder.Services.AddGrpc(o => o.Interceptors.Add<UserInterceptor>());
 
         var app = builder.Build();
+        app.MapGrpcService<SessionsService>();
+        app.MapGrpcService<SitesService>();
+        app.MapGrpcService<PublishService>();
+        app.MapGrpcService<BranchesService>();
+        app.MapGrpcService<BlobService>();
+        app.MapGrpcService<UsersService>();
+        app.MapGrpcService<CheckOutsService>();
         Rest.Map(app);
         return app;
     }
