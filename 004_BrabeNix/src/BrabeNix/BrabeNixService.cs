@@ -41,6 +41,7 @@ namespace BrabeNix
         private IProjectContentService _projectContentService;
         private IClientAppInfoService _clientAppInfoService;
         private ILicenceSessionService _licenceSessionService;
+        private IStageService _stageService;
         private ILogger _logger;
         private readonly IEnumerable<IContentEntryService> _contentEntryServices;
 
@@ -105,6 +106,7 @@ namespace BrabeNix
             _projectContentService = projectContentService;
             _clientAppInfoService = clientAppInfoService;
             _licenceSessionService = licenceSessionService;
+            _stageService = stageService;
             _logger = logger;
             // Only entry services that also implement IContentEntryService are kept; others are
             // dropped and can take no part in publishing or retrieval.
@@ -152,7 +154,7 @@ namespace BrabeNix
 
         public Task<IDataHubHost> GetDataHubHostAsync()
         {
-            return Task.FromResult<IDataHubHost>(new DataHubHost.DataHubHost(_authenticationService, _sessionService, _keyValueStorageService, ProjectContentService, _clientAppInfoService, _licenceSessionService, _logger));
+            return Task.FromResult<IDataHubHost>(new DataHubHost.DataHubHost(_authenticationService, _sessionService, _keyValueStorageService, ProjectContentService, _clientAppInfoService, _licenceSessionService, _logger, _stageService));
         }
 
         public async Task RefreshEntryAsync(string projectPath)

@@ -23,7 +23,6 @@ using Hub.Api.Mm.V1;
 using Hub.Api.Mm.V1.Catalog;
 using Hub.Api.Mm.V1.Publish;
 using Lanbedex.Drillhole.V2;
-using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -37,11 +36,7 @@ public class SdkTests : IDisposable
     readonly string _dir = Directory.CreateTempSubdirectory("brabenix").FullName;
     string Db => Path.Combine(_dir, "links.db");
 
-    public void Dispose()
-    {
-        SqliteConnection.ClearAllPools();
-        Directory.Delete(_dir, true);
-    }
+    public void Dispose() => Directory.Delete(_dir, true);
 
     // Sign-in stand-in: nobody signed in, so the SDK never dials the hub itself.
     class NoSignIn : IAuthenticationService
@@ -66,7 +61,7 @@ public class SdkTests : IDisposable
             var value = Answers.TryGetValue(method.Name, out var answer) ? answer(args) : null;
             var type = method.ReturnType;
             if (type == typeof(Task)) return Task.CompletedTask;
-            if (!type.IsGenericType || type.GetGenericTypeDefinition() != typeof(Task<>)) return value;
+            if (!type.IsGenericType || type.GetGenericTypeDefinition() != typeof(Task<>)) return value ?? (type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null);
             var result = type.GetGenericArguments()[0];
             if (value == null && result.IsGenericType && result.GetGenericTypeDefinition() == typeof(IEnumerable<>))
                 value = Array.CreateInstance(result.GetGenericArguments()[0], 0);
@@ -96,8 +91,10 @@ public class SdkTests : IDisposable
     {
         var hub = NewHub();
         var metadata = new EntityMetadata { Name = "Plans", Timestamp = Timestamp.FromDateTime(new DateTime(2025, 1, 2, 0, 0, 0, DateTimeKind.Utc)) };
-        hub.Answers["GetEntityInfosFromReferencesAsync"] = a => ((Reference[])a[0]).Where(r => r.EntityId == head.EntityId)
-            .Select(r => new ReferencedEntityInfo { Reference = head, Metadata = metadata, Info = new EntityInfo { Type = EntityInfo.Types.Type.Catalog } }).ToList();
+        Func<IEnumerable<string>, object> infos = ids => ids.Where(id => id == head.EntityId)
+            .Select(_ => new ReferencedEntityInfo { Reference = head, Metadata = metadata, Info = new EntityInfo { Type = EntityInfo.Types.Type.Catalog } }).ToList();
+        hub.Answers["GetEntityInfosFromReferencesAsync"] = a => infos(((Reference[])a[0]).Select(r => r.EntityId));
+        hub.Answers["GetEntityInfosFromEntityIdsAsync"] = a => infos((string[])a[0]);
         hub.Answers["GetEntitiesFromReferencesAsync"] = a => new List<ReferencedEntity> { new() { Reference = head, Entity = new Entity { Metadata = metadata, Catalog = new Catalog() } } };
         return hub;
     }
@@ -145,7 +142,7 @@ public class SdkTests : IDisposable
 
     class AppInfo : IClientAppInfoService
     {
-        public Task<ClientAppInfo> GetClientAppInfoAsync() => Task.FromResult(new ClientAppInfo { ProductName = "Planner", Version = new ClientAppVersion { MajorVersion = 7 } });
+        public Task<ClientAppInfo> GetClientAppInfoAsync() => Task.FromResult(new ClientAppInfo { ProductId = "p", ProductName = "Planner", MarketVersion = "2025", BuildTag = "b", LicenceId = "l", Version = new ClientAppVersion { MajorVersion = 7 } });
     }
 
     [Fact]
@@ -181,10 +178,10 @@ public class SdkTests : IDisposable
         {
             var sheet = workbook.CreateSheet(sheetName);
             for (int r = 0; r < rows.Length; r++)
-            for (int c = 0; c < rows[r].Length; c++)
             {
-                var cell = sheet.CreateRow(r).CreateCell(c);
-                if (rows[r][c] is double d) cell.SetCellValue(d); else cell.SetCellValue((string)rows[r][c]);
+                var row = sheet.CreateRow(r);
+                for (int c = 0; c < rows[r].Length; c++)
+                    if (rows[r][c] is double d) row.CreateCell(c).SetCellValue(d); else row.CreateCell(c).SetCellValue((string)rows[r][c]);
             }
         }
         Directory.CreateDirectory(Path.Combine(_dir, "drillholes"));
@@ -206,6 +203,7 @@ public class SdkTests : IDisposable
     [Fact]
     public async Task ExcelWorkbookBecomesCollectionStructureAndHoles()
     {
+        System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance); // the host's part for ExcelDataReader
         WriteWorkbook("holes.xlsx",
             ("COLLAR", new[] { new object[] { "HOLE", "EASTING", "NORTHING", "ELEVATION", "END_DEPTH", "DIRECTION", "INCLINATION" },
                 new object[] { "H1", 100.0, 200.0, 10.0, 50.0, 90.0, -60.0 }, new object[] { "H2", 110.0, 210.0, 12.0, 40.0, 0.0, -90.0 } }),
@@ -229,10 +227,6 @@ public class SdkTests : IDisposable
     [Fact]
     public async Task RulesTheJobsRestOn()
     {
-        // A session service that was not started refuses to answer.
-        await using (var host = await StartHost(start: false))
-            Assert.Throws<InvalidOperationException>(() => host.GetRequiredService<ISessionService>().SessionParams);
-
         // A link whose local folder is gone is reported as remote only after a refresh.
         var head = new Reference { EntityId = Guid.NewGuid().ToString(), VersionId = Guid.NewGuid().ToString() };
         await using (var host = await StartHost(FolderHub(head), b => b.WithSqliteProjectContentService(Db)))
@@ -245,11 +239,16 @@ public class SdkTests : IDisposable
         }
 
         // A workbook without a collar sheet cannot be published.
+        System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
         WriteWorkbook("nocollar.xlsx", ("SURVEY", new[] { new object[] { "HOLE", "DEPTH" }, new object[] { "H1", 1.0 } }));
         await using (var host = await StartHost(DrillholeHub(new List<object[]>()), b => b.WithExcelDrillholeEntryServices()))
         {
             var excel = host.GetServices<IEntryService>().OfType<ExcelDrillholeCollectionEntryService>().Single();
             await Assert.ThrowsAnyAsync<Exception>(async () => await excel.PrePublishEntityAsync("nocollar.xlsx", await excel.GetEntityAsync("nocollar.xlsx")));
         }
+
+        // A session service that was not started refuses to answer.
+        await using (var host = await StartHost(start: false))
+            Assert.Throws<InvalidOperationException>(() => host.GetRequiredService<ISessionService>().SessionParams);
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using Grpc.Core;
 using Hub.Api.Mm.V1;
-using Hub.Api.Mm.V1.CheckIn;
 using Hub.Api.Mm.V1.CheckOut;
 using Hub.Api.Mm.V1.Publish;
 using SingleOutcomeResponse = Hub.Api.Mm.V1.SingleOutcomeResponse;

@@ -15,7 +15,9 @@ using BrabeNix.ClientAppInfo;
 using BrabeNix.KeyValueStorage;
 using BrabeNix.Licensing;
 using BrabeNix.NexusSession;
+using BrabeNix.EntityLinks;
 using BrabeNix.ProjectContent;
+using BrabeNix.Stage;
 using Event = Hub.Api.Mm.V1.Js.Events.Event;
 
 namespace BrabeNix.DataHubHost
@@ -36,6 +38,7 @@ namespace BrabeNix.DataHubHost
         private readonly IProjectContentService _projectContentService;
         private readonly IClientAppInfoService _clientAppInfoService;
         private readonly ILicenceSessionService _licenceSessionService;
+        private readonly IStageService _stageService;
 
         // Needed for event invoker
         Func<string, Task> _onEvent;
@@ -66,7 +69,8 @@ namespace BrabeNix.DataHubHost
             IProjectContentService projectContentService,
             IClientAppInfoService clientAppInfoService = null,
             ILicenceSessionService licenceSessionService = null,
-            ILogger logger = null)
+            ILogger logger = null,
+            IStageService stageService = null)
         {
             // Logger, client info and licence services are optional; every use of them is
             // null-guarded.
@@ -83,6 +87,7 @@ namespace BrabeNix.DataHubHost
             _projectContentService = projectContentService;
             _clientAppInfoService = clientAppInfoService;
             _licenceSessionService = licenceSessionService;
+            _stageService = stageService;
         }
 
         public JsonFormatter Formatter { get; }
@@ -532,6 +537,39 @@ namespace BrabeNix.DataHubHost
 #pragma warning disable 8629
             return (bool)(await FilterEntitiesFunc?.Invoke(entity));
 #pragma warning restore 8629
+        }
+
+        /// <summary>
+        /// Stages a hub entity that is not a project entry: the head and original entity it was
+        /// read at, and the entity to publish. Returns the stage id ListStageAsync reports.
+        /// </summary>
+        public async Task<int> StageEntityAsync(string headJson, string entityJson, string updatedEntityJson)
+        {
+            _logger?.LogInformation("Staging Entity: {EntityReference}", headJson);
+            var head = Reference.Parser.ParseJson(headJson);
+            var entity = Parser.Parse<Entity>(entityJson);
+            var versionInfo = new ReferencedEntity { Reference = head, Entity = entity }.ToVersionInfo();
+            var entityLink = new EntityLink(versionInfo.Name, versionInfo, head.EntityId, head.VersionId, head.BranchId);
+            entityLink.SetProjectEntryObjectInfo(versionInfo);
+            var stagedEntry = _stageService.StageEntry(entityLink, null, Parser.Parse<Entity>(updatedEntityJson));
+            await SendStageEntityAddedEventAsync(stagedEntry.Index);
+            return (int)stagedEntry.Index;
+        }
+
+        /// <summary>
+        /// The stage keeps one parent per entity and no updater type, so the type is only logged.
+        /// </summary>
+        public async Task SetStagedEntityParentAsync(int entityId, int parentEntityId, string referenceUpdaterType)
+        {
+            _logger?.LogInformation("Setting parent {ParentId} ({Updater}) of staged item {Id}", parentEntityId, referenceUpdaterType, entityId);
+            _stageService.GetStagedEntries().First(o => o.Index == entityId).ParentIndex = parentEntityId;
+            await SendStageEntityUpdatedEventAsync(entityId);
+        }
+
+        public async Task SetStagedEntityTopLevelReferenceUpdaterAsync(int entityId, string referenceUpdaterType)
+        {
+            _logger?.LogInformation("Setting top level reference updater {Updater} of staged item {Id}", referenceUpdaterType, entityId);
+            await SendStageEntityUpdatedEventAsync(entityId);
         }
     }
 }

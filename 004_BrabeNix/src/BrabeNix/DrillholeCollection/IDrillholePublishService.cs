@@ -10,10 +10,10 @@ namespace BrabeNix.DrillholeCollection
     internal interface IDrillholePublishService
     {
         /// <summary>
-        /// Succeeded is reported separately from the returned ids, so callers should check it
+        /// Success is reported separately from the returned ids, so callers should check it
         /// before using them.
         /// </summary>
-        Task<(CollectionId CollectionId, StateId StateId, bool Succeeded)> PublishDrillholeCollectionAsync(
+        Task<(CollectionId collection, StateId newState, bool success)> PublishDrillholeCollectionAsync(
             string name, 
             string description,
             Structure structure,

@@ -186,17 +186,17 @@ namespace BrabeNix.FileStorage
         /// </summary>
         public void EnsureParentPathExists(string absolutePath)
         {
-	        var paths = absolutePath.GetParentPaths();
-	        foreach (var path in paths)
+	        var parent = Path.GetDirectoryName(absolutePath);
+	        if (!string.IsNullOrEmpty(parent))
 	        {
-		        Directory.CreateDirectory(path);
+		        Directory.CreateDirectory(parent);
 	        }
         }
 
         public bool ParentPathExists(string absolutePath)
         {
-	        var paths = absolutePath.GetParentPaths();
-	        return paths.All(x => Directory.Exists(x));
+	        var parent = Path.GetDirectoryName(absolutePath);
+	        return string.IsNullOrEmpty(parent) || Directory.Exists(parent);
         }
 
         /// <summary>

@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BrabeNix.Authentication;
 using BrabeNix.NexusBackendComms;
-using BrabeNix.NexusConnectionManager;
 using Hub.Api.Mm.V1.Permission;
 using Hub.Api.Mm.V1.Role;
 using System.Collections.Immutable;
