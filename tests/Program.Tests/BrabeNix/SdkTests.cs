@@ -150,7 +150,8 @@ public class SdkTests : IDisposable
     {
         Directory.CreateDirectory(Path.Combine(_dir, "data"));
         File.WriteAllText(Path.Combine(_dir, "data", "notes.txt"), "x");
-        await using var host = await StartHost(NewHub(), b => b.WithSqliteProjectContentService(Db).WithClientAppInfoService(new AppInfo()));
+        await using var host = await StartHost(NewHub(), b => b.WithSqliteProjectContentService(Db)
+            .WithSqliteAppSpecificEntryServices(Path.Combine(_dir, "data.db")).WithClientAppInfoService(new AppInfo()));
         var bridge = await host.GetRequiredService<IBrabeNixService>().GetDataHubHostAsync();
 
         var sessionJson = "{\"connection_point\":\"https://hub.test\",\"site_id\":\"s\",\"workspace_id\":\"w\",\"project_id\":\"p\"}";
