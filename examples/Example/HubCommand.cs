@@ -18,7 +18,12 @@ public static class HubCommand
         var folder = Path.Combine(Path.GetTempPath(), "hub-example");
         await using var provider = Register(hubUrl, userId, folder);
         var sdk = await StartAsync(provider);
-        await AttachAsync(provider, new SessionParams { ConnectionPoint = hubUrl, SiteId = siteId, WorkspaceId = workspaceId, ProjectId = projectId });
+        var status = await AttachAsync(provider, new SessionParams { ConnectionPoint = hubUrl, SiteId = siteId, WorkspaceId = workspaceId, ProjectId = projectId });
+        if (!status.IsConnected)
+        {
+            Console.WriteLine($"could not connect to the hub at {hubUrl}");
+            return;
+        }
 
         foreach (var project in await sdk.GetProjectsAsync(Guid.Parse(workspaceId)))
         {
