@@ -1,6 +1,5 @@
 using BrabeNix.Authentication;
 using BrabeNix.DataHubHost;
-using BrabeNix.ProjectTreeHost;
 using BrabeNix.Winforms.BindableForm;
 using System.Collections.Concurrent;
 
