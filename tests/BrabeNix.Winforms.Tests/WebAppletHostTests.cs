@@ -99,6 +99,7 @@ namespace BrabeNix.Winforms.Tests
             using (var host = await Host.StartAsync(withApplets: false))
             using (var applets = new WebAppletHost.WebAppletHost(host.Nexus, host.Auth))
             {
+                var openForms = Application.OpenForms.Count;
                 var message = CloseMessageBox();
                 Assert.Null(await applets.OpenWebFormAsync("homepage"));
                 Assert.Equal("Nexus: Unable to open applet, are you connected?", await message);
@@ -106,7 +107,7 @@ namespace BrabeNix.Winforms.Tests
                 message = CloseMessageBox();
                 Assert.Null(await applets.CreateUserControlAsync("homepage"));
                 Assert.Equal("Nexus: Unable to open applet, are you connected?", await message);
-                Assert.Empty(Application.OpenForms.Cast<Form>());
+                Assert.Equal(openForms, Application.OpenForms.Count);
             }
         });
     }
