@@ -21,8 +21,9 @@ public partial class HubStore
     /// Publishes the entity on top of the head's entity, or as a new entity when the head names
     /// none (an unknown id becomes the new entity's id).
     /// </summary>
-    public Reference Publish(Reference head, Entity entity)
+    public Reference Publish(Reference head, Entity entity, string userId = null)
     {
+        Reference published;
         lock (_lock)
         {
             var id = string.IsNullOrEmpty(head?.EntityId) ? Guid.NewGuid().ToString() : head.EntityId;
@@ -35,8 +36,11 @@ public partial class HubStore
             entity.Metadata ??= new EntityMetadata();
             entity.Metadata.Timestamp ??= Timestamp.FromDateTime(DateTime.UtcNow);
             versions.List.Add(new ReferencedEntity { Reference = reference, Entity = entity });
-            return reference;
+            published = reference;
         }
+        var named = new Hub.Api.Mm.V1.EntityEvent.EntityEvent.Types.Entity { EntityId = published.EntityId, EntityName = entity.Metadata?.Name ?? "" };
+        Notify(published.EntityId, userId, new() { VersionPublished = new() { Entity = named, Reference = published } });
+        return published;
     }
 
     /// <summary>The version the reference names (the latest without a version id), or null.</summary>

@@ -41,6 +41,9 @@ public static class Program
         app.MapGrpcService<BlobService>();
         app.MapGrpcService<UsersService>();
         app.MapGrpcService<CheckOutsService>();
+        app.MapGrpcService<RolesService>();
+        app.MapGrpcService<PermissionsService>();
+        app.MapGrpcService<EntityConnections>();
         Rest.Map(app);
         return app;
     }

@@ -12,6 +12,16 @@ public class SeedUser
     public string Id { get; set; }
     public string Name { get; set; }
     public string Email { get; set; }
+    /// <summary>TenantAdmin, TenantUser (the default) or TenantGuest.</summary>
+    public string Role { get; set; } = "TenantUser";
+    /// <summary>The privileges (Read, Write, Delete, Manage) the user holds on objects.</summary>
+    public List<SeedGrant> Grants { get; set; } = new();
+}
+
+public class SeedGrant
+{
+    public string Object { get; set; }
+    public string Privilege { get; set; }
 }
 
 /// <summary>A site, workspace, project or folder; children sit in the list of the next kind.</summary>

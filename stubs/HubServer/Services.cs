@@ -6,6 +6,8 @@ using Hub.Api.Mm.V1;
 using Hub.Api.Mm.V1.Blob;
 using Hub.Api.Mm.V1.Branch;
 using Hub.Api.Mm.V1.CheckOut;
+using Hub.Api.Mm.V1.Permission;
+using Hub.Api.Mm.V1.Role;
 using Hub.Api.Mm.V1.Publish;
 using Hub.Api.Mm.V1.Session;
 using Hub.Api.Mm.V1.Site;
@@ -83,13 +85,13 @@ public class PublishService(HubStore store) : Publish.PublishBase
 
     public override Task<Reference> Publish(PublishRequest request, ServerCallContext context)
     {
-        return Task.FromResult(store.Publish(request.Head, request.Entity));
+        return Task.FromResult(store.Publish(request.Head, request.Entity, UsersService.IdOf(context)));
     }
 
     public override Task<BulkPublishResponse> BulkPublish(BulkPublishRequest request, ServerCallContext context)
     {
         var response = new BulkPublishResponse();
-        response.References.AddRange(request.PublishRequests.Select(r => store.Publish(r.Head, r.Entity)));
+        response.References.AddRange(request.PublishRequests.Select(r => store.Publish(r.Head, r.Entity, UsersService.IdOf(context))));
         return Task.FromResult(response);
     }
 }
@@ -151,6 +153,8 @@ public class BlobService(HubStore store) : Blob.BlobBase
 
 public class UsersService(HubStore store) : Users.UsersBase
 {
+    public static string IdOf(ServerCallContext context) => ((SeedUser)context.UserState["user"]).Id;
+
     public override Task<User> GetCurrentUser(Empty request, ServerCallContext context)
     {
         return Task.FromResult(ToUser((SeedUser)context.UserState["user"]));
@@ -172,7 +176,12 @@ public class CheckOutsService(HubStore store) : CheckOutService.CheckOutServiceB
 {
     private Dictionary<string, CheckOut> _checkOuts => store.CheckOuts;
 
-    private static string UserOf(ServerCallContext context) => ((SeedUser)context.UserState["user"]).Id;
+    private static string UserOf(ServerCallContext context) => UsersService.IdOf(context);
+
+    private void Notify(string id, string user, Hub.Api.Mm.V1.EntityEvent.EntityEvent entityEvent) => store.Notify(id, user, entityEvent);
+
+    private static Hub.Api.Mm.V1.EntityEvent.EntityEvent.Types.Entity Named(HubStore store, string id) =>
+        new() { EntityId = id, EntityName = store.Obtain(new Reference { EntityId = id })?.Entity.Metadata?.Name ?? "" };
 
     /// <summary>The caller's own check-out may be checked in and published on; another's not.</summary>
     private static CheckOut AsSeenBy(CheckOut checkOut, string userId)
@@ -196,6 +205,7 @@ public class CheckOutsService(HubStore store) : CheckOutService.CheckOutServiceB
                 }
                 _checkOuts[id] = new CheckOut { EntityId = id, UserId = user, Comment = request.Comment, CheckedOutOn = Timestamp.FromDateTime(DateTime.UtcNow) };
                 response.CheckOuts.Add(AsSeenBy(_checkOuts[id], user));
+                Notify(id, user, new() { CheckedOut = new() { Comment = request.Comment, Entities = { Named(store, id) } } });
             }
         }
         return Task.FromResult(response);
@@ -213,6 +223,7 @@ public class CheckOutsService(HubStore store) : CheckOutService.CheckOutServiceB
                 {
                     _checkOuts.Remove(id);
                     response.EntityIds.Add(id);
+                    Notify(id, user, new() { CheckedIn = new() { Comment = held.Comment, Entities = { Named(store, id) } } });
                 }
             }
         }
@@ -227,6 +238,55 @@ public class CheckOutsService(HubStore store) : CheckOutService.CheckOutServiceB
         {
             response.CheckOuts.AddRange(request.EntityIds.Where(_checkOuts.ContainsKey).Select(id => AsSeenBy(_checkOuts[id], user)));
         }
+        return Task.FromResult(response);
+    }
+}
+
+/// <summary>Each seeded user's one role; an unknown user has the Unknown role.</summary>
+public class RolesService(HubStore store) : RoleService.RoleServiceBase
+{
+    public override Task<GetUserRolesResponse> GetUserRoles(GetUserRolesRequest request, ServerCallContext context)
+    {
+        var response = new GetUserRolesResponse();
+        foreach (var userId in request.UserIds)
+        {
+            var role = store.Users.TryGetValue(userId.Id, out var user) ? System.Enum.Parse<RoleType>(user.Role, true) : RoleType.Unknown;
+            response.UserRoles.Add(new UserRole { Role = new Role { RoleType = role } });
+        }
+        return Task.FromResult(response);
+    }
+}
+
+/// <summary>A privilege is held where the seed grants it to the user on the object.</summary>
+public class PermissionsService(HubStore store) : Permissions.PermissionsBase
+{
+    private IEnumerable<Permission> Held(string userId) =>
+        (store.Users.GetValueOrDefault(userId ?? "")?.Grants ?? new()).Select(g => new Permission
+        {
+            Subject = new Subject { UserId = new UserId { Id = userId } },
+            Object = new Hub.Api.Mm.V1.Permission.Object { ObjectId = g.Object },
+            Privilege = System.Enum.Parse<Permission.Types.Privilege>(g.Privilege, true),
+        });
+
+    private bool Allowed(Permission p) =>
+        Held(p.Subject?.UserId?.Id).Any(h => h.Object.ObjectId == p.Object?.ObjectId && h.Privilege == p.Privilege);
+
+    public override Task<BoolValue> Check(Permission request, ServerCallContext context)
+    {
+        return Task.FromResult(new BoolValue { Value = Allowed(request) });
+    }
+
+    public override Task<BatchCheckResponse> BatchCheck(BatchCheckRequest request, ServerCallContext context)
+    {
+        var response = new BatchCheckResponse();
+        response.CheckResults.AddRange(request.PermissionList.Permission.Select(p => new CheckResult { Permission = p, Allowed = Allowed(p) }));
+        return Task.FromResult(response);
+    }
+
+    public override Task<PermissionList> GetPermissionsBySubject(Subject request, ServerCallContext context)
+    {
+        var response = new PermissionList();
+        response.Permission.AddRange(Held(request.UserId?.Id));
         return Task.FromResult(response);
     }
 }
