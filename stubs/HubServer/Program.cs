@@ -44,6 +44,7 @@ public static class Program
         app.MapGrpcService<RolesService>();
         app.MapGrpcService<PermissionsService>();
         app.MapGrpcService<EntityConnections>();
+        app.MapGrpcService<HolesService>();
         Rest.Map(app);
         return app;
     }
