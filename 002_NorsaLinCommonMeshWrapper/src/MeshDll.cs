@@ -26,5 +26,54 @@ namespace NorsaLin.Common.MeshWrapper
     {
       return MeshDll.Boolean(TriangleMeshesWrapper, operation, (BooleanOptions) null, out result);
     }
+
+    /// <summary>
+    /// Triangulates the polylines into a surface; a boundary, when given, keeps only the triangles
+    /// inside its closed polylines. The result is null unless the code is Ok.
+    /// </summary>
+    public static unsafe ReturnCode SurfaceCreate(
+      DelaunayOptions options,
+      PolylineWrapper polylines,
+      out TriangleMeshWrapper result,
+      PolylineWrapper boundary)
+    {
+      CMeshDLL.tMeshTri* mesh = NativeMethods.ConstructMeshTri((CMeshDLL.tMeshTri*) NativeMethods.@new(152UL));
+      ReturnCode code = (ReturnCode) NativeMethods.SurfaceCreate(
+        options != null ? options.Instance : null,
+        polylines != null ? polylines.Instance : null,
+        mesh,
+        boundary != null ? boundary.Instance : null);
+      return MeshDll.Wrap(mesh, code, out result);
+    }
+
+    /// <summary>
+    /// Runs the boolean operation on the meshes. The result is null unless the code is Ok.
+    /// </summary>
+    public static unsafe ReturnCode Boolean(
+      IList<TriangleMeshWrapper> TriangleMeshesWrapper,
+      BooleanOperation operation,
+      BooleanOptions options,
+      out TriangleMeshWrapper result)
+    {
+      int count = TriangleMeshesWrapper != null ? TriangleMeshesWrapper.Count : 0;
+      CMeshDLL.tMeshTri** meshes = stackalloc CMeshDLL.tMeshTri*[count];
+      for (int i = 0; i < count; i++)
+        meshes[i] = TriangleMeshesWrapper[i].Instance;
+      CMeshDLL.tMeshTri* mesh = NativeMethods.ConstructMeshTri((CMeshDLL.tMeshTri*) NativeMethods.@new(152UL));
+      ReturnCode code = (ReturnCode) NativeMethods.Boolean(meshes, count, (int) operation, options != null ? options.Instance : null, mesh);
+      GC.KeepAlive((object) TriangleMeshesWrapper);
+      return MeshDll.Wrap(mesh, code, out result);
+    }
+
+    private static unsafe ReturnCode Wrap(CMeshDLL.tMeshTri* mesh, ReturnCode code, out TriangleMeshWrapper result)
+    {
+      result = new TriangleMeshWrapper(mesh);
+      if (code != ReturnCode.Ok)
+      {
+        result.Dispose();
+        result = (TriangleMeshWrapper) null;
+      }
+      return code;
+    }
   }
 }

@@ -48,12 +48,20 @@ namespace NorsaLin.Common.MeshWrapper
 
     internal unsafe CMeshDLL.tMeshOptions* Instance => this.m_instance;
 
+    protected unsafe void CleanUp()
+    {
+      if ((IntPtr) this.m_instance == IntPtr.Zero)
+        return;
+      NativeMethods.delete((void*) this.m_instance, 48UL);
+      this.m_instance = (CMeshDLL.tMeshOptions*) IntPtr.Zero;
+    }
+
     ~MeshOptions() => this.CleanUp();
 
     public unsafe ConnectionPreference ConnectionArchitecture
     {
       // The connection preference is stored as the first int of the native struct.
-      get => (ConnectionPreference) *(int*) this.m_instance;
+      get => (ConnectionPreference) (*(int*) this.m_instance);
       set => *(int*) this.m_instance = (int) value;
     }
 

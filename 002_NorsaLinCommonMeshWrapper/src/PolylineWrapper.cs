@@ -23,6 +23,34 @@ namespace NorsaLin.Common.MeshWrapper
       this.m_instance = instance;
     }
 
+    /// <summary>
+    /// Copies the host's polylines into native vectors and one native polyline block: the first
+    /// point of each polyline is flagged as a break, and a closed polyline repeats its first point
+    /// at its end.
+    /// </summary>
+    public unsafe PolylineWrapper(IMeshWrapperPolylines polylines)
+    {
+      this.m_x = NativeMethods.ConstructDoubleVector((DxVectorWrapper*)NativeMethods.@new(24UL));
+      this.m_y = NativeMethods.ConstructDoubleVector((DxVectorWrapper*)NativeMethods.@new(24UL));
+      this.m_z = NativeMethods.ConstructDoubleVector((DxVectorWrapper*)NativeMethods.@new(24UL));
+      this.m_isBreak = NativeMethods.ConstructByteVector((DxUnsignedCharWrapper*)NativeMethods.@new(24UL));
+      for (int index = 0; index < polylines.Count; index++)
+      {
+        int count = polylines.get_PointCount(index);
+        int last = count > 0 && polylines.get_Closed(index) ? count : count - 1;
+        for (int point = 0; point <= last; point++)
+        {
+          int pointIndex = point % count;
+          NativeMethods.PushBack(this.m_x, polylines.get_X(index, pointIndex));
+          NativeMethods.PushBack(this.m_y, polylines.get_Y(index, pointIndex));
+          NativeMethods.PushBack(this.m_z, polylines[index, pointIndex]);
+          NativeMethods.PushBack(this.m_isBreak, point == 0 ? (byte)1 : (byte)0);
+        }
+      }
+      this.m_instance = NativeMethods.ConstructMeshPolyline((CMeshDLL.tMeshPolyline*)NativeMethods.@new(72UL), this.m_x, this.m_y, this.m_z, this.m_isBreak);
+      GC.KeepAlive((object) this);
+    }
+
     internal unsafe CMeshDLL.tMeshPolyline* Instance => this.m_instance;
 
     /// <summary>

@@ -55,7 +55,7 @@ namespace NorsaLin.Common.MeshWrapper
     {
       // The separation method is the first int of the native struct, so a null pointer here
       // faults.
-      get => (SeparateMethod) *(int*) this.m_instance;
+      get => (SeparateMethod) (*(int*) this.m_instance);
       set => *(int*) this.m_instance = (int) value;
     }
 
