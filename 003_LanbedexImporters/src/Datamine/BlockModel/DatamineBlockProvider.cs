@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Lanbedex.Importers.Common.BlockModel;
-using Lanbedex.Importers.Common.BlockModel.Exceptions;
 using Lanbedex.Importers.Common.Geometry;
 using Lanbedex.Importers.Common.Misc;
 using Lanbedex.Importers.Datamine.BlockModel.Rotation;

@@ -46,7 +46,7 @@ internal static class VulcanDataTypeExtensions {
     /// Version 10 codes run from 0 to 5 and use a different numbering than the legacy codes, for
     /// example 1 means Double here but TreeNode in the legacy table.
     /// </summary>
-    internal static VulcanDataType ParseV10DataType(int dataType) {
+    internal static VulcanDataType ParseV10DataType(this int dataType) {
         return dataType switch {
             0 => VulcanDataType.Float,
             1 => VulcanDataType.Double,

@@ -1,5 +1,5 @@
 using Lanbedex.Importers.Common.Misc;
-using Lanbedex.Importers.Common.Misc.RoslynScripting;
+using static Lanbedex.Importers.Common.Misc.RoslynScripting;
 
 using System;
 using System.Collections.Generic;

@@ -71,8 +71,8 @@ public abstract class SurpacExpression
             var id = $"__{i}__";
             switch (attr.AttributeType)
             {
-                case SurpacAttributeType.Integer:
-                case SurpacAttributeType.Real:
+                case SurpacAttributeType.Int:
+                case SurpacAttributeType.Double:
                 case SurpacAttributeType.Float:
                     if (attr.Calculated)
                     {

@@ -118,7 +118,7 @@ internal class VulcanLegacyBlockGeom
         }
     }
 
-    public Lanbedex.Importers.Vulcan.BlockModel.Legacy.Block GetBlockGeometry(ulong blockIdx)
+    public Block GetBlockGeometry(ulong blockIdx)
     {
         return _blockIndex[blockIdx];
     }

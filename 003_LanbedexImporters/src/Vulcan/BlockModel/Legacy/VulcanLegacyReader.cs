@@ -13,7 +13,7 @@ internal class VulcanLegacyReader : VulcanBlockReaderBase
     internal VulcanLegacyReader(Stream stream, bool closeStreamOnDispose = true, bool doCorruptCheck = false)
         : base(stream, closeStreamOnDispose)
     {
-        Properties = new(this, doCorruptCheck);
+        Properties = new VulcanPropertiesLegacy(this, doCorruptCheck);
     }
 
     internal VulcanPropertiesLegacy LegacyProperties => Properties as VulcanPropertiesLegacy;
@@ -80,7 +80,7 @@ internal class VulcanLegacyReader : VulcanBlockReaderBase
         base.Dispose();
     }
 
-    public override Boolean ReadBlock(Int64 recordID, Common.BlockModel.IColumnReader columnReader, out Common.BlockModel.BlockRecord br)
+    public override Boolean ReadBlock(Int64 recordID, IColumnReader columnReader, out BlockRecord br)
     {
         if (recordID >= Properties.NumBlocks)
         {
@@ -89,7 +89,7 @@ internal class VulcanLegacyReader : VulcanBlockReaderBase
         }
 
         var geom = GeomLookup.GetBlockGeometry((UInt64)recordID);
-        br = new Common.BlockModel.BlockRecord(
+        br = new BlockRecord(
             new Vertex3D(geom.CentroidX, geom.CentroidY, geom.CentroidZ),
             geom.LengthX, geom.LengthY, geom.LengthZ,
             Properties.Orientation.X, Properties.Orientation.Y, Properties.Orientation.Z);
