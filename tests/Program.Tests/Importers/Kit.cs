@@ -37,6 +37,8 @@ namespace Program.Tests.Importers
 
         Bin Put(byte[] b) { if (_be && System.BitConverter.IsLittleEndian) System.Array.Reverse(b); M.Write(b); return this; }
         public Bin I(int v) => Put(System.BitConverter.GetBytes(v));
+        public Bin H(short v) => Put(System.BitConverter.GetBytes(v));
+        public Bin Z(int n) { M.Write(new byte[n]); return this; }
         public Bin U(uint v) => Put(System.BitConverter.GetBytes(v));
         public Bin L(long v) => Put(System.BitConverter.GetBytes(v));
         public Bin F(float v) => Put(System.BitConverter.GetBytes(v));
