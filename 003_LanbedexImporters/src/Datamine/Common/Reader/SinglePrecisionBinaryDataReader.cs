@@ -68,8 +68,9 @@ namespace Lanbedex.Importers.Datamine.Common.Reader
 
         internal override double ReadNumericField(ColumnComposite colDef, byte[] blockBytes)
         {
-            // The float is widened to double. Unlike the double reader, there is no
-            // implicit-column or NaN handling here.
+            // The float is widened to double. Unlike the double reader, there is no NaN handling
+            // here.
+            if (colDef.Implicit) return colDef.DefaultNumeric;
             return BitConverter.ToSingle(blockBytes, (colDef.Positions[0].RecordPositionID - 1) * BytesPerWord);
         }
         #endregion Methods
