@@ -214,9 +214,7 @@ namespace Lanbedex.Importers.MineSight.BlockModel
             var posY = sin * rawX + cos * rawY + Parent.Properties.Min.Y;
             var posZ = Parent.Properties.Max.Z - rawZ;
 
-            // Rotation Z is taken from the previous CurrentBlock, so a whole block must have set
-            // it first.
-            Parent.CurrentBlock = new BlockRecord(new Vertex3D(posX, posY, posZ), sdx, sdy, sdz, 0, 0, Parent.CurrentBlock.RotationZ);
+            Parent.CurrentBlock = new BlockRecord(new Vertex3D(posX, posY, posZ), sdx, sdy, sdz, 0, 0, Parent.Properties.OrientationZ);
 
             return true;
         }

@@ -82,7 +82,7 @@ internal class MineSightSubBlockFieldCache
     internal MineSightSubBlockField Field { get; }
     internal MineSightBlockColumn Column { get; }
     internal int BlockRLELength { get; }
-    private ulong CachedBlockIndex { get; set; }
+    private ulong CachedBlockIndex { get; set; } = ulong.MaxValue;
     private List<(int sbIndex, int value)> _cachedSbValues = new List<(int sbIndex, int value)>();
     public override string ToString() => $"{Field.FieldName} : Column {Column}";
 
@@ -93,8 +93,7 @@ internal class MineSightSubBlockFieldCache
     /// </summary>
     internal bool TryGetValueAtSubblock(ulong blockIndex, int sbIndex, out int value)
     {
-        // CachedBlockIndex starts at 0, so block 0 is never refreshed on the first call and reads
-        // from the empty list.
+        // CachedBlockIndex starts at no block, so the first call always unpacks.
         if(CachedBlockIndex != blockIndex)
         {
             RefreshCache(blockIndex);
