@@ -88,19 +88,19 @@ public partial class CDbTextFieldWrapper : IDisposable
 
 	public unsafe void SetPrecision(int precision)
 	{
-		Module1.DbTextFieldSetHeight(m_instance, precision);
+		Module1.DbTextFieldSetAlignment(m_instance, precision);
 		GC.KeepAlive(this);
 	}
 
 	public unsafe void SetOffset(int offset)
 	{
-		Module1.DbTextFieldSetAlignment(m_instance, offset);
+		Module1.DbTextFieldSetKind(m_instance, offset);
 		GC.KeepAlive(this);
 	}
 
 	public unsafe void SetIndex(int index)
 	{
-		Module1.DbTextFieldSetKind(m_instance, index);
+		Module1.DbTextFieldSetFlags(m_instance, index);
 		GC.KeepAlive(this);
 	}
 

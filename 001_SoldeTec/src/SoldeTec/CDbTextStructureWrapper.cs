@@ -52,6 +52,26 @@ public class CDbTextStructureWrapper : IDisposable
 		return returnValue;
 	}
 
+	/// <summary>
+	/// A new wrapper of the field at the index, which the caller disposes; throws for an index out
+	/// of range.
+	/// </summary>
+	public unsafe CDbTextFieldWrapper GetField(int index)
+	{
+		CDbTextField* unmanaged = (CDbTextField*)Module1.@new(160ul);
+		try
+		{
+			Module1.DbTextStructureGetField(m_instance, index, unmanaged);
+		}
+		catch
+		{
+			Module1.delete(unmanaged, 160ul);
+			throw;
+		}
+		GC.KeepAlive(this);
+		return new CDbTextFieldWrapper(unmanaged);
+	}
+
 	unsafe ~CDbTextStructureWrapper()
 	{
 		CleanUp();

@@ -288,8 +288,7 @@ public partial class DbTextWrapper : IDisposable
 
 	protected unsafe bool GetCurrentRecord()
 	{
-		// The constant 3 is passed as the first native argument, in place of a record index.
-		bool returnValue = Module1.DbTextGetRecord(m_instance, 3, null, null);
+		bool returnValue = Module1.DbTextGetRecord(m_instance, Module1.DbTextGetLength(m_instance), null, null);
 		GC.KeepAlive(this);
 		return returnValue;
 	}

@@ -168,7 +168,7 @@ public sealed class LanbedexBlockProvider : IBlockProvider<LanbedexBlockProvider
         throw new NotSupportedException("Lanbedex block provider does not support random reads.");
     }
 
-	public BlockRecord? CurrentBlock { get; private set; }
+	public BlockRecord CurrentBlock { get; private set; }
 
     public bool Validate(out IReadOnlyList<string> errors)
     {

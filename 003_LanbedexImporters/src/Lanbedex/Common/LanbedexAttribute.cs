@@ -114,7 +114,7 @@ internal static class LanbedexAttributeFactory
     {
 		switch (type)
 		{
-			case LanbedexObjectDescription.AttributeDefinitionType.MT_INTEGER:
+			case LanbedexObjectDescription.AttributeDefinitionType.Integer:
 			{
 				// Integer fields that have decimal places are exposed as double so the fraction is
 				// kept.
@@ -127,29 +127,29 @@ internal static class LanbedexAttributeFactory
 					return new NumericLanbedexAttribute<double>(index, name, Convert.ToDouble);
 				}
 			}
-			case LanbedexObjectDescription.AttributeDefinitionType.MT_ISTRING:
+			case LanbedexObjectDescription.AttributeDefinitionType.Boolean:
 			{
-				// MT_ISTRING fields are read as booleans, not as strings.
+				// Boolean (MT_ISTRING) fields are read as booleans, not as strings.
 				return new BoolLanbedexAttribute(index, name, Convert.ToBoolean);
 			}
-			case LanbedexObjectDescription.AttributeDefinitionType.MT_REAL:
+			case LanbedexObjectDescription.AttributeDefinitionType.Real:
 			{
 				return new NumericLanbedexAttribute<double>(index, name, Convert.ToDouble);
 			}
-            case LanbedexObjectDescription.AttributeDefinitionType.MT_STRING:
+            case LanbedexObjectDescription.AttributeDefinitionType.Text:
 			{
                 return new StringLanbedexAttribute(index, name, Convert.ToString);
 			}
 			// Sub-blocked fields are held as 16-bit integers.
-			case LanbedexObjectDescription.AttributeDefinitionType.MT_SUBBLOCKED:
+			case LanbedexObjectDescription.AttributeDefinitionType.Short:
 			{
 				return new NumericLanbedexAttribute<short>(index, name, Convert.ToInt16);
 			}
-			case LanbedexObjectDescription.AttributeDefinitionType.MT_GENERATED:
+			case LanbedexObjectDescription.AttributeDefinitionType.Single:
 			{
 				return new NumericLanbedexAttribute<float>(index, name, Convert.ToSingle);
 			}
-			case LanbedexObjectDescription.AttributeDefinitionType.MT_LARGE:
+			case LanbedexObjectDescription.AttributeDefinitionType.Long:
 			{
 				return new NumericLanbedexAttribute<long>(index, name, Convert.ToInt64);
 			}
