@@ -27,6 +27,23 @@ public static class LanbedexObjectDescription
 		colour = 4
 	}
 
+	public enum TriangulationValidationState
+	{
+		NotValidated = 0,
+		Valid = 1,
+		Open = 2,
+		SelfIntersecting = 3,
+		Inconsistent = 4
+	}
+
+	/// <summary>
+	/// The native validation flag of the state: 0 for not validated, then 1, 2, 4 and 8.
+	/// </summary>
+	public static int GetValidationEnum(TriangulationValidationState state)
+	{
+		return state == TriangulationValidationState.NotValidated ? 0 : 1 << ((int)state - 1);
+	}
+
 	/// <summary>
 	/// DbText type codes are the definition type's values; another code throws.
 	/// </summary>

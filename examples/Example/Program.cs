@@ -2,6 +2,7 @@
 var commands = new Dictionary<string, Func<string[], Task>>
 {
     ["dbtext"] = DbTextCommand.RunAsync,
+    ["tristore"] = TriStoreCommand.RunAsync,
 };
 
 if (args.Length == 0 || !commands.TryGetValue(args[0], out var command))

@@ -17,6 +17,14 @@ public class TriAttributeValueWrapper : IDisposable
 	internal unsafe TriStore.CMMTriAttributeValue* Instance => m_instance;
 	protected unsafe TriStore.CMMTriAttributeValue* m_instance;
 
+	/// <summary>
+	/// Takes ownership of a 104-byte value block.
+	/// </summary>
+	internal unsafe TriAttributeValueWrapper(TriStore.CMMTriAttributeValue* instance)
+	{
+		m_instance = instance;
+	}
+
 	~TriAttributeValueWrapper()
 	{
 		CleanUp();
@@ -52,6 +60,16 @@ public class TriAttributeValueWrapper : IDisposable
 	public unsafe double AsDouble()
 	{
 		double returnValue = Module1.AttributeValueGetDouble(m_instance);
+		GC.KeepAlive(this);
+		return returnValue;
+	}
+
+	/// <summary>
+	/// The text, or a number in invariant form; null when empty.
+	/// </summary>
+	public unsafe string AsString()
+	{
+		string returnValue = Module1.AttributeValueGetString(m_instance);
 		GC.KeepAlive(this);
 		return returnValue;
 	}

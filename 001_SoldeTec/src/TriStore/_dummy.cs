@@ -30,6 +30,21 @@ namespace SoldeTec {
                 return m_instance;
             }
         }
+        /// <summary>
+        /// Takes ownership of a 72-byte attribute block and makes the wrapper of its definition.
+        /// </summary>
+        internal unsafe TriAttributeWrapper(TriStore.CMMTriAttribute* instance) {
+            TriStore.CMMTriAttributeDefinition* definition;
+            m_instance = instance;
+            definition = (TriStore.CMMTriAttributeDefinition*)Module1.@new(8ul);
+            Module1.AttributeGetDefinition(instance, definition);
+            m_definition = new TriAttributeDefinitionWrapper(definition);
+        }
+        public TriAttributeDefinitionWrapper Definition {
+            get {
+                return m_definition;
+            }
+        }
         private void ReleaseOnFinalize() {
             CleanUp();
         }
