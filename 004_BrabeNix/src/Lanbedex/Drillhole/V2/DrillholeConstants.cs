@@ -85,6 +85,22 @@ namespace Lanbedex.Drillhole.V2
 
             //csv extension
             public const string EXT_CSV = ".csv";
+
+            // xml node and attribute names of a drillhole
+            public static readonly string DATA_FIELD_DRILLHOLE = "data";
+            public static readonly string LOCATION_X = "easting";
+            public static readonly string LOCATION_Y = "northing";
+            public static readonly string LOCATION_ELEVATION = "elevation";
+            public static readonly string DATASHEET_LAST_UPDATED = "lastupdated";
+
+            /// <summary>
+            /// The folders a collection holds: its change log folder
+            /// </summary>
+            /// <returns></returns>
+            public static string[] collectionSubDirs()
+            {
+                return new string[] { (DIRECTORY_CHANGE_LOGS + DIRECTORY_DRILLHOLE_LOGS).TrimStart('\\') };
+            }
         }
     }
 }

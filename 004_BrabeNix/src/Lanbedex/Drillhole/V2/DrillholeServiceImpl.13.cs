@@ -1,6 +1,7 @@
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Security.Principal;
 
 namespace Lanbedex.Drillhole.V2
@@ -43,6 +44,16 @@ namespace Lanbedex.Drillhole.V2
                         return (ulong)ReturnValue.DATA_ERROR;
                     }
                 }
+
+                //hand on the collection with its attribute list and its datasheet list
+                string collection_path = Path.Combine(id_collection_.Projectfolder, id_collection_.Filename);
+                AttributeCollection attribute_collection = new AttributeCollection();
+                new DrillholeFile.DrillholeAttributeFile().Load(collection_path, ref attribute_collection);
+                DataSheetCollection datasheet_collection = new DataSheetCollection();
+                new DrillholeFile.DrillholeDatasheetFile().Load(collection_path, ref datasheet_collection);
+                data_collection_.Collectionid = id_collection_;
+                data_collection_.Attributecollection = attribute_collection;
+                data_collection_.Datasheetcollection = datasheet_collection;
 
                 //if we have reached here - then we have a project, we have an attribute list, we have a datasheet list
                 return DrillholeConstants.SERVICE_SUCCESS;

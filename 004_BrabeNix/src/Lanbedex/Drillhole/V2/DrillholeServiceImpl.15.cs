@@ -46,6 +46,9 @@ namespace Lanbedex.Drillhole.V2
             public static readonly string BACKUP_PATH = "backupPath";
             public static readonly string PROJECT_FOLDER = "projectFolder";
             public static readonly string PROJECT_ID = "projectId";
+            public static readonly string FILE_NAME = "fileName";
+            public static readonly string ATTRIBUTE_NAME = "attributeName";
+            public static readonly string ATTRIBUTE_DESCRIPTION = "attributeDescription";
             public static readonly string COLUMN_HEADER_NAME = "name";
             public static readonly string COLUMN_READ_ONLY = "read_only";
             public static readonly string COLUMN_ENABLE_GRAPH = "graph";
@@ -366,7 +369,7 @@ namespace Lanbedex.Drillhole.V2
                     string data_log_path = DrillholeConstants.DIRECTORY_CHANGE_LOGS + DrillholeConstants.DIRECTORY_DRILLHOLE_LOGS;
 
                     //if the log scrope doesnt exist, create it
-                    string directory_log_path = path + data_log_path ;
+                    string directory_log_path = (path + data_log_path).Replace('\\', Path.DirectorySeparatorChar);
                     if (!Directory.Exists(directory_log_path))
                     {
                         Directory.CreateDirectory(directory_log_path);
@@ -375,7 +378,7 @@ namespace Lanbedex.Drillhole.V2
                     //get the date time and setup a disambiguation
                     string ticks = DateTime.Now.Ticks.ToString();
 
-                    string filename_changelog = directory_log_path + @"\" + ticks;
+                    string filename_changelog = Path.Combine(directory_log_path, ticks);
 
                     // Add the transaction info into the message
                     command_.TransactionId = transaction_;

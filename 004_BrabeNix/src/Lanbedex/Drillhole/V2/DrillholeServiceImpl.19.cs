@@ -16,7 +16,7 @@ namespace Lanbedex.Drillhole.V2
             {
                 public bool Load(string path_, ref AttributeCollection attribute_collection)
                 {
-                    path_ = path_ + DrillholeUtils.JSON_ATTRIBUTE_PATH ;
+                    path_ = (path_ + DrillholeUtils.JSON_ATTRIBUTE_PATH).Replace('\\', Path.DirectorySeparatorChar);
                     if (File.Exists(path_))
                     {
                         //read the json file data

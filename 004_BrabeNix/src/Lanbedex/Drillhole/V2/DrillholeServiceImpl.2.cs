@@ -22,7 +22,7 @@ namespace Lanbedex.Drillhole.V2
 
             try
             {
-                Attribute new_attribute = (Attribute)DrillholeUtils.Data_From_Blob(new Attribute(), request.Options[DrillholeUtils.NEW_ATTRIBUTE]);
+                Attribute new_attribute = (Attribute)DrillholeUtils.Data_From_Blob(new Attribute(), Google.Protobuf.ByteString.FromBase64(request.Options[DrillholeUtils.NEW_ATTRIBUTE]));
 
                 //get the collection created in the service
                 Collection data_collection = new Collection();

@@ -28,7 +28,7 @@ namespace Lanbedex.Drillhole.V2
                 static public void CreateCollectionDirectoriesAndFiles(CollectionId id_collection, Collection data_collection, string path)
                 {
                     //Create the directory
-                    string fullPath = path + @"\" + id_collection.Filename;
+                    string fullPath = Path.Combine(path, id_collection.Filename);
                     Directory.CreateDirectory(fullPath);
 
                     //Create the subdirectories
@@ -37,12 +37,12 @@ namespace Lanbedex.Drillhole.V2
                     //Iterate through sub directories and create them in the new directory
                     foreach (string subDir in subDirs)
                     {
-                        string subDirPath = fullPath + @"\" + subDir;
+                        string subDirPath = Path.Combine(fullPath, subDir.Replace('\\', Path.DirectorySeparatorChar));
                         Directory.CreateDirectory(subDirPath);
                     }
 
                     //Create files and save data into them
-                    string json_attribute_file = fullPath + DrillholeUtils.JSON_EXT_PATH;
+                    string json_attribute_file = (fullPath + DrillholeUtils.JSON_EXT_PATH).Replace('\\', Path.DirectorySeparatorChar);
                     data_collection.Collectionid = id_collection;
                     File.WriteAllText(json_attribute_file, data_collection.ToString());
                 }

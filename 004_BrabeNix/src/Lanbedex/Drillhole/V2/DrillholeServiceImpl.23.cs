@@ -14,7 +14,7 @@ namespace Lanbedex.Drillhole.V2
             {
                 public bool Load(string path_, ref DataSheetCollection datasheet_collection)
                 {
-                    path_ = path_ + DrillholeUtils.JSON_DATASHEET_PATH;
+                    path_ = (path_ + DrillholeUtils.JSON_DATASHEET_PATH).Replace('\\', Path.DirectorySeparatorChar);
                     if (File.Exists(path_))
                     {
                         //read the json file data

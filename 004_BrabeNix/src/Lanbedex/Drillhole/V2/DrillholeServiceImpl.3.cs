@@ -22,7 +22,7 @@ namespace Lanbedex.Drillhole.V2
 
             try
             {
-                DatasheetDefinition new_datasheet = (DatasheetDefinition)DrillholeUtils.Data_From_Blob(new DatasheetDefinition(), request.Options[DrillholeUtils.NEW_DATASHEET]);
+                DatasheetDefinition new_datasheet = (DatasheetDefinition)DrillholeUtils.Data_From_Blob(new DatasheetDefinition(), Google.Protobuf.ByteString.FromBase64(request.Options[DrillholeUtils.NEW_DATASHEET]));
 
                 //get the collection created in the service
                 Collection data_collection = new Collection();

@@ -24,7 +24,7 @@ namespace Lanbedex.Drillhole.V2
             {
                 ulong attribute_id = ulong.Parse(request.Options[DrillholeUtils.ATTRIBUTE_ID]);
 
-                Attribute new_attribute = (Attribute)DrillholeUtils.Data_From_Blob(new Attribute(), request.Options[DrillholeUtils.NEW_ATTRIBUTE]);
+                Attribute new_attribute = (Attribute)DrillholeUtils.Data_From_Blob(new Attribute(), Google.Protobuf.ByteString.FromBase64(request.Options[DrillholeUtils.NEW_ATTRIBUTE]));
 
                 AttributeId id_attribute = new AttributeId();
                 id_attribute.Attributelistid = ulong.Parse(request.Options[DrillholeUtils.ATTRIBUTE_LIST_ID]);

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
 using Google.Protobuf;
 using Google.Protobuf.WellKnownTypes;
 using Microsoft.EntityFrameworkCore;
@@ -176,6 +178,26 @@ namespace Lanbedex.Drillhole.V2
                 }
                 data_collection.Attributecollection.Attributelist.Remove(Convert.ToString(id_attribute_.Attributeid));
                 data_collection.Attributecollection.Attributelist.Add(Convert.ToString(id_attribute_.Attributeid), new_attribute_);
+
+                return (ulong)ReturnValue.Data_Success;
+            }
+
+            /// <summary>
+            /// Creates a new collection: its folders and its attribute and datasheet files
+            /// </summary>
+            /// <param name="data_transaction_"></param>
+            /// <param name="data_collection"></param>
+            /// <returns></returns>
+            internal ulong Create_Attribute_Collection(TransactionId data_transaction_, Collection data_collection)
+            {
+                string path = Path.Combine(data_collection.Collectionid.Projectfolder, data_collection.Collectionid.Filename);
+                foreach (string sub_dir in DrillholeConstants.collectionSubDirs())
+                {
+                    Directory.CreateDirectory(Path.Combine(path, sub_dir.Replace('\\', Path.DirectorySeparatorChar)));
+                }
+
+                File.WriteAllText(Path.Combine(path, DrillholeUtils.JSON_ATTRIBUTE_PATH.TrimStart('\\')), JsonConvert.SerializeObject(data_collection.Attributecollection));
+                File.WriteAllText(Path.Combine(path, DrillholeUtils.JSON_DATASHEET_PATH.TrimStart('\\')), JsonConvert.SerializeObject(data_collection.Datasheetcollection));
 
                 return (ulong)ReturnValue.Data_Success;
             }
