@@ -1,7 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Design;
-using Microsoft.EntityFrameworkCore.Extensions.Internal;
 using Npgsql;
 using Npgsql.EntityFrameworkCore.PostgreSQL;
 

@@ -1,7 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Design;
-using Microsoft.EntityFrameworkCore.Extensions.Internal;
 using BrabeNix.Abstractions;
 using Npgsql;
 using Npgsql.EntityFrameworkCore.PostgreSQL;
@@ -26,7 +25,7 @@ namespace Lanbedex.Drillhole.V2
             connection_string += ";CommandTimeout=6096";
 
             // we need to force off conection pooling - its problematic and can cause stale connections
-            connection_string += ";Pooling=0";
+            connection_string += ";Pooling=false";
 
             NpgsqlConnectionStringBuilder builder = new NpgsqlConnectionStringBuilder(connection_string);
             connection_= new NpgsqlConnection(builder.ConnectionString);
