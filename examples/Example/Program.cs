@@ -1,6 +1,7 @@
 // One command per library part: `dotnet run --project examples/Example -- <command> <arguments>`.
 var commands = new Dictionary<string, Func<string[], Task>>
 {
+    ["drillhole-plugin"] = DrillholePluginCommand.Run,
 };
 
 if (args.Length == 0 || !commands.TryGetValue(args[0], out var command))

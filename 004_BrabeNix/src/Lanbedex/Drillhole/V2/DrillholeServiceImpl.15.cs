@@ -204,44 +204,44 @@ namespace Lanbedex.Drillhole.V2
                     if (geometry_primitive_.Length == 0 || geometry_primitive_ == TYPE_SPATIALARC)
                     {
                         new_attribute_.Properties.Add(COLUMN_GEOPRIMITIVE_TYPE, TYPE_SPATIALARC);
-                        new_attribute_.Type = Convert.ToInt32(TYPE_VALUE_DOUBLE);
+                        new_attribute_.Type = (AttributeDataType)Convert.ToInt32(TYPE_VALUE_DOUBLE);
 
                     }
                     else if (geometry_primitive_ == TYPE_SEGMENT)
                     {
                         // Segment                      (c,n)
                         new_attribute_.Properties.Add(COLUMN_GEOPRIMITIVE_TYPE, TYPE_SEGMENT);
-                        new_attribute_.Type = Convert.ToInt32(TYPE_VALUE_DOUBLE);
+                        new_attribute_.Type = (AttributeDataType)Convert.ToInt32(TYPE_VALUE_DOUBLE);
                     }
                     else if (geometry_primitive_ == TYPE_POLYVERTEX)
                     {
                         // Polyvertex                   (x,y)
                         new_attribute_.Properties.Add(COLUMN_GEOPRIMITIVE_TYPE, TYPE_POLYVERTEX);
-                        new_attribute_.Type = Convert.ToInt32(TYPE_VALUE_DOUBLE);
+                        new_attribute_.Type = (AttributeDataType)Convert.ToInt32(TYPE_VALUE_DOUBLE);
                     }
                     else if (geometry_primitive_ == TYPE_INTERVAL)
                     {
                         // Interval
                         new_attribute_.Properties.Add(COLUMN_GEOPRIMITIVE_TYPE, TYPE_INTERVAL);
-                        new_attribute_.Type = Convert.ToInt32(TYPE_VALUE_DOUBLE);
+                        new_attribute_.Type = (AttributeDataType)Convert.ToInt32(TYPE_VALUE_DOUBLE);
                     }
                     else if (geometry_primitive_ == TYPE_COMPOSITE)
                     {
                         // Composite                    (from, to) 
                         new_attribute_.Properties.Add(COLUMN_GEOPRIMITIVE_TYPE, TYPE_COMPOSITE);
-                        new_attribute_.Type = Convert.ToInt32(TYPE_VALUE_DOUBLE);
+                        new_attribute_.Type = (AttributeDataType)Convert.ToInt32(TYPE_VALUE_DOUBLE);
                     }
                     else if (geometry_primitive_ == TYPE_DEPTHVERT)
                     {
                         //Depth Vertex                  (d)
                         new_attribute_.Properties.Add(COLUMN_GEOPRIMITIVE_TYPE, TYPE_DEPTHVERT);
-                        new_attribute_.Type = Convert.ToInt32(TYPE_VALUE_DOUBLE);
+                        new_attribute_.Type = (AttributeDataType)Convert.ToInt32(TYPE_VALUE_DOUBLE);
                     }
                     else if (geometry_primitive_ == TYPE_DEPTHSPLINE)
                     {
                         // Depth Spline
                         new_attribute_.Properties.Add(COLUMN_GEOPRIMITIVE_TYPE, TYPE_DEPTHSPLINE);
-                        new_attribute_.Type = Convert.ToInt32(TYPE_VALUE_DOUBLE);
+                        new_attribute_.Type = (AttributeDataType)Convert.ToInt32(TYPE_VALUE_DOUBLE);
                     }
                     else
                     {

@@ -1,0 +1,125 @@
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using BrabeNix.Abstractions;
+using BrabeNix.Discovery;
+using Google.Protobuf;
+using Grpc.Net.Client;
+using Lanbedex.Drillhole.V2;
+using Npgsql;
+using Xunit;
+using U = Lanbedex.Drillhole.V2.DrillholeServiceImpl.DrillholeUtils;
+
+namespace Program.Tests.Drillhole
+{
+    // Runs against the PostgreSQL that .ci/run starts; DRILLHOLE_CONNECTION overrides the connection string.
+    public class ControllerTests : IHost, IServiceDiscovery
+    {
+        static readonly string Connection = System.Environment.GetEnvironmentVariable("DRILLHOLE_CONNECTION")
+            ?? "Host=127.0.0.1;Database=drillhole;Username=drillhole;Password=drillhole";
+        readonly string project = Directory.CreateTempSubdirectory("drillhole").FullName;
+
+        public IServiceDiscovery CreateServiceDiscovery() => this;
+        public Task<ServiceEndpoint> DiscoverAsync(string guid) => Task.FromResult(new ServiceEndpoint { Host = "localhost", Port = 5005 });
+
+        ExecuteCommandResponse Run(string guid, params (string key, string value)[] options)
+        {
+            var request = new ExecuteCommandRequest { Processinfo = new ProcessInfo {
+                Datasource = new DatasourceInfo { Connectionstring = Connection },
+                ServiceCommand = new ServiceCommand { Guid = guid },
+                ServerCredentials = new ServerCredentials { UserInfo = new UserInfo { UserId = "tester" }, ComputerInfo = new ComputerInfo { ComputerName = "pc" } } } };
+            foreach (var (key, value) in new[] { (U.FILE_NAME, "holes"), (U.PROJECT_FOLDER, project), (U.PROJECT_ID, "p1") }.Concat(options))
+                request.Options[key] = value;
+            return new Controller().Execute(this, request, default).Result;
+        }
+
+        string[] Log(string folder = null) => Directory.Exists(Path.Combine(folder ?? project, "holes", "data", "collections", "drillholes"))
+            ? Directory.GetFiles(Path.Combine(folder ?? project, "holes", "data", "collections", "drillholes")) : new string[0];
+
+        static string Blob(IMessage message) => message.ToByteString().ToBase64();
+
+        static object Sql(NpgsqlConnection db, string sql, string value)
+        {
+            using var command = new NpgsqlCommand(sql, db);
+            command.Parameters.AddWithValue("v", value);
+            return command.ExecuteScalar();
+        }
+
+        [Fact]
+        public void QueryCapabilities_and_Bind_hand_the_host_the_service()
+        {
+            var controller = new Controller();
+            Assert.True(controller.QueryCapabilities(this, new QueryCapabilitiesRequest(), default).Result.Found);
+            var bind = new BindRequest();
+            Assert.True(controller.Bind(this, bind, default).Result.Success);
+            Assert.Equal("localhost:5005", ((GrpcChannel)bind.ServiceContext["DrillholeService"]).Target);
+        }
+
+        [Fact]
+        public void InputAttribute_writes_a_change_log_entry_and_records_the_user()
+        {
+            using var db = new NpgsqlConnection(Connection);
+            db.Open();
+            Sql(db, "delete from \"user\" where user_name = @v", System.Environment.UserName);
+            Sql(db, "delete from computer where computer_name = @v", System.Environment.MachineName);
+
+            Assert.True(Run(U.SRVCMD_INPUT_ATTRIBUTE, (U.NEW_ATTRIBUTE, Blob(new Lanbedex.Drillhole.V2.Attribute { Name = "Au" }))).Success);
+
+            var entry = ModifyCollectionRequest.Parser.ParseFrom(File.ReadAllBytes(Log().Single()));
+            Assert.Equal("Au", entry.AddAttribute.Attribute.Name);
+            Assert.Equal(1ul, entry.AddAttribute.AttributeListId.Attributelistid);
+            Assert.Equal("tester", entry.TransactionId.User);
+            Assert.Equal(1L, Sql(db, "select count(*) from \"user\" where user_name = @v", System.Environment.UserName));
+            Assert.Equal(1L, Sql(db, "select count(*) from computer where computer_name = @v", System.Environment.MachineName));
+            Assert.Equal(1L, Sql(db, "select count(*) from application_version where application_name = @v", BrabeNix.Common.NexusConstants.CLIENT_SYSTEM));
+        }
+
+        [Fact]
+        public void InputDatasheet_writes_a_change_log_entry_with_its_index()
+        {
+            var sheet = new DatasheetDefinition { Datasheet = new DataSheet() };
+            Assert.True(Run(U.SRVCMD_INPUT_DATASHEET, (U.NEW_DATASHEET, Blob(sheet))).Success);
+
+            var entry = ModifyCollectionRequest.Parser.ParseFrom(File.ReadAllBytes(Log().Single()));
+            Assert.Equal("1", entry.AddDatasheet.DataSheetDefinition.Properties["index"]);
+        }
+
+        [Fact]
+        public void BackupFiles_copies_the_collection_and_keeps_an_earlier_backup()
+        {
+            var backup = Path.Combine(project, "backup");
+            Run(U.SRVCMD_INPUT_ATTRIBUTE, (U.NEW_ATTRIBUTE, Blob(new Lanbedex.Drillhole.V2.Attribute { Name = "Cu" })));
+            Assert.True(Run(U.SRVCMD_BACKUP_FILES, (U.BACKUP_PATH, backup), (U.COLLECTION_IDS, "holes;")).Success);
+            Assert.True(Run(U.SRVCMD_BACKUP_FILES, (U.BACKUP_PATH, backup), (U.COLLECTION_IDS, "holes")).Success);
+
+            Assert.Equal(Path.GetFileName(Log().Single()), Path.GetFileName(Log(backup).Single()));
+            Assert.True(File.Exists(Path.Combine(backup, "holes", "attributes.json")));
+            Assert.Single(Directory.GetDirectories(backup, "holes-COPY-*"));
+        }
+
+        [Fact]
+        public void Commands_that_need_the_data_map_answer_false_and_write_nothing()
+        {
+            // Get_Data_Map finds no map (first-commit placeholder), so these stop before writing.
+            var attribute = (U.NEW_ATTRIBUTE, Blob(new Lanbedex.Drillhole.V2.Attribute { Name = "Au" }));
+            var sheet = (U.NEW_DATASHEET, Blob(new DatasheetDefinition { Datasheet = new DataSheet() }));
+            (string, string) list = (U.ATTRIBUTE_LIST_ID, "1"), id = (U.ATTRIBUTE_ID, "1"), sheetId = (U.DATASHEET_ID, "1");
+            Assert.False(Run(U.SRVCMD_UPDATE_ATTRIBUTE, attribute, list, id).Success);
+            Assert.False(Run(U.SRVCMD_REMOVE_ATTRIBUTE, list, id).Success);
+            Assert.False(Run(U.SRVCMD_UPDATE_DATASHEET, sheet, sheetId).Success);
+            Assert.False(Run(U.SRVCMD_REMOVE_DATASHEET, sheetId).Success);
+            Assert.False(Run(U.SRVCMD_UPDATE_DESCRIPTION, (U.COLLECTION_NAME, "n"), (U.COLLECTION_DESCRIPTION, "d")).Success);
+            Assert.False(Run(U.SRVCMD_INITIALIZE_FILES, (U.RESTORE_PATH, project), (U.MAP_ID, "m")).Success);
+            Assert.Empty(Log());
+        }
+
+        [Fact]
+        public void Unknown_command_and_missing_option_answer_false()
+        {
+            Assert.False(Run("{00000000-0000-0000-0000-000000000001}").Success);
+            Assert.False(Run(U.SRVCMD_INPUT_ATTRIBUTE).Success);
+            Assert.False(Run(U.SRVCMD_BACKUP_FILES, (U.BACKUP_PATH, project)).Success);
+            Assert.Empty(Log());
+        }
+    }
+}
