@@ -46,12 +46,12 @@ namespace Program.Tests.Drillhole
         }
 
         [Fact]
-        public void QueryCapabilities_and_Bind_hand_the_host_the_service()
+        public async Task QueryCapabilities_and_Bind_hand_the_host_the_service()
         {
             var controller = new Controller();
-            Assert.True(controller.QueryCapabilities(this, new QueryCapabilitiesRequest(), default).Result.Found);
+            Assert.True((await controller.QueryCapabilities(this, new QueryCapabilitiesRequest(), default)).Found);
             var bind = new BindRequest();
-            Assert.True(controller.Bind(this, bind, default).Result.Success);
+            Assert.True((await controller.Bind(this, bind, default)).Success);
             Assert.Equal("localhost:5005", ((GrpcChannel)bind.ServiceContext["DrillholeService"]).Target);
         }
 
