@@ -4,6 +4,7 @@ var commands = new Dictionary<string, Func<string[], Task>>
     ["blockmodel"] = BlockModelCommand.RunAsync,
     ["dbtext"] = DbTextCommand.RunAsync,
     ["tristore"] = TriStoreCommand.RunAsync,
+    ["drillhole-plugin"] = DrillholePluginCommand.Run,
 };
 
 if (args.Length == 0 || !commands.TryGetValue(args[0], out var command))
