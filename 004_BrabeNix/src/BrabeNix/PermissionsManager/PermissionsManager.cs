@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BrabeNix.Authentication;
 using BrabeNix.NexusBackendComms;
-using BrabeNix.NexusConnectionManager;
 using Hub.Api.Mm.V1.Permission;
 using Hub.Api.Mm.V1.Role;
 using System.Collections.Immutable;
@@ -103,7 +102,7 @@ namespace BrabeNix.PermissionsManager
             // A null userId means "the signed-in user"; only a null value reaches this branch,
             // because an empty or whitespace value has already thrown.
             string resolvedUserId = string.IsNullOrWhiteSpace(userId)
-                ? await _authService.GetUserIdAsync(requireAuthentication: true, cancellationToken)
+                ? await _authService.GetUserIdAsync(allowManualLogin: true, cancellationToken)
                 : userId;
 
             // Make API call to check permissions
@@ -144,7 +143,7 @@ namespace BrabeNix.PermissionsManager
             // The user ID is resolved before the empty check, so an empty list can still trigger a
             // user lookup.
             string resolvedUserId = string.IsNullOrWhiteSpace(userId)
-                ? await _authService.GetUserIdAsync(requireAuthentication: true, cancellationToken)
+                ? await _authService.GetUserIdAsync(allowManualLogin: true, cancellationToken)
                 : userId;
 
             // Early return for empty lists
@@ -190,7 +189,7 @@ namespace BrabeNix.PermissionsManager
 
             // Get userId if not provided
             string uid = string.IsNullOrWhiteSpace(userId)
-                ? await _authService.GetUserIdAsync(requireAuthentication: true, cancellationToken)
+                ? await _authService.GetUserIdAsync(allowManualLogin: true, cancellationToken)
                 : userId;
 
             // Early return for empty lists
@@ -305,7 +304,7 @@ namespace BrabeNix.PermissionsManager
             }
             // Get userId if not provided
             string uid = string.IsNullOrWhiteSpace(userId)
-                ? await _authService.GetUserIdAsync(requireAuthentication: true, cancellationToken)
+                ? await _authService.GetUserIdAsync(allowManualLogin: true, cancellationToken)
                 : userId;
 
 
