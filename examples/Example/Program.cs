@@ -2,6 +2,9 @@
 var commands = new Dictionary<string, Func<string[], Task>>
 {
     ["hub"] = HubCommand.RunAsync,
+    ["blockmodel"] = BlockModelCommand.RunAsync,
+    ["dbtext"] = DbTextCommand.RunAsync,
+    ["tristore"] = TriStoreCommand.RunAsync,
 };
 
 if (args.Length == 0 || !commands.TryGetValue(args[0], out var command))
