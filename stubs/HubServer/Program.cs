@@ -41,6 +41,10 @@ public static class Program
         app.MapGrpcService<BlobService>();
         app.MapGrpcService<UsersService>();
         app.MapGrpcService<CheckOutsService>();
+        app.MapGrpcService<RolesService>();
+        app.MapGrpcService<PermissionsService>();
+        app.MapGrpcService<EntityConnections>();
+        app.MapGrpcService<HolesService>();
         Rest.Map(app);
         return app;
     }
