@@ -10,19 +10,17 @@ namespace Microsoft.Web.WebView2.Core
 {
     public class CoreWebView2Environment
     {
-        private CoreWebView2Environment(string browserExecutableFolder, string userDataFolder)
+        private CoreWebView2Environment(string userDataFolder)
         {
-            BrowserExecutableFolder = browserExecutableFolder;
             UserDataFolder = userDataFolder;
         }
 
-        public string BrowserExecutableFolder { get; }
+        internal string UserDataFolder { get; }
 
-        public string UserDataFolder { get; }
-
+        /// <summary>There is no browser runtime to pick, so the browser folder is not used.</summary>
         public static Task<CoreWebView2Environment> CreateAsync(string browserExecutableFolder = null, string userDataFolder = null)
         {
-            return Task.FromResult(new CoreWebView2Environment(browserExecutableFolder, userDataFolder));
+            return Task.FromResult(new CoreWebView2Environment(userDataFolder));
         }
     }
 
@@ -34,14 +32,11 @@ namespace Microsoft.Web.WebView2.Core
 
         internal CoreWebView2(CoreWebView2Environment environment)
         {
-            Environment = environment;
             if (!string.IsNullOrEmpty(environment.UserDataFolder))
             {
                 Directory.CreateDirectory(environment.UserDataFolder);
             }
         }
-
-        public CoreWebView2Environment Environment { get; }
 
         /// <summary>The objects a page's script would reach under chrome.webview.hostObjects.</summary>
         public IReadOnlyDictionary<string, object> HostObjects => _hostObjects;
