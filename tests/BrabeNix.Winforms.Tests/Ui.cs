@@ -50,7 +50,8 @@ namespace BrabeNix.Winforms.Tests
             Assert.True(condition());
         }
 
-        /// <summary>Waits for a message box, reads its text and presses its button, as a user would.</summary>
+        /// <summary>Waits for a message box, reads its caption and text (Mono keeps the shown text in
+        /// msgbox_text) and presses its button, as a user would.</summary>
         public static Task<string> CloseMessageBox() => Task.Run(async () =>
         {
             for (var i = 0; i < 500; i++)
