@@ -32,6 +32,7 @@ public static class Program
         var seed = JsonSerializer.Deserialize<Seed>(File.ReadAllText(seedFile), new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
         builder.Services.AddSingleton(new HubStore(seed));
         builder.Services.AddGrpc(o => o.Interceptors.Add<UserInterceptor>());
+        EntityEventInterceptor.Register(builder.Services);
 
         var app = builder.Build();
         app.MapGrpcService<SessionsService>();
@@ -41,6 +42,10 @@ public static class Program
         app.MapGrpcService<BlobService>();
         app.MapGrpcService<UsersService>();
         app.MapGrpcService<CheckOutsService>();
+        app.MapGrpcService<PermissionsService>();
+        app.MapGrpcService<RolesService>();
+        app.MapGrpcService<EntityConnectionService>();
+        app.MapGrpcService<HoleService>();
         Rest.Map(app);
         return app;
     }

@@ -12,6 +12,8 @@ public class SeedUser
     public string Id { get; set; }
     public string Name { get; set; }
     public string Email { get; set; }
+    public string Role { get; set; }
+    public List<SeedPermission> Permissions { get; set; } = new();
 }
 
 /// <summary>A site, workspace, project or folder; children sit in the list of the next kind.</summary>
