@@ -37,20 +37,26 @@ public static class HubCommand
 
     /// <summary>
     /// Registers the SDK as a host does: storage folders under <paramref name="folder"/>, applet
-    /// discovery at the hub, SQLite entity links and the sign-in stand-in for <paramref name="userId"/>.
+    /// discovery at the hub, SQLite entity links, notifications, Excel drillhole
+    /// workbooks (config/drillholes), SQLite app-specific datasets and the sign-in stand-in for
+    /// <paramref name="userId"/>.
     /// </summary>
     public static ServiceProvider Register(string hubUrl, string userId, string folder)
     {
         var services = new ServiceCollection();
         services.UseStorageConfiguration(Path.Combine(folder, "config"), Path.Combine(folder, "data"), Path.Combine(folder, "temp"));
-        foreach (var path in new[] { "config", "data", "temp" })
+        foreach (var path in new[] { "config", "data", "temp", Path.Combine("config", "drillholes") })
         {
             Directory.CreateDirectory(Path.Combine(folder, path));
         }
         services.UseLocalDataHubEnvironment(hubUrl);
         services.AddSingleton<IAuthenticationService>(new StandInAuthenticationService(
             new StandInAuthenticationSettings { UserId = userId, Username = "Example user" }));
-        services.UseBrabeNix().WithSqliteProjectContentService(Path.Combine(folder, "config", "links.db"));
+        // The Excel reader needs the legacy code pages, which .NET (not .NET Framework) leaves to the host.
+        System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+        services.UseBrabeNix().WithSqliteProjectContentService(Path.Combine(folder, "config", "links.db"))
+            .WithNotificationsService().WithExcelDrillholeEntryServices()
+            .WithSqliteAppSpecificEntryServices(Path.Combine(folder, "config", "appdata.db"));
         return services.BuildServiceProvider();
     }
 

@@ -26,15 +26,15 @@ namespace Program.Tests.Hub
         private WebApplication _app;
         private readonly List<ServiceProvider> _providers = new();
 
-        public static async Task<HubRun> StartAsync()
+        public static async Task<HubRun> StartAsync(string users = null, params string[] args)
         {
             var run = new HubRun();
             var seed = Path.Combine(run.Root, "seed.json");
             File.WriteAllText(seed, $$"""
-                {"users":[{"id":"{{User}}","name":"Tester"}],"sites":[{"id":"{{Site}}","name":"Site","workspaces":[{"id":"{{Workspace}}",
+                {"users":{{users ?? "[{\"id\":\"" + User + "\",\"name\":\"Tester\"}]"}},"sites":[{"id":"{{Site}}","name":"Site","workspaces":[{"id":"{{Workspace}}",
                 "name":"Work","projects":[{"id":"{{Project}}","name":"Proj","folders":[{"id":"{{Folder}}","name":"Maps"}]}]}]}]}
                 """);
-            run._app = HubServer.Program.Build(new[] { "--seed", seed, "--urls", "https://127.0.0.1:0", "--Logging:LogLevel:Default", "Warning" });
+            run._app = HubServer.Program.Build(new[] { "--seed", seed, "--urls", "https://127.0.0.1:0", "--Logging:LogLevel:Default", "Warning" }.Concat(args).ToArray());
             await run._app.StartAsync();
             run.Url = run._app.Urls.First();
             return run;
@@ -44,9 +44,9 @@ namespace Program.Tests.Hub
             new() { ConnectionPoint = url ?? Url, SiteId = Site, WorkspaceId = Workspace, ProjectId = Project };
 
         /// <summary>A started SDK in folder <paramref name="name"/>, attached to the seeded project.</summary>
-        public async Task<(ServiceProvider Provider, IBrabeNixService Sdk)> SdkAsync(string name, bool attach = true, bool signIn = true)
+        public async Task<(ServiceProvider Provider, IBrabeNixService Sdk)> SdkAsync(string name, bool attach = true, bool signIn = true, string user = User)
         {
-            var provider = HubCommand.Register(Url, User, Path.Combine(Root, name));
+            var provider = HubCommand.Register(Url, user, Path.Combine(Root, name));
             _providers.Add(provider);
             var sdk = await HubCommand.StartAsync(provider, signIn);
             if (attach)
