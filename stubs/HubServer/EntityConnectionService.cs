@@ -172,7 +172,7 @@ public class EntityEventInterceptor(HubStore store) : Interceptor
     private IEnumerable<EventEntity> Entities(IEnumerable<string> ids) =>
         ids.Select(id => new EventEntity { EntityId = id, EntityName = store.Obtain(new Reference { EntityId = id })?.Entity.Metadata?.Name ?? "" }).ToList();
 
-    /// <summary>Registers the interceptor after the stand-in's others and maps the service.</summary>
+    /// <summary>Registers the interceptor after the stand-in's others (the user check first).</summary>
     public static void Register(IServiceCollection services) =>
         services.Configure<Grpc.AspNetCore.Server.GrpcServiceOptions>(o => o.Interceptors.Add<EntityEventInterceptor>());
 }
