@@ -32,7 +32,6 @@ public static class Program
         var seed = JsonSerializer.Deserialize<Seed>(File.ReadAllText(seedFile), new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
         builder.Services.AddSingleton(new HubStore(seed));
         builder.Services.AddGrpc(o => o.Interceptors.Add<UserInterceptor>());
-        EntityEventInterceptor.Register(builder.Services);
 
         var app = builder.Build();
         app.MapGrpcService<SessionsService>();
@@ -42,9 +41,9 @@ public static class Program
         app.MapGrpcService<BlobService>();
         app.MapGrpcService<UsersService>();
         app.MapGrpcService<CheckOutsService>();
-        app.MapGrpcService<PermissionsService>();
         app.MapGrpcService<RolesService>();
-        app.MapGrpcService<EntityConnectionService>();
+        app.MapGrpcService<PermissionsService>();
+        app.MapGrpcService<EntityConnections>();
         app.MapGrpcService<HoleService>();
         Rest.Map(app);
         return app;

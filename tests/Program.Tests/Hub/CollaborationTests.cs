@@ -27,7 +27,7 @@ namespace Program.Tests.Hub
     {
         const string Admin = "9e1d8e4f-6b2c-4d5f-a01b-3c7e4d2eaf02";
         static readonly string Users = $$"""
-            [{"id":"{{HubRun.User}}","name":"Tester","role":"TenantUser","permissions":[{"object":"{{HubRun.Folder}}","privilege":"Read"},
+            [{"id":"{{HubRun.User}}","name":"Tester","role":"TenantUser","grants":[{"object":"{{HubRun.Folder}}","privilege":"Read"},
             {"object":"{{HubRun.Folder}}","privilege":"Write"}]},{"id":"{{Admin}}","name":"Admin","role":"TenantAdmin"}]
             """;
 
@@ -88,7 +88,7 @@ namespace Program.Tests.Hub
         [Fact]
         public async Task FollowedEntityEventsArriveAndADroppedStreamReconnects()
         {
-            await using var hub = await Start("--HeartbeatSeconds", "1", "--ConnectionLifetimeSeconds", "5");
+            await using var hub = await Start("--ConnectionLifetimeSeconds", "5");
             var (pa, _) = await hub.SdkAsync("a");
             var (pb, other) = await hub.SdkAsync("b", user: Admin);
             var notifications = pa.GetRequiredService<INotificationsService>();
