@@ -1,0 +1,2 @@
+// `dotnet run --project examples/DrillholePluginExample -- <project folder>`
+await DrillholePluginCommand.Run(args);
