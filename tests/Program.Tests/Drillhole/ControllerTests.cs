@@ -28,20 +28,44 @@ namespace Program.Tests.Drillhole
                 Datasource = new DatasourceInfo { Connectionstring = Connection },
                 ServiceCommand = new ServiceCommand { Guid = guid },
                 ServerCredentials = new ServerCredentials { UserInfo = new UserInfo { UserId = "tester" }, ComputerInfo = new ComputerInfo { ComputerName = "pc" } } } };
+            request.Processinfo.ServerCredentials.ComputerInfo.Properties[U.MAP_ID] = MapId;
             foreach (var (key, value) in new[] { (U.FILE_NAME, "holes"), (U.PROJECT_FOLDER, project), (U.PROJECT_ID, "p1") }.Concat(options))
                 request.Options[key] = value;
             return new Controller().Execute(this, request, default).Result;
         }
 
+        string MapId => Path.GetFileName(project);
+
+        // The host's part: it writes the map of its collections (here the one collection "holes") to the plug-in's database.
+        NpgsqlConnection Map()
+        {
+            var db = new NpgsqlConnection(Connection);
+            db.Open();
+            var map = new CollectionData { Collectionid = { new CollectionId { Filename = "holes", Projectfolder = project, Projectid = "p1" } } };
+            Sql(db, "insert into data_map (map_id, collection_data) values (@p0, @p1)", MapId, map.ToByteArray());
+            return db;
+        }
+
         string[] Log(string folder = null) => Directory.Exists(Path.Combine(folder ?? project, "holes", "data", "collections", "drillholes"))
             ? Directory.GetFiles(Path.Combine(folder ?? project, "holes", "data", "collections", "drillholes")) : new string[0];
 
+        // The one change-log entry a command left; the map it ran under is still in the database
+        ModifyCollectionRequest Entry(NpgsqlConnection db)
+        {
+            var entry = ModifyCollectionRequest.Parser.ParseFrom(File.ReadAllBytes(Log().Single()));
+            Assert.Equal(MapId, entry.TransactionId.Mapid);
+            Assert.Equal(1L, Sql(db, "select count(*) from data_map where map_id = @p0", MapId));
+            Assert.Equal(1L, Sql(db, "select count(*) from \"user\" where user_name = @p0", System.Environment.UserName));
+            return entry;
+        }
+
         static string Blob(IMessage message) => message.ToByteString().ToBase64();
 
-        static object Sql(NpgsqlConnection db, string sql, string value)
+        static object Sql(NpgsqlConnection db, string sql, params object[] values)
         {
             using var command = new NpgsqlCommand(sql, db);
-            command.Parameters.AddWithValue("v", value);
+            for (int i = 0; i < values.Length; i++)
+                command.Parameters.AddWithValue("p" + i, values[i]);
             return command.ExecuteScalar();
         }
 
@@ -60,8 +84,8 @@ namespace Program.Tests.Drillhole
         {
             using var db = new NpgsqlConnection(Connection);
             db.Open();
-            Sql(db, "delete from \"user\" where user_name = @v", System.Environment.UserName);
-            Sql(db, "delete from computer where computer_name = @v", System.Environment.MachineName);
+            Sql(db, "delete from \"user\" where user_name = @p0", System.Environment.UserName);
+            Sql(db, "delete from computer where computer_name = @p0", System.Environment.MachineName);
 
             Assert.True(Run(U.SRVCMD_INPUT_ATTRIBUTE, (U.NEW_ATTRIBUTE, Blob(new Lanbedex.Drillhole.V2.Attribute { Name = "Au" }))).Success);
 
@@ -69,9 +93,9 @@ namespace Program.Tests.Drillhole
             Assert.Equal("Au", entry.AddAttribute.Attribute.Name);
             Assert.Equal(1ul, entry.AddAttribute.AttributeListId.Attributelistid);
             Assert.Equal("tester", entry.TransactionId.User);
-            Assert.Equal(1L, Sql(db, "select count(*) from \"user\" where user_name = @v", System.Environment.UserName));
-            Assert.Equal(1L, Sql(db, "select count(*) from computer where computer_name = @v", System.Environment.MachineName));
-            Assert.Equal(1L, Sql(db, "select count(*) from application_version where application_name = @v", BrabeNix.Common.NexusConstants.CLIENT_SYSTEM));
+            Assert.Equal(1L, Sql(db, "select count(*) from \"user\" where user_name = @p0", System.Environment.UserName));
+            Assert.Equal(1L, Sql(db, "select count(*) from computer where computer_name = @p0", System.Environment.MachineName));
+            Assert.Equal(1L, Sql(db, "select count(*) from application_version where application_name = @p0", BrabeNix.Common.NexusConstants.CLIENT_SYSTEM));
         }
 
         [Fact]
@@ -98,27 +122,61 @@ namespace Program.Tests.Drillhole
         }
 
         [Fact]
-        public void Commands_that_need_the_data_map_answer_false_and_write_nothing()
+        public void UpdateAttribute_writes_a_change_log_entry()
         {
-            // Get_Data_Map finds no map (first-commit placeholder), so these stop before writing.
-            var attribute = (U.NEW_ATTRIBUTE, Blob(new Lanbedex.Drillhole.V2.Attribute { Name = "Au" }));
-            var sheet = (U.NEW_DATASHEET, Blob(new DatasheetDefinition { Datasheet = new DataSheet() }));
-            (string, string) list = (U.ATTRIBUTE_LIST_ID, "1"), id = (U.ATTRIBUTE_ID, "1"), sheetId = (U.DATASHEET_ID, "1");
-            Assert.False(Run(U.SRVCMD_UPDATE_ATTRIBUTE, attribute, list, id).Success);
-            Assert.False(Run(U.SRVCMD_REMOVE_ATTRIBUTE, list, id).Success);
-            Assert.False(Run(U.SRVCMD_UPDATE_DATASHEET, sheet, sheetId).Success);
-            Assert.False(Run(U.SRVCMD_REMOVE_DATASHEET, sheetId).Success);
-            Assert.False(Run(U.SRVCMD_UPDATE_DESCRIPTION, (U.COLLECTION_NAME, "n"), (U.COLLECTION_DESCRIPTION, "d")).Success);
-            Assert.False(Run(U.SRVCMD_INITIALIZE_FILES, (U.RESTORE_PATH, project), (U.MAP_ID, "m")).Success);
-            Assert.Empty(Log());
+            using var db = Map();
+            Assert.True(Run(U.SRVCMD_UPDATE_ATTRIBUTE, (U.NEW_ATTRIBUTE, Blob(new Lanbedex.Drillhole.V2.Attribute { Name = "Ag" })), (U.ATTRIBUTE_LIST_ID, "2"), (U.ATTRIBUTE_ID, "3")).Success);
+
+            var entry = Entry(db);
+            Assert.Equal("Ag", entry.UpdateAttribute.NewAttribute.Name);
+            Assert.Equal(2ul, entry.UpdateAttribute.AttributeListId.Attributelistid);
         }
 
         [Fact]
-        public void Unknown_command_and_missing_option_answer_false()
+        public void UpdateDatasheet_writes_a_change_log_entry_with_its_index()
+        {
+            using var db = Map();
+            Assert.True(Run(U.SRVCMD_UPDATE_DATASHEET, (U.NEW_DATASHEET, Blob(new DatasheetDefinition { Datasheet = new DataSheet() })), (U.DATASHEET_ID, "4")).Success);
+
+            Assert.Equal("4", Entry(db).UpdateDatasheet.DataSheetDefinition.Properties["index"]);
+        }
+
+        [Fact]
+        public void RemoveAttribute_writes_a_change_log_entry()
+        {
+            using var db = Map();
+            Assert.True(Run(U.SRVCMD_REMOVE_ATTRIBUTE, (U.ATTRIBUTE_LIST_ID, "2"), (U.ATTRIBUTE_ID, "3")).Success);
+
+            var id = Entry(db).DeleteAttribute.AttributeId;
+            Assert.Equal((2ul, 3ul, "holes"), (id.Attributelistid, id.Attributeid, id.Collectionid.Filename));
+        }
+
+        [Fact]
+        public void RemoveDatasheet_writes_a_change_log_entry()
+        {
+            using var db = Map();
+            Assert.True(Run(U.SRVCMD_REMOVE_DATASHEET, (U.DATASHEET_ID, "4")).Success);
+
+            Assert.Equal(4ul, Entry(db).DeleteDatasheet.DatasheetId.Datasheetid);
+        }
+
+        [Fact]
+        public void UpdateDescription_writes_a_change_log_entry()
+        {
+            using var db = Map();
+            Assert.True(Run(U.SRVCMD_UPDATE_DESCRIPTION, (U.COLLECTION_NAME, "n"), (U.COLLECTION_DESCRIPTION, "d")).Success);
+
+            var info = Entry(db).UpdateDescription;
+            Assert.Equal(("n", "d"), (info.Name, info.Description));
+        }
+
+        [Fact]
+        public void Unknown_command_missing_option_and_unwritten_map_answer_false()
         {
             Assert.False(Run("{00000000-0000-0000-0000-000000000001}").Success);
             Assert.False(Run(U.SRVCMD_INPUT_ATTRIBUTE).Success);
             Assert.False(Run(U.SRVCMD_BACKUP_FILES, (U.BACKUP_PATH, project)).Success);
+            Assert.False(Run(U.SRVCMD_UPDATE_DESCRIPTION, (U.COLLECTION_NAME, "n"), (U.COLLECTION_DESCRIPTION, "d")).Success);
             Assert.Empty(Log());
         }
     }

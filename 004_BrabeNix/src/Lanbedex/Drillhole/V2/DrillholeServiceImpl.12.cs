@@ -18,7 +18,8 @@ namespace Lanbedex.Drillhole.V2
             /// <returns></returns>
             internal ulong Get_Data_Map(string map_id, ref CollectionData file_)
             {
-                CollectionData file = null;
+                var map_info = javelin_data_context_.Data_Map.Find(map_id);
+                CollectionData file = null == map_info ? null : CollectionData.Parser.ParseFrom(map_info.Collection_Data);
                 if (null == file)
                 {
                     return (ulong)ReturnValue.DATA_ERROR;

@@ -5,7 +5,8 @@ using Npgsql;
 namespace Lanbedex.Drillhole.V2
 {
     /// <summary>
-    /// Javelin Data Context: the users, computers and application versions that used the drillhole service.
+    /// Javelin Data Context: the users, computers and application versions that used the drillhole service,
+    /// and the collection maps the host writes (each map id's CollectionData, serialized).
     /// The tables are in Javelin_Data_Context.sql.
     /// </summary>
     public partial class Javelin_Data_Context : DbContext
@@ -20,6 +21,8 @@ namespace Lanbedex.Drillhole.V2
         public virtual DbSet<Computer> Computer { get; set; }
 
         public virtual DbSet<Application_Version> Application_Version { get; set; }
+
+        public virtual DbSet<Data_Map> Data_Map { get; set; }
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
@@ -57,6 +60,14 @@ namespace Lanbedex.Drillhole.V2
                 entity.Property(e => e.Application_Version_1).HasColumnName("application_version");
                 entity.Property(e => e.Application_Version_Description).HasColumnName("application_version_description");
             });
+
+            modelBuilder.Entity<Data_Map>(entity =>
+            {
+                entity.ToTable("data_map");
+                entity.HasKey(e => e.Map_Id);
+                entity.Property(e => e.Map_Id).HasColumnName("map_id");
+                entity.Property(e => e.Collection_Data).HasColumnName("collection_data");
+            });
         }
     }
 
@@ -79,5 +90,11 @@ namespace Lanbedex.Drillhole.V2
         public string Application_Name { get; set; }
         public string Application_Version_1 { get; set; }
         public string Application_Version_Description { get; set; }
+    }
+
+    public partial class Data_Map
+    {
+        public string Map_Id { get; set; }
+        public byte[] Collection_Data { get; set; }
     }
 }
