@@ -49,13 +49,15 @@ namespace Program.Tests.Drillhole
         string[] Log(string folder = null) => Directory.Exists(Path.Combine(folder ?? project, "holes", "data", "collections", "drillholes"))
             ? Directory.GetFiles(Path.Combine(folder ?? project, "holes", "data", "collections", "drillholes")) : new string[0];
 
-        // The one change-log entry a command left; the map it ran under is still in the database
+        static void Recorded(NpgsqlConnection db) =>
+            Assert.Equal(1L, Sql(db, "select count(*) from application_version where application_name = @p0", BrabeNix.Common.NexusConstants.CLIENT_SYSTEM));
+
+        // The one change-log entry a command left, under the host's map; the service recorded its application
         ModifyCollectionRequest Entry(NpgsqlConnection db)
         {
             var entry = ModifyCollectionRequest.Parser.ParseFrom(File.ReadAllBytes(Log().Single()));
             Assert.Equal(MapId, entry.TransactionId.Mapid);
-            Assert.Equal(1L, Sql(db, "select count(*) from data_map where map_id = @p0", MapId));
-            Assert.Equal(1L, Sql(db, "select count(*) from \"user\" where user_name = @p0", System.Environment.UserName));
+            Recorded(db);
             return entry;
         }
 
@@ -168,6 +170,25 @@ namespace Program.Tests.Drillhole
 
             var info = Entry(db).UpdateDescription;
             Assert.Equal(("n", "d"), (info.Name, info.Description));
+        }
+
+        [Fact]
+        public void InitializeFiles_reads_each_mapped_collection_of_the_restore_path()
+        {
+            using var db = Map();
+            var restore = Path.Combine(project, "restore");
+            foreach (var folder in new[] { Path.Combine(project, "holes"), Path.Combine(restore, "holes") })
+            {
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(Path.Combine(folder, "collection.xml"), "<collection/>");
+            }
+            Assert.True(Run(U.SRVCMD_INITIALIZE_FILES, (U.RESTORE_PATH, restore), (U.MAP_ID, MapId)).Success);
+            Assert.Empty(Log());
+            Recorded(db);
+
+            // the collection in both folders is read from each: one without its collection.xml fails the command
+            File.Delete(Path.Combine(restore, "holes", "collection.xml"));
+            Assert.False(Run(U.SRVCMD_INITIALIZE_FILES, (U.RESTORE_PATH, restore), (U.MAP_ID, MapId)).Success);
         }
 
         [Fact]

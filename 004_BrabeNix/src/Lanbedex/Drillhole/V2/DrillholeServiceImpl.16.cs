@@ -114,9 +114,9 @@ namespace Lanbedex.Drillhole.V2
 
                 foreach (string name in newDirectories)
                 {
-                    int index = name.LastIndexOf(@"\");
+                    int index = name.LastIndexOf(Path.DirectorySeparatorChar);
                     string newName = name.Substring(index + 1);
-                    if (Directory.Exists(path_ + @"\" + newName) && Directory.Exists(general_path_ + @"\" + newName))
+                    if (Directory.Exists(Path.Combine(path_, newName)) && Directory.Exists(Path.Combine(general_path_, newName)))
                     {
                         intersect.Add(name);
                     }

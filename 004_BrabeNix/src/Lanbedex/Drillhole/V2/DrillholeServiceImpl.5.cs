@@ -35,12 +35,12 @@ namespace Lanbedex.Drillhole.V2
 
                 foreach (CollectionId id_collection in data_collection_data.Collectionid)
                 {
-                    string[] workingDirectories = DrillholeFile.EnumerateCollections(id_collection.Filename, path).ToArray();
+                    string[] workingDirectories = DrillholeFile.EnumerateCollections(id_collection.Projectfolder, path).ToArray();
 
                     foreach (string mapdir in workingDirectories)
                     {
                         // open the xml file
-                        string file = mapdir + @"\collection.xml";
+                        string file = Path.Combine(mapdir, "collection.xml");
 
                         //load the xml and find the restore path to compare paths
                         DrillholeFile.DrillholeXmlFile xmlFileReader = new DrillholeFile.DrillholeXmlFile();
