@@ -2,6 +2,7 @@ using BrabeNix.Abstractions;
 using BrabeNix.Discovery;
 using Google.Protobuf;
 using Lanbedex.Drillhole.V2;
+using Npgsql;
 using U = Lanbedex.Drillhole.V2.DrillholeServiceImpl.DrillholeUtils;
 
 // drillhole-plugin <project folder>: the host's part for the server-side drillhole plug-in. Its
@@ -28,11 +29,29 @@ static class DrillholePluginCommand
         var bind = new BindRequest();
         Console.WriteLine($"Bind: success {(await controller.Bind(host, bind, default)).Success}, context {string.Join(", ", bind.ServiceContext.Keys)}");
 
+        // The host keeps its collections (each folder with its collection.xml, here in the project and
+        // in a restore path) and writes their map, keyed by the map id, to the plug-in's database.
+        string restore = Path.Combine(project, "restore");
+        foreach (string folder in new[] { Path.Combine(project, "holes"), Path.Combine(restore, "holes") })
+        {
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "collection.xml"), "<collection/>");
+        }
+        var map = new CollectionData { Collectionid = { new CollectionId { Filename = "holes", Projectfolder = project, Projectid = "example" } } };
+        using (var db = new NpgsqlConnection(connection))
+        {
+            db.Open();
+            using var command = new NpgsqlCommand("insert into data_map (map_id, collection_data) values (@map, @data) on conflict (map_id) do update set collection_data = excluded.collection_data", db);
+            command.Parameters.AddWithValue("map", "map");
+            command.Parameters.AddWithValue("data", map.ToByteArray());
+            command.ExecuteNonQuery();
+        }
+
         string attribute = new Lanbedex.Drillhole.V2.Attribute { Name = "Au" }.ToByteString().ToBase64();
         string datasheet = new DatasheetDefinition { Datasheet = new DataSheet() }.ToByteString().ToBase64();
         var commands = new (string name, string guid, (string, string)[] options)[]
         {
-            ("initialize files", U.SRVCMD_INITIALIZE_FILES, new[] { (U.RESTORE_PATH, project), (U.MAP_ID, "map") }),
+            ("initialize files", U.SRVCMD_INITIALIZE_FILES, new[] { (U.RESTORE_PATH, restore), (U.MAP_ID, "map") }),
             ("input attribute", U.SRVCMD_INPUT_ATTRIBUTE, new[] { (U.NEW_ATTRIBUTE, attribute) }),
             ("input datasheet", U.SRVCMD_INPUT_DATASHEET, new[] { (U.NEW_DATASHEET, datasheet) }),
             ("update attribute", U.SRVCMD_UPDATE_ATTRIBUTE, new[] { (U.NEW_ATTRIBUTE, attribute), (U.ATTRIBUTE_LIST_ID, "1"), (U.ATTRIBUTE_ID, "1") }),
@@ -48,6 +67,7 @@ static class DrillholePluginCommand
                 Datasource = new DatasourceInfo { Connectionstring = connection },
                 ServiceCommand = new ServiceCommand { Guid = guid },
                 ServerCredentials = new ServerCredentials { UserInfo = new UserInfo { UserId = Environment.UserName }, ComputerInfo = new ComputerInfo { ComputerName = Environment.MachineName } } } };
+            request.Processinfo.ServerCredentials.ComputerInfo.Properties[U.MAP_ID] = "map";
             request.Options[U.FILE_NAME] = "holes";
             request.Options[U.PROJECT_FOLDER] = project;
             request.Options[U.PROJECT_ID] = "example";
