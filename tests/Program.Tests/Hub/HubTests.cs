@@ -117,13 +117,12 @@ namespace Program.Tests.Hub
             foreach (var transfer in new[] { provider.GetRequiredService<IBlobTransferService>(), (IBlobTransferService)provider.GetRequiredService<INexusCommsService>() })
             {
                 var blobId = Guid.NewGuid().ToString();
-                var progress = 0;
-                await transfer.PushBlobAsync(blobId, new MemoryStream(data), null, _ => { progress++; return false; });
+                int pushed = 0, pulledChunks = 0;
+                await transfer.PushBlobAsync(blobId, new MemoryStream(data), null, _ => { pushed++; return false; });
                 var pulled = new MemoryStream();
-                await transfer.PullBlobAsync(blobId, pulled, _ => { progress++; return false; });
+                await transfer.PullBlobAsync(blobId, pulled, _ => { pulledChunks++; return false; });
                 Assert.Equal(data, pulled.ToArray());
-                // Only the gRPC transfer reports progress; the REST one never calls the callback.
-                Assert.Equal(transfer is INexusCommsService, progress > 0);
+                Assert.True(pushed > 0 && pulledChunks > 0);
             }
         }
 

@@ -60,13 +60,50 @@ namespace BrabeNix.BlobTransfer
             request.Headers.Add("Nexus-Blobid", blobReference.Id);
             request.Headers.Add("Authorization", "Bearer " + token);
 
-            // The progress callback is accepted but not invoked during the transfer.
-            var response = await HttpClient.SendAsync(request);
+            var response = await HttpClient.SendAsync(request, HttpCompletionOption.ResponseHeadersRead);
 
             // Throws HttpRequestException on a non-success status before anything is written to
             // the target stream.
             response.EnsureSuccessStatusCode();
-            await response.Content.CopyToAsync(targetStream);
+            // Progress is the share of the declared length already written; a true return aborts.
+            await Copy(await response.Content.ReadAsStreamAsync(), targetStream, response.Content.Headers.ContentLength ?? 0, progressCallback);
+        }
+
+        static async Task Copy(Stream source, Stream target, long size, ProgressCallback progressCallback)
+        {
+            var buf = new byte[128 * 1024];
+            long copied = 0;
+            int read;
+            while ((read = await source.ReadAsync(buf, 0, buf.Length)) > 0)
+            {
+                if (progressCallback?.Invoke((double)copied / size) ?? false)
+                {
+                    throw new Exception("Cancelled");
+                }
+
+                await target.WriteAsync(buf, 0, read);
+                copied += read;
+            }
+        }
+
+        /// <summary>
+        /// Request body that reports progress as it is sent.
+        /// </summary>
+        class ProgressContent : StreamContent
+        {
+            readonly Stream _stream;
+            readonly ulong _size;
+            readonly ProgressCallback _progressCallback;
+
+            public ProgressContent(Stream stream, ulong size, ProgressCallback progressCallback) : base(stream)
+            {
+                _stream = stream;
+                _size = size;
+                _progressCallback = progressCallback;
+            }
+
+            protected override Task SerializeToStreamAsync(Stream stream, System.Net.TransportContext context) =>
+                Copy(_stream, stream, (long)_size, _progressCallback);
         }
 
         public async Task PushBlobAsync(string blobId, Stream stream, ulong? size = null, ProgressCallback progressCallback = null)
@@ -86,7 +123,7 @@ namespace BrabeNix.BlobTransfer
             // position.
             request.Headers.Add("Nexus-Content-Length", $"{size}");
             request.Headers.Add("Authorization", "Bearer " + token);
-            request.Content = new StreamContent(stream);
+            request.Content = new ProgressContent(stream, size, progressCallback);
 
             var response = await HttpClient.SendAsync(request);
             response.EnsureSuccessStatusCode();
