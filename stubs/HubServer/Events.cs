@@ -1,6 +1,7 @@
 // Hub stand-in: entity event connections. A connection follows entities and receives their
 // published versions, check-outs and check-ins, and a heartbeat (NoOp, from the connection's own
-// user) on opening and every 30 s.
+// user) on opening and every 30 s. The stream ends after ConnectionLifetimeSeconds (setting, default
+// 600), as a hub drops long-lived streams; the SDK then reconnects.
 using System.Collections.Concurrent;
 using System.Threading.Channels;
 using Google.Protobuf.WellKnownTypes;
@@ -37,7 +38,7 @@ public partial class HubStore
     }
 }
 
-public class EntityConnections(HubStore store) : EntityConnectionService.EntityConnectionServiceBase
+public class EntityConnections(HubStore store, IConfiguration config) : EntityConnectionService.EntityConnectionServiceBase
 {
     private Connection Change(string connectionId, Action<HashSet<string>> change)
     {
@@ -56,9 +57,11 @@ public class EntityConnections(HubStore store) : EntityConnectionService.EntityC
         EntityEvent Heartbeat() => new() { EventMetadata = new EventMetadata { Timestamp = Timestamp.FromDateTime(DateTime.UtcNow), UserId = user }, NoOp = new Empty() };
         connection.Events.Writer.TryWrite(Heartbeat());
         using var timer = new Timer(_ => connection.Events.Writer.TryWrite(Heartbeat()), null, TimeSpan.FromSeconds(30), TimeSpan.FromSeconds(30));
+        using var end = CancellationTokenSource.CreateLinkedTokenSource(context.CancellationToken);
+        end.CancelAfter(TimeSpan.FromSeconds(config.GetValue("ConnectionLifetimeSeconds", 600.0)));
         try
         {
-            await foreach (var entityEvent in connection.Events.Reader.ReadAllAsync(context.CancellationToken))
+            await foreach (var entityEvent in connection.Events.Reader.ReadAllAsync(end.Token))
             {
                 await responseStream.WriteAsync(entityEvent);
             }
