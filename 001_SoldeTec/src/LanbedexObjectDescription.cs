@@ -45,14 +45,10 @@ public static class LanbedexObjectDescription
 	}
 
 	/// <summary>
-	/// DbText type codes are the definition type's values; another code throws.
+	/// DbText type codes are the definition type's values.
 	/// </summary>
 	public static AttributeDefinitionType AttributeTypeFromDbTextType(int dbTextType)
 	{
-		if (!Enum.IsDefined(typeof(AttributeDefinitionType), dbTextType))
-		{
-			throw new ArgumentOutOfRangeException(nameof(dbTextType), dbTextType, "not a DbText type");
-		}
 		return (AttributeDefinitionType)dbTextType;
 	}
 
