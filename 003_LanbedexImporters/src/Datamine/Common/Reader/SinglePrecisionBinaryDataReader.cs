@@ -70,7 +70,10 @@ namespace Lanbedex.Importers.Datamine.Common.Reader
         {
             // The float is widened to double. Unlike the double reader, there is no NaN handling
             // here.
-            if (colDef.Implicit) return colDef.DefaultNumeric;
+            if (colDef.Implicit)
+            {
+                return colDef.DefaultNumeric;
+            }
             return BitConverter.ToSingle(blockBytes, (colDef.Positions[0].RecordPositionID - 1) * BytesPerWord);
         }
         #endregion Methods
