@@ -5,7 +5,7 @@
 //       an AttributeFormatType name; date format: the number of an mmutilities.DateTime kind)
 //   triangulation <id> <name> [<colour> <accuracy> <DTM plane> <validation state> <volume>
 //       <surface area> <plan silhouette area> <xmin> <xmax> <ymin> <ymax> <zmin> <zmax> <extents valid 0/1>]
-//   point <x> <y> <z>  /  triangle <point> <point> <point>  /  value <attribute> <value>
+//   point <x> <y> <z>  /  triangle <point> <point> <point>
 //       of the triangulation above them
 using System;
 using System.Collections.Generic;
@@ -40,7 +40,6 @@ internal sealed class TriangulationData
 	public double[] Properties = new double[14];
 	public List<double[]> Points = new List<double[]>();
 	public List<int[]> Triangles = new List<int[]>();
-	public List<string[]> Values = new List<string[]>();
 
 	/// <summary>A copy; without geometry, its points and triangles are left out.</summary>
 	public TriangulationData Copy(bool geometry) => new TriangulationData
@@ -50,7 +49,6 @@ internal sealed class TriangulationData
 		Properties = (double[])Properties.Clone(),
 		Points = geometry ? Points.Select(p => (double[])p.Clone()).ToList() : new List<double[]>(),
 		Triangles = geometry ? Triangles.Select(t => (int[])t.Clone()).ToList() : new List<int[]>(),
-		Values = Values.ToList(),
 	};
 }
 
@@ -104,9 +102,6 @@ internal sealed class TriStoreData
 			case "triangle":
 				current.Triangles.Add(p.Skip(1).Select(v => int.Parse(v, Inv)).ToArray());
 				break;
-			case "value":
-				current.Values.Add(new[] { p[1], At(2) });
-				break;
 			}
 		}
 		return store;
@@ -125,7 +120,6 @@ internal sealed class TriStoreData
 			lines.Add(string.Join("\t", new[] { "triangulation", t.Id.ToString(Inv), t.Name }.Concat(t.Properties.Select(v => v.ToString(Inv)))));
 			lines.AddRange(t.Points.Select(p => "point\t" + string.Join("\t", p.Select(v => v.ToString(Inv)))));
 			lines.AddRange(t.Triangles.Select(x => "triangle\t" + string.Join("\t", x)));
-			lines.AddRange(t.Values.Select(v => "value\t" + string.Join("\t", v)));
 		}
 		File.WriteAllLines(Path, lines);
 	}
