@@ -14,18 +14,13 @@ public static class Program
         await Build(args).RunAsync();
     }
 
-    /// <summary>
-    /// Builds the stand-in from its arguments: --seed (the seed file), --urls (where it listens),
-    /// and optionally --Certificate:Path and --Certificate:KeyPath (PEM files).
-    /// </summary>
+    /// <summary>Builds the stand-in from its arguments: --seed (the seed file) and --urls (where it listens).</summary>
     public static WebApplication Build(string[] args)
     {
         var builder = WebApplication.CreateBuilder(args);
         var config = builder.Configuration;
         var certs = Path.Combine(AppContext.BaseDirectory, "certs");
-        var certificate = X509Certificate2.CreateFromPemFile(
-            config["Certificate:Path"] ?? Path.Combine(certs, "hub.crt"),
-            config["Certificate:KeyPath"] ?? Path.Combine(certs, "hub.key"));
+        var certificate = X509Certificate2.CreateFromPemFile(Path.Combine(certs, "hub.crt"), Path.Combine(certs, "hub.key"));
         builder.WebHost.ConfigureKestrel(k => k.ConfigureHttpsDefaults(h => h.ServerCertificate = certificate));
 
         var seedFile = config["seed"] ?? throw new ArgumentException("--seed <file> is required");

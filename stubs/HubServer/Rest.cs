@@ -1,4 +1,4 @@
-// Hub stand-in: the blob REST endpoints (upload, download) and the applet pages discovery names.
+// Hub stand-in: the blob REST endpoints (upload, download).
 namespace HubServer;
 
 public static class Rest
@@ -32,7 +32,5 @@ public static class Rest
                 ? Results.Bytes(data, "application/octet-stream")
                 : Results.NotFound();
         });
-        app.MapGet("/applets/{name}/{**rest}", (string name, string rest) =>
-            Results.Text($"<html><body><h1>{name}</h1><p>{rest}</p></body></html>", "text/html"));
     }
 }
