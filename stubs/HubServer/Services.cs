@@ -24,7 +24,7 @@ public class SessionsService(HubStore store) : Sessions.SessionsBase
         {
             if (store.Obtain(new Reference { EntityId = id }) == null)
             {
-                throw new RpcException(new Status(StatusCode.NotFound, $"Unknown entity {id}"));
+                throw SitesService.NotFound(id);
             }
         }
         return Task.FromResult(new OpenResponse { SessionId = Guid.NewGuid().ToString() });
@@ -176,11 +176,7 @@ public class CheckOutsService(HubStore store) : CheckOutService.CheckOutServiceB
 {
     private Dictionary<string, CheckOut> _checkOuts => store.CheckOuts;
 
-    private static string UserOf(ServerCallContext context) => UsersService.IdOf(context);
-
-    private void Notify(string id, string user, Hub.Api.Mm.V1.EntityEvent.EntityEvent entityEvent) => store.Notify(id, user, entityEvent);
-
-    private static Hub.Api.Mm.V1.EntityEvent.EntityEvent.Types.Entity Named(HubStore store, string id) =>
+    private Hub.Api.Mm.V1.EntityEvent.EntityEvent.Types.Entity Named(string id) =>
         new() { EntityId = id, EntityName = store.Obtain(new Reference { EntityId = id })?.Entity.Metadata?.Name ?? "" };
 
     /// <summary>The caller's own check-out may be checked in and published on; another's not.</summary>
@@ -193,7 +189,7 @@ public class CheckOutsService(HubStore store) : CheckOutService.CheckOutServiceB
 
     public override Task<CheckOutEntitiesResponse> CheckOutEntities(CheckOutEntitiesRequest request, ServerCallContext context)
     {
-        var user = UserOf(context);
+        var user = UsersService.IdOf(context);
         var response = new CheckOutEntitiesResponse();
         lock (_checkOuts)
         {
@@ -205,7 +201,7 @@ public class CheckOutsService(HubStore store) : CheckOutService.CheckOutServiceB
                 }
                 _checkOuts[id] = new CheckOut { EntityId = id, UserId = user, Comment = request.Comment, CheckedOutOn = Timestamp.FromDateTime(DateTime.UtcNow) };
                 response.CheckOuts.Add(AsSeenBy(_checkOuts[id], user));
-                Notify(id, user, new() { CheckedOut = new() { Comment = request.Comment, Entities = { Named(store, id) } } });
+                store.Notify(id, user, new() { CheckedOut = new() { Comment = request.Comment, Entities = { Named(id) } } });
             }
         }
         return Task.FromResult(response);
@@ -213,7 +209,7 @@ public class CheckOutsService(HubStore store) : CheckOutService.CheckOutServiceB
 
     public override Task<CheckInEntitiesResponse> CheckInEntities(CheckInEntitiesRequest request, ServerCallContext context)
     {
-        var user = UserOf(context);
+        var user = UsersService.IdOf(context);
         var response = new CheckInEntitiesResponse();
         lock (_checkOuts)
         {
@@ -223,7 +219,7 @@ public class CheckOutsService(HubStore store) : CheckOutService.CheckOutServiceB
                 {
                     _checkOuts.Remove(id);
                     response.EntityIds.Add(id);
-                    Notify(id, user, new() { CheckedIn = new() { Comment = held.Comment, Entities = { Named(store, id) } } });
+                    store.Notify(id, user, new() { CheckedIn = new() { Comment = held.Comment, Entities = { Named(id) } } });
                 }
             }
         }
@@ -232,7 +228,7 @@ public class CheckOutsService(HubStore store) : CheckOutService.CheckOutServiceB
 
     public override Task<GetCheckOutsResponse> GetCheckOuts(GetCheckOutsRequest request, ServerCallContext context)
     {
-        var user = UserOf(context);
+        var user = UsersService.IdOf(context);
         var response = new GetCheckOutsResponse();
         lock (_checkOuts)
         {

@@ -4,18 +4,11 @@ using Grpc.Core.Interceptors;
 
 namespace HubServer;
 
-public class UserInterceptor : Interceptor
+public class UserInterceptor(HubStore store) : Interceptor
 {
-    private readonly HubStore _store;
-
-    public UserInterceptor(HubStore store)
-    {
-        _store = store;
-    }
-
     private void Authorize(ServerCallContext context)
     {
-        var user = _store.UserFromAuthorization(context.RequestHeaders.GetValue("authorization"))
+        var user = store.UserFromAuthorization(context.RequestHeaders.GetValue("authorization"))
             ?? throw new RpcException(new Status(StatusCode.Unauthenticated, "No valid access token"));
         context.UserState["user"] = user;
     }
