@@ -97,7 +97,7 @@ namespace Program.Tests.Drillhole
             Assert.Equal("tester", entry.TransactionId.User);
             Assert.Equal(1L, Sql(db, "select count(*) from \"user\" where user_name = @p0", System.Environment.UserName));
             Assert.Equal(1L, Sql(db, "select count(*) from computer where computer_name = @p0", System.Environment.MachineName));
-            Assert.Equal(1L, Sql(db, "select count(*) from application_version where application_name = @p0", BrabeNix.Common.NexusConstants.CLIENT_SYSTEM));
+            Recorded(db);
         }
 
         [Fact]
