@@ -1,4 +1,5 @@
-// Hub stand-in: the in-memory state (users, entities and their versions, blobs, sessions).
+// Hub stand-in: the in-memory state: users, blobs and check-outs here; entities, event
+// connections and drillhole states in their own files.
 using System.Collections.Concurrent;
 using System.Text;
 using System.Text.Json;
