@@ -94,12 +94,12 @@ namespace Lanbedex.Drillhole.V2
             public static readonly string DATASHEET_LAST_UPDATED = "lastupdated";
 
             /// <summary>
-            /// The folders a collection holds: its change log folder
+            /// The folders a collection holds, relative to it: its change log folder
             /// </summary>
             /// <returns></returns>
             public static string[] collectionSubDirs()
             {
-                return new string[] { (DIRECTORY_CHANGE_LOGS + DIRECTORY_DRILLHOLE_LOGS).TrimStart('\\') };
+                return new string[] { (DIRECTORY_CHANGE_LOGS + DIRECTORY_DRILLHOLE_LOGS).TrimStart('\\').Replace('\\', Path.DirectorySeparatorChar) };
             }
         }
     }

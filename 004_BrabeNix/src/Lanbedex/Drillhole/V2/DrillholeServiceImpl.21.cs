@@ -37,7 +37,7 @@ namespace Lanbedex.Drillhole.V2
                     //Iterate through sub directories and create them in the new directory
                     foreach (string subDir in subDirs)
                     {
-                        string subDirPath = Path.Combine(fullPath, subDir.Replace('\\', Path.DirectorySeparatorChar));
+                        string subDirPath = Path.Combine(fullPath, subDir);
                         Directory.CreateDirectory(subDirPath);
                     }
 

@@ -193,7 +193,7 @@ namespace Lanbedex.Drillhole.V2
                 string path = Path.Combine(data_collection.Collectionid.Projectfolder, data_collection.Collectionid.Filename);
                 foreach (string sub_dir in DrillholeConstants.collectionSubDirs())
                 {
-                    Directory.CreateDirectory(Path.Combine(path, sub_dir.Replace('\\', Path.DirectorySeparatorChar)));
+                    Directory.CreateDirectory(Path.Combine(path, sub_dir));
                 }
 
                 File.WriteAllText(Path.Combine(path, DrillholeUtils.JSON_ATTRIBUTE_PATH.TrimStart('\\')), JsonConvert.SerializeObject(data_collection.Attributecollection));
