@@ -9,13 +9,5 @@ namespace Lanbedex.Drillhole.V2
     public partial class Javelin_Client_Context : DbContext
     {
         private NpgsqlConnection connection_ = default;
-
-        protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
-        {
-            if (!optionsBuilder.IsConfigured)
-            {
-                optionsBuilder.UseNpgsql(connection_);
-            }
-        }
     }
 }
