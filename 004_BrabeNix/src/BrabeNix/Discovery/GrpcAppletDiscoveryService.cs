@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -33,12 +32,6 @@ namespace BrabeNix.Discovery
         /// </summary>
         public async Task<Dictionary<string, string>> DiscoverAppletsAsync(bool allowManualLogin)
         {
-            var url = _discoveryConfiguration.DiscoveryUrl;
-            if (string.IsNullOrWhiteSpace(url))
-            {
-                throw new InvalidOperationException("No discovery address is set for this environment");
-            }
-
             var callCredentials = CallCredentials.FromInterceptor(async (context, metadata) =>
             {
                 var token = await _authenticationService.GetAccessTokenAsync(allowManualLogin);
@@ -48,7 +41,7 @@ namespace BrabeNix.Discovery
                 }
             });
 
-            using (var channel = GrpcChannel.ForAddress(url, new GrpcChannelOptions
+            using (var channel = GrpcChannel.ForAddress(_discoveryConfiguration.DiscoveryUrl, new GrpcChannelOptions
                    {
                        Credentials = ChannelCredentials.Create(ChannelCredentials.SecureSsl, callCredentials)
                    }))
