@@ -40,11 +40,6 @@ namespace BrabeNix.Common.DependencyInjection
             where TService : class
             where TDefault : TService, new()
         {
-            var descriptor = services.LastOrDefault(d => d.ServiceType == typeof(TService));
-            if (descriptor == null)
-                return new TDefault();
-            if (descriptor.ImplementationInstance != null)
-                return (TService)descriptor.ImplementationInstance;
             using (var provider = services.BuildServiceProvider())
                 return provider.GetService<TService>() ?? new TDefault();
         }
