@@ -33,14 +33,14 @@ namespace BrabeNix.Authentication.StandIn
 			return Task.CompletedTask;
 		}
 
-		public async Task<bool> LoginAsync(bool allowManualLogin = true, CancellationToken? cancellationToken = null)
+		public Task<bool> LoginAsync(bool allowManualLogin = true, CancellationToken? cancellationToken = null)
 		{
 			// Without a prompt there is no cached account to sign in silently.
 			if (!SignedIn && allowManualLogin)
 			{
 				SetStatus(new AuthenticationStatus(DateTimeOffset.UtcNow, true, _settings.UserId, _settings.Username), true);
 			}
-			return await Task.FromResult(SignedIn);
+			return Task.FromResult(SignedIn);
 		}
 
 		public Task LogoutAsync()
