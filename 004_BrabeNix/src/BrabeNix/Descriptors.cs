@@ -28,8 +28,6 @@ namespace BrabeNix
         public string Description { get; }
         public string VersionId { get; }
         public string BranchId { get; }
-
-        public override string ToString() => Name;
     }
 
     public class TenancyDescriptor : NexusObjectDescriptor
