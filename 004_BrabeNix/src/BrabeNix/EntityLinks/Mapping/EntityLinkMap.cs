@@ -14,13 +14,9 @@ namespace BrabeNix.EntityLinks.Mapping
         {
             builder.ToTable("EntityLinks");
             builder.HasKey(o => o.ProjectPath);
-            builder.Property(o => o.CommonVersionInfo).HasConversion(v => ToJson(v), s => FromJson<VersionInfo>(s));
-            builder.Property(o => o.RemoteVersionInfo).HasConversion(v => ToJson(v), s => FromJson<VersionInfo>(s));
-            builder.Property(o => o.ProjectEntryObjectInfo).HasConversion(v => ToJson(v), s => FromJson<ObjectInfo>(s));
+            builder.Property(o => o.CommonVersionInfo).HasConversion(v => JsonConvert.SerializeObject(v), s => JsonConvert.DeserializeObject<VersionInfo>(s));
+            builder.Property(o => o.RemoteVersionInfo).HasConversion(v => JsonConvert.SerializeObject(v), s => JsonConvert.DeserializeObject<VersionInfo>(s));
+            builder.Property(o => o.ProjectEntryObjectInfo).HasConversion(v => JsonConvert.SerializeObject(v), s => JsonConvert.DeserializeObject<ObjectInfo>(s));
         }
-
-        private static string ToJson(object value) => value == null ? null : JsonConvert.SerializeObject(value);
-
-        private static T FromJson<T>(string json) => json == null ? default : JsonConvert.DeserializeObject<T>(json);
     }
 }
