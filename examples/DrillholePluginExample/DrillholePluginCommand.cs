@@ -3,6 +3,7 @@ using BrabeNix.Discovery;
 using Google.Protobuf;
 using Lanbedex.Drillhole.V2;
 using Npgsql;
+using System.Xml.Linq;
 using U = Lanbedex.Drillhole.V2.DrillholeServiceImpl.DrillholeUtils;
 
 // drillhole-plugin <project folder>: the host's part for the server-side drillhole plug-in. Its
@@ -29,13 +30,15 @@ static class DrillholePluginCommand
         var bind = new BindRequest();
         Console.WriteLine($"Bind: success {(await controller.Bind(host, bind, default)).Success}, context {string.Join(", ", bind.ServiceContext.Keys)}");
 
-        // The host keeps its collections (each folder with its collection.xml, here in the project and
-        // in a restore path) and writes their map, keyed by the map id, to the plug-in's database.
+        // The host keeps its collections (each folder with its collection.xml naming its project folder
+        // and file name, here in the project and copied to a restore path) and writes their map, keyed
+        // by the map id, to the plug-in's database.
         string restore = Path.Combine(project, "restore");
+        string xml = new XElement("collection", new XAttribute("projectfolder", project), new XAttribute("filename", "holes")).ToString();
         foreach (string folder in new[] { Path.Combine(project, "holes"), Path.Combine(restore, "holes") })
         {
             Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "collection.xml"), "<collection/>");
+            File.WriteAllText(Path.Combine(folder, "collection.xml"), xml);
         }
         var map = new CollectionData { Collectionid = { new CollectionId { Filename = "holes", Projectfolder = project, Projectid = "example" } } };
         using (var db = new NpgsqlConnection(connection))

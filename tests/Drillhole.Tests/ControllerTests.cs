@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using BrabeNix.Abstractions;
 using BrabeNix.Discovery;
 using Google.Protobuf;
@@ -177,14 +178,18 @@ namespace Program.Tests.Drillhole
         {
             using var db = Map();
             var restore = Path.Combine(project, "restore");
+            // the collection names its own project folder and file name; the restore path holds a copy
+            var xml = new XElement("collection", new XAttribute("projectfolder", project), new XAttribute("filename", "holes")).ToString();
             foreach (var folder in new[] { Path.Combine(project, "holes"), Path.Combine(restore, "holes") })
             {
                 Directory.CreateDirectory(folder);
-                File.WriteAllText(Path.Combine(folder, "collection.xml"), "<collection/>");
+                File.WriteAllText(Path.Combine(folder, "collection.xml"), xml);
             }
             Assert.True(Run(U.SRVCMD_INITIALIZE_FILES, (U.RESTORE_PATH, restore), (U.MAP_ID, MapId)).Success);
             Assert.Empty(Log());
             Recorded(db);
+            Assert.Equal(restore, (string)XElement.Load(Path.Combine(restore, "holes", "collection.xml")).Attribute("projectfolder"));
+            Assert.Equal(xml, File.ReadAllText(Path.Combine(project, "holes", "collection.xml")));
 
             // the collection in both folders is read from each: one without its collection.xml fails the command
             File.Delete(Path.Combine(restore, "holes", "collection.xml"));

@@ -30,6 +30,16 @@ namespace Lanbedex.Drillhole.V2
                 /// </summary>
                 protected bool create_= false;
 
+                /// <summary>
+                /// Document read by Load
+                /// </summary>
+                protected XDocument document_ = default;
+
+                /// <summary>
+                /// Path the document was read from
+                /// </summary>
+                protected string document_path_ = default;
+
                 public bool Open(string path_, bool create_directory_if_doesnt_exist_)
                 {
                     //if we cannot create the directory path, the failure is fatal
@@ -104,6 +114,8 @@ namespace Lanbedex.Drillhole.V2
                 public bool Load(string path_)
                 {
                     XDocument doc = XDocument.Load(path_);
+                    document_ = doc;
+                    document_path_ = path_;
 
                     //this is the id change - the dynamicall load of drillholes
                     foreach (XElement xelem in doc.Root.Elements("Drillholes"))
@@ -146,22 +158,23 @@ namespace Lanbedex.Drillhole.V2
 
                 public string getGuestProjectFolder()
                 {
-                    return "test";
+                    return (string)document_.Root.Attribute("projectfolder") ?? "";
                 }
 
                 public string getGuestFileName()
                 {
-                    return "test";
+                    return (string)document_.Root.Attribute("filename") ?? "";
                 }
 
                 public bool setHostProjectFolder(string path_)
                 {
+                    document_.Root.SetAttributeValue("projectfolder", path_);
                     return true;
                 }
 
                 public void saveXmlFile()
                 {
-
+                    document_.Save(document_path_);
                 }
             }
         }

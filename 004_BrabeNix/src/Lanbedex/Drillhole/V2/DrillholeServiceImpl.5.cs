@@ -48,7 +48,7 @@ namespace Lanbedex.Drillhole.V2
                         xmlFileReader.Load(file);
 
                         string newPath = mapdir;
-                        string currentPath = xmlFileReader.getGuestProjectFolder() + @"\" + xmlFileReader.getGuestFileName();
+                        string currentPath = Path.Combine(xmlFileReader.getGuestProjectFolder(), xmlFileReader.getGuestFileName());
 
                         // if the file is in the restore path, leave it alone
                         if (newPath != currentPath)
