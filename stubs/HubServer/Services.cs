@@ -264,8 +264,10 @@ public class PermissionsService(HubStore store) : Permissions.PermissionsBase
             Privilege = System.Enum.Parse<Permission.Types.Privilege>(g.Privilege, true),
         });
 
+    // A tenant administrator holds every privilege on every object; anyone else what the seed grants.
     private bool Allowed(Permission p) =>
-        Held(p.Subject?.UserId?.Id).Any(h => h.Object.ObjectId == p.Object?.ObjectId && h.Privilege == p.Privilege);
+        (store.Users.TryGetValue(p.Subject?.UserId?.Id ?? "", out var user) && System.Enum.Parse<RoleType>(user.Role, true) == RoleType.TenantAdmin)
+        || Held(p.Subject?.UserId?.Id).Any(h => h.Object.ObjectId == p.Object?.ObjectId && h.Privilege == p.Privilege);
 
     public override Task<BoolValue> Check(Permission request, ServerCallContext context)
     {

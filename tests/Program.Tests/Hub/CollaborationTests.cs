@@ -52,6 +52,7 @@ namespace Program.Tests.Hub
                 Assert.True(results[project].HasNoPermissions);
             }
             Assert.True((await sdk.GetObjectsPermissionsAsync(new[] { project }, Admin))[project].HasFullAccess);
+            Assert.True(await sdk.CheckObjectPermissionAsync(project, Privilege.Delete, Admin));
         }
 
         [Fact]
