@@ -121,10 +121,10 @@ namespace Lanbedex.Importers.Common.Misc
                 generator.Emit(OpCodes.Ldarg_0);
                 if (typeof(T) != typeof(long))
                 {
-                    // Conv_I8 sign-extends signed inputs and zero-extends unsigned 32-bit ones;
+                    // Conv_I8 sign-extends signed inputs and Conv_U8 zero-extends unsigned 32-bit ones;
                     // floating inputs are truncated toward zero. No overflow check is made, so
                     // out-of-range values give no exception.
-                    generator.Emit(OpCodes.Conv_I8);
+                    generator.Emit(typeof(T) == typeof(uint) ? OpCodes.Conv_U8 : OpCodes.Conv_I8);
                 }
                 generator.Emit(OpCodes.Ret);
                 // ReSharper disable once ExceptionNotDocumented
