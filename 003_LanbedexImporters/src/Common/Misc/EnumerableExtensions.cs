@@ -181,7 +181,7 @@ internal static class EnumerableExtensions
     }
 
     /// <summary>
-    /// Replaces the held item only when CompareTo returns exactly dir. Ties keep the earlier item,
+    /// Replaces the held item only when the sign of CompareTo equals dir. Ties keep the earlier item,
     /// and initialValue must be beyond every real rank or nothing is picked.
     /// </summary>
     private static T CompareItemOrDefault<T, TRank>(
@@ -199,9 +199,9 @@ internal static class EnumerableExtensions
         {
             var rank = rankSelector(current);
 
-            // This relies on CompareTo returning exactly -1 or +1; an implementation that returns
-            // other magnitudes never matches.
-            if (rank.CompareTo(value) == dir)
+            // Only the sign of CompareTo is used, so implementations that return other magnitudes
+            // still match.
+            if (Math.Sign(rank.CompareTo(value)) == dir)
             {
                 item = current;
                 value = rank;
