@@ -23,12 +23,14 @@ public class DatamineTests
     static readonly object[][] Blocks =
         { new object[] { 102.5, 202.5, 302.5, 1.5, "ORE", 0.0 }, new object[] { 107.5, 202.5, 302.5, double.NaN, "", 1.0 } };
 
-    // Page 0: description, precision check word, counts, 7-word column definitions; records
-    // from page 1. A word is 4 bytes (float) or 8 (double, text in the first halves).
+    // Page 0: description, precision check word, counts, 7-word column definitions (68 from word
+    // 28, then 72 per page from word 0); records from the next page. A word is 4 bytes (float) or
+    // 8 (double, text in the first halves).
     static byte[] Dm(bool dbl, Col[] cols, object[][] records)
     {
-        int w = dbl ? 8 : 4, wpr = cols.Count(c => c.Pos > 0);
-        var bytes = new byte[2 * 512 * w];
+        int Def(int c) => c < 68 ? 28 + 7 * c : 512 * (1 + (c - 68) / 72) + (c - 68) % 72 * 7;
+        int w = dbl ? 8 : 4, wpr = cols.Count(c => c.Pos > 0), data = (Def(cols.Length - 1) / 512 + 1) * 512;
+        var bytes = new byte[(data + 512) * w];
         void Put(int word, object v, int n = 1)
         {
             if (v is double d)
@@ -39,14 +41,14 @@ public class DatamineTests
         }
         Put(4, "test model", 16);
         Put(24, dbl ? 456789.0 : 987654.0);
-        Put(25, (double)cols.Length); Put(26, 2.0); Put(27, (double)records.Length);
+        Put(25, (double)cols.Length); Put(26, data / 512 + 1.0); Put(27, (double)records.Length);
         for (int c = 0; c < cols.Length; c++)
         {
-            int at = 28 + 7 * c;
+            int at = Def(c);
             Put(at, cols[c].Name, 2); Put(at + 2, cols[c].Default is string ? "A" : "N");
             Put(at + 3, (double)cols[c].Pos); Put(at + 4, 1.0); Put(at + 5, ""); Put(at + 6, cols[c].Default);
             for (int r = 0; r < records.Length && cols[c].Pos > 0; r++)
-                Put(512 + r * wpr + cols[c].Pos - 1, cols[c].Pos <= records[r].Length ? records[r][cols[c].Pos - 1] : 0.0);
+                Put(data + r * wpr + cols[c].Pos - 1, cols[c].Pos <= records[r].Length ? records[r][cols[c].Pos - 1] : 0.0);
         }
         return bytes;
     }
@@ -71,6 +73,13 @@ public class DatamineTests
         Assert.Equal((107.5, 1.0), (p.CurrentBlock.Centroid.X, one.V[14]));
         Assert.False(p.LoadBlock(2, one));
         Assert.False(p.LoadBlock(-1, one));
+
+        // 70 columns: definitions spill onto page 1, so records start on page 2.
+        var wide = Grid.Concat(Enumerable.Range(0, 55).Select(i => new Col("P" + i, 0, 0.0))).ToArray();
+        using var w = new DatamineBlockProvider(new DatamineBlockProviderSettings(), new MemoryStream(Dm(false, wide, Blocks)));
+        Assert.True(w.Open());
+        Assert.Equal(2, w.BlockCount);
+        Assert.Equal((102.5, 202.5, 302.5), Cols.At(Cols.ReadAll(w)[0].B));
     }
 
     [Fact]

@@ -67,8 +67,8 @@ namespace Lanbedex.Importers.Datamine.Common.Reader
         internal abstract double ReadNumericField(ColumnComposite colDef, byte[] blockBytes);
 
         /// <summary>
-        /// Data pages begin after the page that holds column definition WordsPerRecord-1. Example:
-        /// 10 words per record puts definition 9 at page 0, so data starts at page 1.
+        /// Data pages begin after the page that holds column definition NumColumns-1. Example:
+        /// 10 columns puts definition 9 at page 0, so data starts at page 1.
         /// </summary>
         protected int CalculateDataStartPage()
         {
@@ -77,7 +77,7 @@ namespace Lanbedex.Importers.Datamine.Common.Reader
                 throw new Exception("Too few columns per record!");
             }
 
-            int lastWordId = WordsPerRecord - 1;
+            int lastWordId = NumColumns - 1;
             var (page, _) = CalculateColumnDefinitionPosition(lastWordId);
             return page + 1;
         }
