@@ -25,9 +25,9 @@ public sealed class LanbedexBlockProvider : IBlockProvider<LanbedexBlockProvider
         // columns can be used.
         if (!settings.FieldDefinitionsOnly)
         {
-            // Y is passed first here but X is passed first in Open. Keep the order that matches
+            // X is passed first, as in Open. Keep the order that matches
             // the SetCoordFieldNames signature.
-            BlockModelWrapper.SetCoordFieldNames(settings.FieldYName, settings.FieldXName, settings.FieldZName);
+            BlockModelWrapper.SetCoordFieldNames(settings.FieldXName, settings.FieldYName, settings.FieldZName);
             BlockModelWrapper.HalfOpen();
         }
 
@@ -123,7 +123,7 @@ public sealed class LanbedexBlockProvider : IBlockProvider<LanbedexBlockProvider
             switch (Properties.Columns[col].Attribute)
             {
                 // Every numeric type, including long, is handed to the reader as a double. Long
-                // values go through GetFieldInt, so they are limited to what that call returns.
+                // values go through GetFieldDouble, so they are not limited to 32-bit range.
                 case NumericLanbedexAttribute<double> numericDbl:
                     columnReader.ReadDouble(col, BlockModelWrapper.GetFieldDouble(numericDbl.Index, Settings.InvalidValueFloat));
                     break;
@@ -142,7 +142,7 @@ public sealed class LanbedexBlockProvider : IBlockProvider<LanbedexBlockProvider
                     columnReader.ReadString(col, val);
                     break;
                 case NumericLanbedexAttribute<long> numericLong:
-                    columnReader.ReadDouble(col, BlockModelWrapper.GetFieldInt(numericLong.Index, Settings.InvalidValueInt));
+                    columnReader.ReadDouble(col, BlockModelWrapper.GetFieldDouble(numericLong.Index, Settings.InvalidValueInt));
                     break;
                 // Boolean columns reach this branch and throw, even though columns can report
                 // IsBoolean.
