@@ -12,18 +12,19 @@ public class MineSightTests
     static int SixBit(string name) => name.PadRight(5).Aggregate(0, (w, c) => (w << 6) | (c - 32));
 
     // PCF: description, the grid floats, 32 bytes, then 40-byte records from byte 176: a marker
-    // record, the model record 24 bytes into it (naming the BMF in its spare tail), the fields
-    // AU (low 16 bits) and CU (high 16 bits) of word 1.
-    static byte[] Pcf(string bmfName, int words = 1, int mask = 0xFFFF) => new Bin(false).Text("test model", 80)
-        .F(100).F(120).F(10).F(2).F(200).F(210).F(10).F(1).F(300).F(310).F(10).F(1).Z(48)
-        .Text("INITIALIZED", 24).I(0).I(words).I(2).I(0).I(0).I(1).Text(bmfName, 16)
+    // record, the model record 24 bytes into it (naming the BMF in its spare tail; a complex model,
+    // level 3, gives the words of each level's pointer table), the fields AU (low 16 bits) and CU
+    // (high 16 bits) of word 1.
+    static byte[] Pcf(string bmfName, int words = 1, int mask = 0xFFFF, int slab = 0, int ny = 1) => new Bin(false).Text("test model", 80)
+        .F(100).F(120).F(10).F(2).F(200).F(200 + 10 * ny).F(10).F(ny).F(300).F(310).F(10).F(1).Z(48)
+        .Text("INITIALIZED", 24).I(slab).I(words).I(2).I(0).I(0).I(slab > 0 ? 3 : 1).Text(bmfName, 16)
         .I(SixBit("AU")).F(0).F(10).F(0.01f).I(16 | 1 << 12).Z(12).I(mask).Z(4)
         .I(SixBit("CU")).F(0).F(10).F(0.1f).I(16 | 1 << 12).Z(12).I(unchecked((int)0xFFFF0000)).Z(4).Bytes;
 
     // Two blocks, one word each.
     static readonly byte[] Bmf = new Bin(false).I(152 | 12 << 16).I(0 | 22 << 16).Bytes;
 
-    static MineSightBlockProvider Open(byte[] pcf, byte[] bmf, int cx = 2)
+    static MineSightBlockProvider Open(byte[] pcf, byte[] bmf, int cx = 2, bool sub = true)
     {
         var dir = Path.GetDirectoryName(Cols.TempFile("x"));
         var s = new MineSightBlockProviderSettings
@@ -42,6 +43,7 @@ public class MineSightTests
         cmd.Parameters.AddWithValue("$cx", cx);
         cmd.Parameters.AddWithValue("$data", BitConverter.GetBytes(4 | 202 << 3 | (4 | 302 << 3) << 13));
         cmd.ExecuteNonQuery();
+        if (!sub) s.FilePathSubBlock = null;
         return new MineSightBlockProvider(s);
     }
 
@@ -63,6 +65,11 @@ public class MineSightTests
         Assert.Equal((10.0, 90.0), (blocks[8].B.Width, blocks[8].B.RotationZ));
         Assert.Equal(new object[] { double.NaN, 2.0 }, blocks[8].V);   // codes 0 and 1 are the null value
         Assert.Throws<NotSupportedException>(() => p.LoadBlock(0, new Cols()));
+
+        // Complex: pointer table of rows 0 (empty) and 1 (run at word 2); the run is X 0, 1 block.
+        using var c = Open(Pcf("m15.dat", slab: 2, ny: 2), new Bin(false).I(0).I(2).I(1 << 16).I(152 | 12 << 16).Bytes, sub: false);
+        Assert.True(c.Open());
+        Assert.Equal((105.0, 215.0, 305.0), Cols.At(Assert.Single(Cols.ReadAll(c)).B));
     }
 
     [Fact]

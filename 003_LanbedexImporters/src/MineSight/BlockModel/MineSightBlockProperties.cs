@@ -392,6 +392,7 @@ namespace Lanbedex.Importers.MineSight.BlockModel
                 for (uint zz = 0; zz < NumBlocksZ; zz++)
                 {
                     var prs = new List<long>();
+                    var rowIndices = new List<int>();
 
                     // Levels are laid out as consecutive slabs, so level zz starts at zz times the
                     // slab size.
@@ -404,6 +405,7 @@ namespace Lanbedex.Importers.MineSight.BlockModel
                         if (pNa != 0)
                         {
                             prs.Add(pNa);
+                            rowIndices.Add(nn);
                         }
                     }
 
@@ -415,9 +417,9 @@ namespace Lanbedex.Importers.MineSight.BlockModel
                         ushort xCoord = reader.ReadUInt16();
                         ushort nRows = reader.ReadUInt16();
 
-                        // The run's Y is its position among the non-empty pointers, and its start
+                        // The run's Y is its row index in the pointer table, and its start
                         // ID is the running total of blocks before it.
-                        MineSightBlockDataSet ds = new MineSightBlockDataSet(ptr, prevDataCount, nRows, xCoord, (uint)nn, zz);
+                        MineSightBlockDataSet ds = new MineSightBlockDataSet(ptr, prevDataCount, nRows, xCoord, (uint)rowIndices[nn], zz);
 
                         prevDataCount += nRows;
 
