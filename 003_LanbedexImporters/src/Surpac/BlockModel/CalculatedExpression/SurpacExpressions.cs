@@ -249,9 +249,9 @@ public abstract class SurpacExpression
 
     /// <summary>
     /// Scans the formula and rejects it if any identifier is not in the set, if it contains
-    /// non-ASCII characters or \ @ $ #, or if a quoted literal is left unterminated. Quoted text is
-    /// skipped, and number literals, including exponents, are consumed so their digits are not read
-    /// as identifiers.
+    /// non-ASCII characters, \ @ $ #, the comment markers /* and // or three quotes (a raw string),
+    /// or if a quoted literal is left unterminated. Quoted text is skipped, and number literals,
+    /// including exponents, are consumed so their digits are not read as identifiers.
     /// </summary>
     private static bool IsSupportedExpression(string expression, ISet<string> names)
     {
@@ -261,6 +261,11 @@ public abstract class SurpacExpression
             var c = expression[i];
             if (c == '"' || c == '\'')
             {
+                if (c == '"' && i + 2 < expression.Length && expression[i + 1] == '"' && expression[i + 2] == '"')
+                {
+                    return false;
+                }
+
                 i++;
                 while (i < expression.Length && expression[i] != c)
                 {
@@ -276,7 +281,8 @@ public abstract class SurpacExpression
 
                 i++;
             }
-            else if (c > '\u007f' || c == '\\' || c == '@' || c == '$' || c == '#')
+            else if (c > '\u007f' || c == '\\' || c == '@' || c == '$' || c == '#' ||
+                     (c == '/' && i + 1 < expression.Length && (expression[i + 1] == '*' || expression[i + 1] == '/')))
             {
                 return false;
             }
@@ -642,7 +648,7 @@ public struct SurpacResult : IEquatable<SurpacResult>
         Type = SurpacResultType.String;
         Numeric = 0;
         // Text is always stored in lowercase, matching the lowercased formulas.
-        Text = s.ToLowerInvariant();
+        Text = s?.ToLowerInvariant();
     }
 
     public static SurpacResult ConvertFrom(object o) => o switch
