@@ -207,16 +207,47 @@ namespace Lanbedex.Importers.Surpac.BlockModel
                 return false;
             }
 
-            // With readValues false, the values are not consumed here, so the position only
-            // advances by the block key.
+            // With readValues false, the stored values are skipped without being passed on, so
+            // the position still advances past the whole block.
             if (readValues)
             {
                 blockRecord = GetBlockRecord(centroid, blockSize);
                 GetColumnValues(columnReader, centroid, blockSize);
             }
             else
+            {
                 blockRecord = default;
+                SkipColumnValues();
+            }
             return true;
+        }
+
+
+        private void SkipColumnValues()
+        {
+            foreach (SurpacAttribute def in Attributes)
+            {
+                if (def.Calculated)
+                    continue;
+                switch (def.AttributeType)
+                {
+                    case SurpacAttributeType.Alphanumeric:
+                        if (BinaryReader.ReadInt32BE() < 0)
+                            BinaryReader.BaseStream.ReadNullTerminatedString();
+                        break;
+                    case SurpacAttributeType.Double:
+                        BinaryReader.ReadDoubleBE();
+                        break;
+                    case SurpacAttributeType.Float:
+                        BinaryReader.ReadSingleBE();
+                        break;
+                    case SurpacAttributeType.Int:
+                        BinaryReader.ReadInt32BE();
+                        break;
+                    default:
+                        throw new InvalidEnumArgumentException();
+                }
+            }
         }
 
 
