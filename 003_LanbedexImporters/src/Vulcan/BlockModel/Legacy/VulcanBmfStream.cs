@@ -59,8 +59,7 @@ namespace Lanbedex.Importers.Vulcan.BlockModel.Legacy
             }
 
             // A streamLength of 0 means the length is worked out from the last mapped page.
-            // DetermineStreamLength calls Max on the page offsets, which throws when no page is
-            // mapped.
+            // DetermineStreamLength gives a length of 0 when no page is mapped.
             if (streamLength == 0)
             {
                 DetermineStreamLength();
@@ -210,6 +209,11 @@ namespace Lanbedex.Importers.Vulcan.BlockModel.Legacy
 
         private void DetermineStreamLength()
         {
+            if (_pageOffsets.Count == 0)
+            {
+                _length = 0L;
+                return;
+            }
             long pageNum = _pageOffsets.Keys.Max();
             BMFPage page = _reader.GetPage(_pageOffsets[pageNum]);
             // A data length of 0 in the final page is taken to mean the page is full.
