@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System;
 using System.IO;
+using System.Globalization;
 using Lanbedex.Importers.Common.BlockModel;
 using Lanbedex.Importers.Common.Geometry;
 
@@ -119,8 +120,8 @@ internal class VulcanLegacyReader : VulcanBlockReaderBase
             case VulcanDataType.Double:
             case VulcanDataType.Float:
                 {
-                    var def = Double.TryParse(geomVar.Default, out var defDoubleValue) ? defDoubleValue : 0.0;
-                    var glb = Double.TryParse(geomVar.Global, out var glbDoubleValue) ? glbDoubleValue : def;
+                    var def = Double.TryParse(geomVar.Default, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var defDoubleValue) ? defDoubleValue : 0.0;
+                    var glb = Double.TryParse(geomVar.Global, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var glbDoubleValue) ? glbDoubleValue : def;
                     return new VulcanBmfStream<T1>(
                         this,
                         (Int64)geomVar.Location,
@@ -135,8 +136,8 @@ internal class VulcanLegacyReader : VulcanBlockReaderBase
             case VulcanDataType.Short:
             case VulcanDataType.Byte:
                 {
-                    var def = Decimal.TryParse(geomVar.Default, out var defDecValue) ? defDecValue : Decimal.Zero;
-                    var glb = Decimal.TryParse(geomVar.Global, out var glbDecValue) ? glbDecValue : def;
+                    var def = Decimal.TryParse(geomVar.Default, NumberStyles.Number, CultureInfo.InvariantCulture, out var defDecValue) ? defDecValue : Decimal.Zero;
+                    var glb = Decimal.TryParse(geomVar.Global, NumberStyles.Number, CultureInfo.InvariantCulture, out var glbDecValue) ? glbDecValue : def;
 
                     return new VulcanBmfStream<T1>(
                         this,
