@@ -12,9 +12,11 @@ namespace Lanbedex.Importers.Vulcan.BlockModel;
 public class VulcanBlockProvider : IBlockProvider<VulcanBlockProviderSettings> {
 
     public VulcanBlockProvider(string fileName, VulcanBlockProviderSettings settings) {
+        Settings = settings;
         Reader = VulcanBlockReaderFactory.CreateVulcanReader(fileName, settings.DoCorruptCheck);
     }
     public VulcanBlockProvider(Stream stream, VulcanBlockProviderSettings settings, bool closeStreamOnDispose = true) {
+        Settings = settings;
         Reader = VulcanBlockReaderFactory.CreateVulcanReader(stream, closeStreamOnDispose, settings.DoCorruptCheck);
     }
 
