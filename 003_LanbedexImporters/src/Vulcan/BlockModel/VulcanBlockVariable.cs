@@ -15,11 +15,12 @@ public abstract class VulcanBlockVariable : IBlockColumn {
     public string? ColumnName { get; internal set; }
 
     /// <summary>
-    /// Short and NamedByte are not counted as numeric here.
+    /// NamedByte is not counted as numeric here.
     /// </summary>
     public bool IsNumeric => Type == VulcanDataType.Float
         || Type == VulcanDataType.Double
         || Type == VulcanDataType.Byte
+        || Type == VulcanDataType.Short
         || Type == VulcanDataType.Int
         || Type == VulcanDataType.Longlong
         || Type == VulcanDataType.NamedInt
