@@ -186,7 +186,7 @@ namespace BrabeNix
             // against a session that is being removed.
             await _nexusCommsService.DisconnectAsync(false);
             
-            EntityLinkService?.Clear();
+            _entityLinkService?.Clear();
 
             await _sessionService.ClearAsync();
             FireNexusChangedEvent();
