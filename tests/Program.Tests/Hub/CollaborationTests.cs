@@ -216,7 +216,7 @@ namespace Program.Tests.Hub
             // Another user's check-out can be neither checked in nor taken over.
             await pb.GetRequiredService<ICheckOutService>().CheckOutEntityAsync(folder, "mine");
             var checkOuts = pa.GetRequiredService<ICheckOutService>();
-            Assert.Equal(Guid.Empty, await checkOuts.CheckInEntityAsync(folder));
+            Assert.Null(await checkOuts.CheckInEntityAsync(folder));
             Assert.Null(await checkOuts.CheckOutEntityAsync(folder, "take"));
 
             // A collection with no holes arrives as a collar sheet with its header only.

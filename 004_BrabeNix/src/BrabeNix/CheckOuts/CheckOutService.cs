@@ -87,9 +87,9 @@ namespace BrabeNix.CheckOuts
         public async Task<Guid?> CheckInEntityAsync(Guid entityId)
         {
             var checkInIds = await CheckInEntitiesAsync(new[] { entityId });
-            // An empty result gives default(Guid), Guid.Empty, not null, because FirstOrDefault
-            // runs on Guid before lifting to Guid?.
-            return checkInIds?.FirstOrDefault();
+            // An empty result gives null, because the ids are lifted to Guid? before
+            // FirstOrDefault runs.
+            return checkInIds?.Cast<Guid?>().FirstOrDefault();
         }
 
         public async Task<IEnumerable<CheckOutInfo>> GetCheckOutInfosAsync(IEnumerable<Guid> entityIds)
