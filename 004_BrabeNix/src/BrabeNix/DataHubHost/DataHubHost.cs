@@ -278,7 +278,7 @@ namespace BrabeNix.DataHubHost
                         RequestedReference = trackedReference
                     },
                     LastWriteTime = Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(
-                        entry.ObjectInfo.LastModified.DateTime.ToUniversalTime()),
+                        entry.ObjectInfo.LastModified.UtcDateTime),
                     OnDiskSize = entry.ObjectInfo.Size
                 });
             }
