@@ -223,6 +223,15 @@ public class SdkTests : IDisposable
         Assert.Equal(new[] { "INTERVAL", "SURVEY" }, structure.DataSheetDefinitions.Select(d => d.Name).OrderBy(n => n));
         Assert.Equal(2, holes.Count);
         Assert.Equal("c1", entity.Dataset.Obj.Unpack<Dataset>().CollectionId.Id);
+
+        // Numeric hole ids still pick each hole's own survey rows.
+        WriteWorkbook("ids.xlsx", ("COLLAR", new[] { new object[] { "HOLE", "EASTING", "NORTHING", "ELEVATION", "END_DEPTH" },
+                new object[] { 1.0, 100.0, 200.0, 10.0, 50.0 }, new object[] { 2.0, 110.0, 210.0, 12.0, 40.0 } }),
+            ("SURVEY", new[] { new object[] { "HOLE", "DEPTH", "DIRECTION", "INCLINATION" }, new object[] { 1.0, 25.0, 91.0, -61.0 }, new object[] { 1.0, 30.0, 92.0, -62.0 } }));
+        published.Clear();
+        Assert.True(await excel.PrePublishEntityAsync("ids.xlsx", await excel.GetEntityAsync("ids.xlsx")));
+        Assert.Equal(new[] { ("1", 2), ("2", 0) }, ((List<PublishHolesStreamRequest.Types.HoleData>)published.Single()[3]).Select(h => h.Holes.Single())
+            .Select(h => (h.Id.Components.Single(), h.DataSheets.Single().AttributeValues.Count)).OrderBy(h => h.Item1));
     }
 
     [Fact]

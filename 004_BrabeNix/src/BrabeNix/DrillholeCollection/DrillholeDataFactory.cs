@@ -44,26 +44,33 @@ namespace BrabeNix.DrillholeCollection
 			switch (attribute.Type)
 			{
 				case AttributeDataType.Boolean:
-					// bool.Parse throws on an empty or DBNull cell, unlike the numeric cases,
-					// which skip empty values.
-					attributeValue.Value.BooleanValue = bool.Parse(dataRow[attribute.Name].ToString());
+					// An empty or DBNull cell is skipped, like the numeric cases; other text
+					// must parse as a boolean.
+					if (!string.IsNullOrEmpty(dataRow[attribute.Name].ToString()))
+					{
+						attributeValue.Value.BooleanValue = bool.Parse(dataRow[attribute.Name].ToString());
+					}
 					break;
 				case AttributeDataType.Double:
 					if (!string.IsNullOrEmpty(dataRow[attribute.Name].ToString()))
 					{
-						// An unparsable value leaves TryParse's result at 0, which is then sent as
-						// 0; parsing uses the current culture.
-						double.TryParse(dataRow[attribute.Name].ToString(), out var doubleValue);
-						attributeValue.Value.DoubleValue = doubleValue;
+						// An unparsable value is skipped and no number is sent; parsing uses the
+						// current culture.
+						if (double.TryParse(dataRow[attribute.Name].ToString(), out var doubleValue))
+						{
+							attributeValue.Value.DoubleValue = doubleValue;
+						}
 					}
 
 					break;
 				case AttributeDataType.Integer: 
 					if (!string.IsNullOrEmpty(dataRow[attribute.Name].ToString()))
 					{
-						int.TryParse(dataRow[attribute.Name].ToString(), out var intValue);
-						// Long values over int range fail to parse and are sent as 0.
-						attributeValue.Value.Int32Value = intValue;
+						// Long values over int range fail to parse and are not sent.
+						if (int.TryParse(dataRow[attribute.Name].ToString(), out var intValue))
+						{
+							attributeValue.Value.Int32Value = intValue;
+						}
 					}
 
 					break;
@@ -126,7 +133,7 @@ namespace BrabeNix.DrillholeCollection
 				// The filters stack, one per id component, so a row must match every component;
 				// each query runs again per component, once for every row.
 				rows = (from dr in rows.Cast<DataRow>()
-					where (string)dr[dataTable.Columns[componentInfo.Key]] == componentInfo.Value
+					where dr[dataTable.Columns[componentInfo.Key]].ToString() == componentInfo.Value
 					select dr);
 			}
 			foreach (var row in rows)
