@@ -85,9 +85,8 @@ namespace BrabeNix.EntityLinks
             await _dbContext.AddAsync(entityLink);
             await _dbContext.SaveChangesAsync();
 
-            // The previous status is reported as remote-only, unlike the in-memory service which
-            // reports none.
-            OnEntityLinkChanged(new EntityLinkStatusChangedEventArgs(entityLink, EntityLinkStatus.ExistsRemotelyOnly));
+            // No previous status is reported, matching the in-memory service.
+            OnEntityLinkChanged(new EntityLinkStatusChangedEventArgs(entityLink, null));
         }
     }
 
