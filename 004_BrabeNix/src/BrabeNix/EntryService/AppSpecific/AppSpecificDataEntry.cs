@@ -294,6 +294,12 @@ namespace BrabeNix.EntryService.AppSpecific
 
         private async Task PostObtainCustomDataSetAsync(string projectPath, ObjectInfo objectInfo, Data.CustomDataSet customDataSet)
         {
+                // The raw data is downloaded before any entry is changed, so a failed download
+                // throws with nothing changed or saved.
+                var rawDataContent = string.IsNullOrEmpty(customDataSet.RawDataBlobReference?.Id)
+                    ? null
+                    : await GetRemoteBlobAsync(customDataSet.RawDataBlobReference.Id);
+
                 var dataEntry = _dbContext.AppSpecificDataEntries
                                                      .Include(o => o.RawData)
                                                      .FirstOrDefault(x => x.Name == projectPath);
@@ -320,10 +326,6 @@ namespace BrabeNix.EntryService.AppSpecific
 
                 if (!string.IsNullOrEmpty(customDataSet.RawDataBlobReference?.Id))
                 {
-                    // If the download fails, the content is null and is stored as null along with
-                    // a null hash.
-                    var rawDataContent = await GetRemoteBlobAsync(customDataSet.RawDataBlobReference.Id);
-
                     if (dataEntry.RawData == null)
                     {
                         dataEntry.RawData = new RawData();
@@ -372,7 +374,7 @@ namespace BrabeNix.EntryService.AppSpecific
             catch (Exception e)
             {
                 _logger?.LogError(e, "Error getting remote Blob");
-                return null;
+                throw;
             }
         }
 
