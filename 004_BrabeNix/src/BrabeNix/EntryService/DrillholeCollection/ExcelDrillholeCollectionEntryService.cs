@@ -60,7 +60,7 @@ namespace BrabeNix.EntryService.DrillholeCollection
         }
         public override Task<bool> EntryExistsAsync(string projectPath)
         {
-            return Task.FromResult(_fileStorageService.FileExists(GetDrillholePath(projectPath)));
+            return Task.FromResult(_fileStorageService.FileExists(GetDrillholeFilePath(projectPath)));
         }
         /// <summary>
         /// Builds the entry from the path alone, without touching the file. The size is fixed at 1
@@ -102,9 +102,19 @@ namespace BrabeNix.EntryService.DrillholeCollection
             return drillholePath;
         }
 
+        /// <summary>
+        /// Resolves the workbook file for a project path the same way a save names it: a name with
+        /// no dot gets ".xlsx" appended.
+        /// </summary>
+        private string GetDrillholeFilePath(string projectPath)
+        {
+            var filePath = GetDrillholePath(projectPath);
+            return filePath.GetNameFromPath().Contains(".") ? filePath : filePath + ".xlsx";
+        }
+
         protected override DrillholeCollectionData GetDrillholeCollectionData(ProjectEntry projectEntry)
         {
-            var drillholePath = GetDrillholePath(projectEntry.ProjectPath);
+            var drillholePath = GetDrillholeFilePath(projectEntry.ProjectPath);
 
             // The entry name is used as both the collection name and its description.
             return GetDrillholeDataContentFromExcel(drillholePath, projectEntry.Name, projectEntry.Name);
