@@ -98,7 +98,7 @@ namespace BrabeNix.EntryService.FileSystem
                     throw new InvalidOperationException("Invalid dataset blob entity");
                 }
 
-                using (var readStream = new FileStream(_fileStorageService.GetDataPath(projectPath), FileMode.Open))
+                using (var readStream = new FileStream(_fileStorageService.GetDataPath(projectPath), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     // The size comes from the entry's recorded info, read before the stream is
                     // opened.
