@@ -120,18 +120,18 @@ namespace BrabeNix.FileStorage
         }
 
         /// <summary>
-        /// Uses the offset's clock time without conversion, so the stored time drops the offset.
+        /// Converts the time to UTC before storing it, so the offset is honoured.
         /// </summary>
         public void SetModificationTime(string absolutePath, DateTimeOffset lastModified)
         {
 	        if (FileExists(absolutePath))
 	        {
-		        File.SetLastWriteTime(absolutePath, lastModified.DateTime);
+		        File.SetLastWriteTimeUtc(absolutePath, lastModified.UtcDateTime);
 	        }
 
 	        if (FolderExists(absolutePath))
 	        {
-		        Directory.SetLastWriteTime(absolutePath, lastModified.DateTime);
+		        Directory.SetLastWriteTimeUtc(absolutePath, lastModified.UtcDateTime);
 	        }
         }
 
