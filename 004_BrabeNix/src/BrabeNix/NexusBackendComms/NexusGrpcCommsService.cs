@@ -855,12 +855,12 @@ namespace BrabeNix.NexusBackendComms
         }
 
         /// <summary>
-        /// Blocks on DisconnectAsync with dispose false. The channel reference and session id are
-        /// cleared, but the channel is not disposed.
+        /// Blocks on DisconnectAsync with dispose true. The channel is disposed, and the channel
+        /// reference and session id are cleared.
         /// </summary>
         public void Dispose()
         {
-            DisconnectAsync().Wait();
+            DisconnectAsync(true).Wait();
         }
     }
 }
