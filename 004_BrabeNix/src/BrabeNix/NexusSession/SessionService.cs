@@ -122,9 +122,8 @@ public class SessionService : ISessionService, IDisposable, IStartable
         var persistedSession = await _sessionPersistenceService.LoadAsync();
         if (persistedSession != null)
         {
-            // A file whose sessionsParams is null leaves _sessionParams null, and later Equals or
-            // Clear calls on it would throw.
-            _sessionParams = persistedSession.sessionsParams;
+            // A file whose sessionsParams is null starts with empty parameters.
+            _sessionParams = persistedSession.sessionsParams ?? new SessionParams();
             RawAppletsDictionary = persistedSession.Applets;
         }
         else
@@ -181,8 +180,9 @@ public class SessionService : ISessionService, IDisposable, IStartable
     public async Task ClearAsync()
     {
         // Clears the live instance in place, so the equality shortcut in the setter is bypassed
-        // and the formatted applets are not recomputed.
+        // and the formatted applets are recomputed here.
         _sessionParams.Clear();
+        FormattedAppletsDictionary = FormatDictionary(RawAppletsDictionary, _sessionParams);
         await PersistAsync();
         OnSessionChanged(new NexusSessionChangedEventArgs(_sessionParams));
     }
@@ -242,7 +242,7 @@ public class SessionService : ISessionService, IDisposable, IStartable
             // Get the dictionary of remote applet identifier-URL pairs
 
             
-                var rawApplets = await _discoveryService.DiscoverAppletsAsync(false);
+                var rawApplets = await _discoveryService.DiscoverAppletsAsync(allowManualLogin);
 
                 // Populate remote applets dictionary with session parameters and update raw dictionary
                 if (rawApplets != null && rawApplets.Any())
