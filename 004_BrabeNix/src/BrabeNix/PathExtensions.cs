@@ -17,8 +17,11 @@ namespace BrabeNix
             var fullChildPath = path.TrimPath();
             var fullBasePath = basePath.TrimPath();
 
-            // Plain prefix test: "ab\c" passes for base "a" and returns "b\c".
-            if (!fullChildPath.StartsWith(fullBasePath)){
+            // Prefix must end at a segment boundary: "ab\c" is rejected for base "a".
+            if (!fullChildPath.StartsWith(fullBasePath) ||
+                !(fullBasePath.Length == 0 || fullChildPath.Length == fullBasePath.Length ||
+                  "\\/".IndexOf(fullBasePath[fullBasePath.Length - 1]) >= 0 ||
+                  "\\/".IndexOf(fullChildPath[fullBasePath.Length]) >= 0)){
                 throw new ArgumentException($"The path {fullChildPath} does not start with the base path {fullBasePath}");
             }
 

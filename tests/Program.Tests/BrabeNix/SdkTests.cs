@@ -12,6 +12,7 @@ using BrabeNix.ClientAppInfo;
 using BrabeNix.DependencyInjection;
 using BrabeNix.Discovery;
 using BrabeNix.EntryService;
+using BrabeNix.EntryService.AppSpecific;
 using BrabeNix.EntryService.DrillholeCollection;
 using BrabeNix.FileStorage;
 using BrabeNix.NexusBackendComms;
@@ -163,6 +164,13 @@ public class SdkTests : IDisposable
 
         var listing = JObject.Parse(await bridge.ListProjectDirectoryAsync(""));
         Assert.Equal("notes.txt", (string)listing["list"].Single()["name"]);
+        using (var scope = host.CreateScope())
+        {
+            var db = scope.ServiceProvider.GetRequiredService<NexusDataDbContext>();
+            db.AppSpecificDataEntries.AddRange(new AppSpecificData { Name = "plans/stope", Location = "plans", InternalId = "s1" }, new AppSpecificData { Name = "plans2/pit", Location = "plans2", InternalId = "s2" });
+            db.SaveChanges();
+        }
+        Assert.Equal(new[] { "stope" }, JObject.Parse(await bridge.ListProjectDirectoryAsync("plans"))["list"].Select(e => (string)e["name"])); // "plans2" is no child "2"
 
         var info = JObject.Parse(await bridge.GetClientAppInfoAsync());
         Assert.Equal(("Planner", 7), ((string)info["productName"], (int)info["version"]["majorVersion"]));

@@ -37,9 +37,10 @@ namespace BrabeNix.EntryService.AppSpecific
 
             // Each stored location is cut to its first segment below the queried location, so
             // deeper entries collapse into one immediate child folder, and duplicates are dropped
-            // after that cut.
+            // after that cut. A sibling such as "plans2" also starts with "plans" and is left out.
+            var locationParts = PathExtensions.GetPathParts(location);
             var folderNames = locations
-                .Where(x => !string.IsNullOrEmpty(x))
+                .Where(x => !string.IsNullOrEmpty(x) && PathExtensions.GetPathParts(x).Take(locationParts.Count).SequenceEqual(locationParts))
                 .Select(x => PathExtensions.GetPathParts(PathExtensions.RemovePath(x, location)).FirstOrDefault())
                 .Distinct()
                 .Where(x => !string.IsNullOrEmpty(x));
