@@ -169,6 +169,11 @@ namespace Program.Tests.Hub
             free.Start();
             free.Stop();
             Assert.False((await HubCommand.AttachAsync(down, hub.Session($"https://{free.LocalEndpoint}"))).IsConnected);
+            // Nor is a staged entry published there: the publish throws.
+            hub.Write("s", "plan.txt", "plan", 1);
+            var stage = down.GetRequiredService<IProjectContentService>();
+            await stage.StageProjectEntryAsync("plan.txt");
+            await Assert.ThrowsAnyAsync<Exception>(() => stage.PublishStageAsync());
         }
     }
 }

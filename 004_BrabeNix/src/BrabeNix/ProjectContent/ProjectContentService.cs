@@ -364,6 +364,7 @@ namespace BrabeNix.ProjectContent
 			catch (Exception ex)
 			{
 				_logger?.LogError(ex, "Error publishing stage");
+				throw;
 			}
 		}
 
@@ -488,7 +489,9 @@ namespace BrabeNix.ProjectContent
 							}
 						}
 						var entityChildren = await GetEntityChildrenAsync(entity);
-						childEntries.AddRange(entityChildren.Select(o => new ChildEntry { ProjectPath = Path.Combine(entityLink.ProjectPath, o.Item1), Reference = o.Item2 }));
+						childEntries.AddRange(entityChildren
+							.Where(o => !Path.IsPathRooted(o.Item1) && !o.Item1.Split('/', '\\').Contains(".."))
+							.Select(o => new ChildEntry { ProjectPath = Path.Combine(entityLink.ProjectPath, o.Item1), Reference = o.Item2 }));
 						// Common and project info are set only after content has been obtained. If
 						// PostObtainEntityAsync throws, the catch leaves the link showing only the
 						// new remote version.
@@ -500,6 +503,7 @@ namespace BrabeNix.ProjectContent
 			catch (Exception ex)
 			{
 				_logger?.LogError(ex, "Error pulling entities");
+				throw;
 			}
 			return childEntries;
 		}
