@@ -125,8 +125,14 @@ namespace BrabeNix.PushNotifications
                 // Clearing the id while _isListening stays true is the state
                 // ReconnectIfNeededAsync treats as "dropped, reconnect"; StartListening also
                 // checks the id, so without this it would return early and never reconnect.
-                _connectionId = null;
-                _cancellationTokenSource = null;
+                lock (connectionLock)
+                {
+                    if (_cancellationTokenSource != null && _cancellationTokenSource.Token == cancellationToken)
+                    {
+                        _connectionId = null;
+                        _cancellationTokenSource = null;
+                    }
+                }
 
                 // If connection closed, but there's no intention of stopping, try to reconnect
                 if (_hasReceivedMessages)
