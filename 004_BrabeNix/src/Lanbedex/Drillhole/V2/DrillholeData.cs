@@ -28,8 +28,8 @@ namespace Lanbedex.Drillhole.V2
             /// <param name="node_"></param>
             public DrillholeData(XElement node_)
             {
-                Key = node_.Value; 
-                Value = node_.Value; 
+                Key = (string)node_.Attribute(DrillholeUtils.ATTRIBUTE_ID); 
+                Value = (string)node_.Attribute(DrillholeUtils.ATTRIBUTE_NAME); 
             }
 
             /// <summary>
