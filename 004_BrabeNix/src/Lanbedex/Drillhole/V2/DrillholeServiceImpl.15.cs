@@ -393,6 +393,7 @@ namespace Lanbedex.Drillhole.V2
                 }
                 catch (Exception)
                 {
+                    return false;
                 }
                 return true;
             }
