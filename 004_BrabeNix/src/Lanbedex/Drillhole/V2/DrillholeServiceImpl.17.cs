@@ -65,11 +65,14 @@ namespace Lanbedex.Drillhole.V2
                 {
                     if (create_ == true)
                     {
+                        writer_.WriteLine("]}");
                         writer_.Close();
                         writer_.Dispose();
                     }
 
                     XmlDocument doc = new XmlDocument();
+                    XmlElement root = doc.CreateElement("DrillholeInfo");
+                    doc.AppendChild(root);
 
                     foreach (var dh in drillhole_info_.drillholes)
                     {
@@ -77,6 +80,7 @@ namespace Lanbedex.Drillhole.V2
                         XmlAttribute attribute = doc.CreateAttribute("drillholeid");
                         attribute.Value = dh.Common_.Id.Drillholeid.ToString();
                         info.SetAttributeNode(attribute);
+                        root.AppendChild(info);
                     }
 
                     foreach (var att in drillhole_info_.attribute_list)
@@ -94,6 +98,7 @@ namespace Lanbedex.Drillhole.V2
                         {
                             info.SetAttribute(value.Key, value.Value);
                         }
+                        root.AppendChild(info);
 
                     }
 
@@ -127,7 +132,7 @@ namespace Lanbedex.Drillhole.V2
 
                 public bool AddToJson(Location location_, string path_)
                 {
-                    create_ = false;
+                    bool created = false;
 
                     //do we have a stream writer already open?
                     if (null == writer_)
@@ -136,13 +141,14 @@ namespace Lanbedex.Drillhole.V2
                         file = file + DrillholeUtils.JSON_PATH;
                         writer_ = new StreamWriter(file);
                         create_ = true;
+                        created = true;
                     }
 
                     string locationString = JsonFormatter.Default.Format(location_);
 
                     if (String.IsNullOrEmpty(locationString) == false)
                     {
-                        if (create_ == true)
+                        if (created == true)
                         {
                             writer_.WriteLine("{" + "\"drillholes\"" + ": [");
                         }
