@@ -23,6 +23,7 @@ namespace Lanbedex.Drillhole.V2
                         var input = File.ReadAllText(path_);
 
                         attribute_collection = JsonConvert.DeserializeObject<AttributeCollection>(input);
+                        return true;
                     }
 
                     return false;
