@@ -21,6 +21,7 @@ namespace Lanbedex.Drillhole.V2
                         var input = File.ReadAllText(path_);
 
                         datasheet_collection = JsonConvert.DeserializeObject<DataSheetCollection>(input);
+                        return true;
                     }
 
                     return false;
