@@ -142,6 +142,8 @@ namespace Program.Tests.Drillhole
             Assert.True(Run(U.SRVCMD_UPDATE_DATASHEET, (U.NEW_DATASHEET, Blob(new DatasheetDefinition { Datasheet = new DataSheet() })), (U.DATASHEET_ID, "4")).Success);
 
             Assert.Equal("4", Entry(db).UpdateDatasheet.DataSheetDefinition.Properties["index"]);
+            // A definition read back from the service already carries its index.
+            Assert.True(Run(U.SRVCMD_UPDATE_DATASHEET, (U.NEW_DATASHEET, Blob(new DatasheetDefinition { Datasheet = new DataSheet(), Properties = { ["index"] = "4" } })), (U.DATASHEET_ID, "4")).Success);
         }
 
         [Fact]

@@ -143,6 +143,7 @@ namespace Lanbedex.Drillhole.V2
                 {
                     return (ulong)ReturnValue.ErrorUnknown;
                 }
+                data_collection.Attributecollection.Attributelist.Remove(Convert.ToString(id_attribute_.Attributelistid));
                 return (ulong)ReturnValue.Data_Success;
             }
 
@@ -176,8 +177,8 @@ namespace Lanbedex.Drillhole.V2
                 {
                     return (ulong)ReturnValue.ErrorUnknown;
                 }
-                data_collection.Attributecollection.Attributelist.Remove(Convert.ToString(id_attribute_.Attributeid));
-                data_collection.Attributecollection.Attributelist.Add(Convert.ToString(id_attribute_.Attributeid), new_attribute_);
+                data_collection.Attributecollection.Attributelist.Remove(Convert.ToString(id_attribute_.Attributelistid));
+                data_collection.Attributecollection.Attributelist.Add(Convert.ToString(id_attribute_.Attributelistid), new_attribute_);
 
                 return (ulong)ReturnValue.Data_Success;
             }
@@ -210,7 +211,7 @@ namespace Lanbedex.Drillhole.V2
                 id_datasheet_writ.Collectionid = id_collection_;
                 id_datasheet_writ.Datasheetid = id_datasheet;
 
-                new_datasheet_.Properties.Add(DrillholeConstants.DATASHEET_PROPERTY_INDEX, id_datasheet.ToString());
+                new_datasheet_.Properties[DrillholeConstants.DATASHEET_PROPERTY_INDEX] = id_datasheet.ToString();
 
                 ModifyCollectionRequest request = new ModifyCollectionRequest();
                 request.CollectionId = id_collection_;
@@ -233,7 +234,7 @@ namespace Lanbedex.Drillhole.V2
 
             internal ulong Update_Datasheet(TransactionId data_transaction_, DatasheetId id_attribute_, DatasheetDefinition new_datasheet_, Collection data_collection)
             {
-                new_datasheet_.Properties.Add(DrillholeConstants.DATASHEET_PROPERTY_INDEX, Convert.ToUInt64(id_attribute_.Datasheetid).ToString());
+                new_datasheet_.Properties[DrillholeConstants.DATASHEET_PROPERTY_INDEX] = Convert.ToUInt64(id_attribute_.Datasheetid).ToString();
 
                 ModifyCollectionRequest request = new ModifyCollectionRequest();
                 request.CollectionId = id_attribute_.Collectionid;
