@@ -12,6 +12,7 @@ using BrabeNix.ClientAppInfo;
 using BrabeNix.DependencyInjection;
 using BrabeNix.Discovery;
 using BrabeNix.EntryService;
+using BrabeNix.EntryService.AppSpecific;
 using BrabeNix.EntryService.DrillholeCollection;
 using BrabeNix.FileStorage;
 using BrabeNix.NexusBackendComms;
@@ -163,6 +164,13 @@ public class SdkTests : IDisposable
 
         var listing = JObject.Parse(await bridge.ListProjectDirectoryAsync(""));
         Assert.Equal("notes.txt", (string)listing["list"].Single()["name"]);
+        using (var scope = host.CreateScope())
+        {
+            var db = scope.ServiceProvider.GetRequiredService<NexusDataDbContext>();
+            db.AppSpecificDataEntries.AddRange(new AppSpecificData { Name = "plans/stope", Location = "plans", InternalId = "s1" }, new AppSpecificData { Name = "plans2/pit", Location = "plans2", InternalId = "s2" });
+            db.SaveChanges();
+        }
+        Assert.Equal(new[] { "stope" }, JObject.Parse(await bridge.ListProjectDirectoryAsync("plans"))["list"].Select(e => (string)e["name"])); // "plans2" is no child "2"
 
         var info = JObject.Parse(await bridge.GetClientAppInfoAsync());
         Assert.Equal(("Planner", 7), ((string)info["productName"], (int)info["version"]["majorVersion"]));
@@ -223,6 +231,15 @@ public class SdkTests : IDisposable
         Assert.Equal(new[] { "INTERVAL", "SURVEY" }, structure.DataSheetDefinitions.Select(d => d.Name).OrderBy(n => n));
         Assert.Equal(2, holes.Count);
         Assert.Equal("c1", entity.Dataset.Obj.Unpack<Dataset>().CollectionId.Id);
+
+        // Numeric hole ids still pick each hole's own survey rows.
+        WriteWorkbook("ids.xlsx", ("COLLAR", new[] { new object[] { "HOLE", "EASTING", "NORTHING", "ELEVATION", "END_DEPTH" },
+                new object[] { 1.0, 100.0, 200.0, 10.0, 50.0 }, new object[] { 2.0, 110.0, 210.0, 12.0, 40.0 } }),
+            ("SURVEY", new[] { new object[] { "HOLE", "DEPTH", "DIRECTION", "INCLINATION" }, new object[] { 1.0, 25.0, 91.0, -61.0 }, new object[] { 1.0, 30.0, 92.0, -62.0 } }));
+        published.Clear();
+        Assert.True(await excel.PrePublishEntityAsync("ids.xlsx", await excel.GetEntityAsync("ids.xlsx")));
+        Assert.Equal(new[] { ("1", 2), ("2", 0) }, ((List<PublishHolesStreamRequest.Types.HoleData>)published.Single()[3]).Select(h => h.Holes.Single())
+            .Select(h => (h.Id.Components.Single(), h.DataSheets.Single().AttributeValues.Count)).OrderBy(h => h.Item1));
     }
 
     [Fact]
