@@ -1,5 +1,5 @@
 // Stand-in for the native DbText functions (see Module1.cs). Each does what its wrapper callers use
-// it for; the names are the native ones and do not all match that use.
+// it for.
 using System;
 using System.Globalization;
 using DbText;
@@ -11,7 +11,7 @@ internal static unsafe partial class Module1
 
 	static DbTextField Field(CDbTextField* field) => Get<DbTextField>(field);
 
-	public static CDbText* DbTextClone(CDbText* block)
+	public static CDbText* DbTextConstruct(CDbText* block)
 	{
 		Attach(block, new DbTextTable());
 		return block;
@@ -24,24 +24,22 @@ internal static unsafe partial class Module1
 	/// <summary>Opens the table file; false when it is not there.</summary>
 	public static bool DbTextOpen(CDbText* table, string path) => Table(table).Open(path);
 
-	/// <summary>Whether the table is open.</summary>
-	public static bool DbTextHasFormat(CDbText* table) => Table(table).IsOpen;
+	public static bool DbTextIsOpen(CDbText* table) => Table(table).IsOpen;
 
 	/// <summary>Writes the table to its file.</summary>
-	public static bool DbTextIsValid(CDbText* table) => Table(table).Save();
+	public static bool DbTextFlush(CDbText* table) => Table(table).Save();
 
 	/// <summary>Closes the table, writing pending changes first.</summary>
-	public static bool DbTextIsEmpty(CDbText* table) => Table(table).Close();
+	public static bool DbTextClose(CDbText* table) => Table(table).Close();
 
 	/// <summary>Appends a blank record and makes it current.</summary>
 	public static bool DbTextAddRecord(CDbText* table, void* record) => Table(table).Add();
 
 	public static int DbTextGetCount(CDbText* table) => Table(table).Records.Count;
 
-	/// <summary>The cursor position.</summary>
-	public static int DbTextGetLength(CDbText* table) => Table(table).Position;
+	public static int DbTextGetPosition(CDbText* table) => Table(table).Position;
 
-	public static void DbTextSetCount(CDbText* table, int position) => Table(table).Position = position;
+	public static void DbTextSetPosition(CDbText* table, int position) => Table(table).Position = position;
 
 	public static void DbTextGotoRecord(CDbText* table, int index) => Table(table).Position = index;
 
@@ -90,7 +88,7 @@ internal static unsafe partial class Module1
 		Attach(structure, Table(table).Structure);
 	}
 
-	public static CDbTextStructure* DbTextStructureClone(CDbTextStructure* block)
+	public static CDbTextStructure* DbTextStructureConstruct(CDbTextStructure* block)
 	{
 		Attach(block, new DbTextStructure());
 		return block;
@@ -117,26 +115,21 @@ internal static unsafe partial class Module1
 
 	public static string DbTextFieldGetUnit(CDbTextField* field) => Field(field).Unit;
 
-	/// <summary>Precision.</summary>
-	public static int DbTextFieldGetAlignment(CDbTextField* field) => Field(field).Precision;
+	public static int DbTextFieldGetPrecision(CDbTextField* field) => Field(field).Precision;
 
-	public static void DbTextFieldSetAlignment(CDbTextField* field, int precision) => Field(field).Precision = precision;
+	public static void DbTextFieldSetPrecision(CDbTextField* field, int precision) => Field(field).Precision = precision;
 
-	/// <summary>Width.</summary>
-	public static int DbTextFieldGetHeight(CDbTextField* field) => Field(field).Width;
+	public static int DbTextFieldGetWidth(CDbTextField* field) => Field(field).Width;
 
-	/// <summary>Offset.</summary>
-	public static int DbTextFieldGetKind(CDbTextField* field) => Field(field).Offset;
+	public static int DbTextFieldGetOffset(CDbTextField* field) => Field(field).Offset;
 
-	public static void DbTextFieldSetKind(CDbTextField* field, int offset) => Field(field).Offset = offset;
+	public static void DbTextFieldSetOffset(CDbTextField* field, int offset) => Field(field).Offset = offset;
 
-	/// <summary>Index.</summary>
-	public static int DbTextFieldGetFlags(CDbTextField* field) => Field(field).Index;
+	public static int DbTextFieldGetIndex(CDbTextField* field) => Field(field).Index;
 
-	public static void DbTextFieldSetFlags(CDbTextField* field, int index) => Field(field).Index = index;
+	public static void DbTextFieldSetIndex(CDbTextField* field, int index) => Field(field).Index = index;
 
-	/// <summary>Type.</summary>
-	public static int DbTextFieldGetWidth(CDbTextField* field) => Field(field).Type;
+	public static int DbTextFieldGetType(CDbTextField* field) => Field(field).Type;
 
-	public static void DbTextFieldSetWidth(CDbTextField* field, int type) => Field(field).Type = type;
+	public static void DbTextFieldSetType(CDbTextField* field, int type) => Field(field).Type = type;
 }

@@ -1,5 +1,5 @@
 // Stand-in for the native TriStore, triangulation and attribute functions (see Module1.cs). Each
-// does what its wrapper callers use it for; the names are the native ones and do not all match that use.
+// does what its wrapper callers use it for.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -99,7 +99,7 @@ internal static unsafe partial class Module1
 	// Triangulations.
 
 	/// <summary>Sets up an empty triangulation in the block.</summary>
-	public static Triangulation* TriangulationSetDispatch(Triangulation* block, void* source)
+	public static Triangulation* TriangulationConstruct(Triangulation* block, void* source)
 	{
 		Attach(block, new TriangulationData());
 		return block;
@@ -107,19 +107,17 @@ internal static unsafe partial class Module1
 
 	public static void TriangulationRelease(Triangulation* triangulation) => Detach(triangulation);
 
-	public static void TriangulationSetVersion(Triangulation* t, uint colour) => Tri(t).Properties[Colour] = colour;
+	public static void TriangulationSetColour(Triangulation* t, uint colour) => Tri(t).Properties[Colour] = colour;
 
-	public static uint TriangulationGetVersion(Triangulation* t) => (uint)Tri(t).Properties[Colour];
+	public static uint TriangulationGetColour(Triangulation* t) => (uint)Tri(t).Properties[Colour];
 
 	public static void TriangulationSetAccuracy(Triangulation* t, int accuracy) => Tri(t).Properties[Accuracy] = accuracy;
 
-	/// <summary>Accuracy.</summary>
-	public static int TriangulationGetVertexCount(Triangulation* t) => (int)Tri(t).Properties[Accuracy];
+	public static int TriangulationGetAccuracy(Triangulation* t) => (int)Tri(t).Properties[Accuracy];
 
 	public static void TriangulationSetDtmPlane(Triangulation* t, int plane) => Tri(t).Properties[DtmPlane] = plane;
 
-	/// <summary>DTM plane.</summary>
-	public static int TriangulationGetTriangleCount(Triangulation* t) => (int)Tri(t).Properties[DtmPlane];
+	public static int TriangulationGetDtmPlane(Triangulation* t) => (int)Tri(t).Properties[DtmPlane];
 
 	public static void TriangulationSetValidationState(Triangulation* t, EMmTriangulationValidationState state) => Tri(t).Properties[State] = (int)state;
 
@@ -129,34 +127,29 @@ internal static unsafe partial class Module1
 
 	public static EMmTriangulationValidationState TriangulationGetValidationState(Triangulation* t) => (EMmTriangulationValidationState)(int)Tri(t).Properties[State];
 
-	/// <summary>Volume and surface area.</summary>
-	public static void TriangulationSetOrigin(Triangulation* t, double volume, double area)
+	public static void TriangulationSetVolumeAndSurfaceArea(Triangulation* t, double volume, double area)
 	{
 		Tri(t).Properties[Volume] = volume;
 		Tri(t).Properties[Area] = area;
 	}
 
-	/// <summary>Volume.</summary>
-	public static double TriangulationGetMinX(Triangulation* t) => Tri(t).Properties[Volume];
+	public static double TriangulationGetVolume(Triangulation* t) => Tri(t).Properties[Volume];
 
-	/// <summary>Surface area.</summary>
-	public static double TriangulationGetMaxX(Triangulation* t) => Tri(t).Properties[Area];
+	public static double TriangulationGetSurfaceArea(Triangulation* t) => Tri(t).Properties[Area];
 
 	public static void TriangulationSetSilhouetteArea(Triangulation* t, double area) => Tri(t).Properties[Silhouette] = area;
 
-	/// <summary>Plan silhouette area.</summary>
-	public static double TriangulationGetTolerance(Triangulation* t) => Tri(t).Properties[Silhouette];
+	public static double TriangulationGetSilhouetteArea(Triangulation* t) => Tri(t).Properties[Silhouette];
 
 	public static void TriangulationSetBounds(Triangulation* t, double xMin, double xMax, double yMin, double yMax, double zMin, double zMax) =>
 		new[] { xMin, xMax, yMin, yMax, zMin, zMax }.CopyTo(Tri(t).Properties, Extents);
 
-	/// <summary>Whether the extents are valid.</summary>
-	public static void TriangulationSetDirty(Triangulation* t, bool valid) => Tri(t).Properties[ExtentsValid] = valid ? 1 : 0;
+	public static void TriangulationSetExtentsValid(Triangulation* t, bool valid) => Tri(t).Properties[ExtentsValid] = valid ? 1 : 0;
 
 	public static int TriangulationGetPointCount(Triangulation* t) => Tri(t).Points.Count;
 
 	/// <summary>Adds a point; returns its id.</summary>
-	public static int TriangulationFindVertex(Triangulation* t, double x, double y, double z)
+	public static int TriangulationAddVertex(Triangulation* t, double x, double y, double z)
 	{
 		Tri(t).Points.Add(new[] { x, y, z });
 		return Tri(t).Points.Count - 1;
@@ -185,8 +178,7 @@ internal static unsafe partial class Module1
 	/// <summary>Makes room for the points; resizing also sets the count, padding with points at the origin.</summary>
 	public static void TriangulationReservePoints(Triangulation* t, int count, bool resize) => Reserve(Tri(t).Points, count, resize, () => new double[3]);
 
-	/// <summary>Triangle count.</summary>
-	public static int TriangulationGetFlags(Triangulation* t) => Tri(t).Triangles.Count;
+	public static int TriangulationGetTriangleCount(Triangulation* t) => Tri(t).Triangles.Count;
 
 	public static int TriangulationAddTriangle(Triangulation* t, int p0, int p1, int p2)
 	{
@@ -215,7 +207,7 @@ internal static unsafe partial class Module1
 	}
 
 	/// <summary>Makes room for the triangles; resizing also sets the count, padding with triangles on point 0.</summary>
-	public static void TriangulationSetVisible(Triangulation* t, int count, bool resize) => Reserve(Tri(t).Triangles, count, resize, () => new int[3]);
+	public static void TriangulationReserveTriangles(Triangulation* t, int count, bool resize) => Reserve(Tri(t).Triangles, count, resize, () => new int[3]);
 
 	static void Reserve<T>(List<T> list, int count, bool resize, Func<T> blank)
 	{

@@ -15,42 +15,42 @@ public partial class CDbTextFieldWrapper : IDisposable
 
 	public unsafe int GetPrecision()
 	{
-		int returnValue = Module1.DbTextFieldGetAlignment(m_instance);
+		int returnValue = Module1.DbTextFieldGetPrecision(m_instance);
 		GC.KeepAlive(this);
 		return returnValue;
 	}
 
 	public unsafe int GetWidth()
 	{
-		int returnValue = Module1.DbTextFieldGetHeight(m_instance);
+		int returnValue = Module1.DbTextFieldGetWidth(m_instance);
 		GC.KeepAlive(this);
 		return returnValue;
 	}
 
 	public unsafe int GetOffset()
 	{
-		int returnValue = Module1.DbTextFieldGetKind(m_instance);
+		int returnValue = Module1.DbTextFieldGetOffset(m_instance);
 		GC.KeepAlive(this);
 		return returnValue;
 	}
 
 	public unsafe int GetIndex()
 	{
-		int returnValue = Module1.DbTextFieldGetFlags(m_instance);
+		int returnValue = Module1.DbTextFieldGetIndex(m_instance);
 		GC.KeepAlive(this);
 		return returnValue;
 	}
 
 	public unsafe int GetType()
 	{
-		int returnValue = Module1.DbTextFieldGetWidth(m_instance);
+		int returnValue = Module1.DbTextFieldGetType(m_instance);
 		GC.KeepAlive(this);
 		return returnValue;
 	}
 
 	public unsafe LanbedexObjectDescription.AttributeDefinitionType GetAttributeType()
 	{
-		LanbedexObjectDescription.AttributeDefinitionType returnValue = LanbedexObjectDescription.AttributeTypeFromDbTextType(Module1.DbTextFieldGetWidth(m_instance));
+		LanbedexObjectDescription.AttributeDefinitionType returnValue = LanbedexObjectDescription.AttributeTypeFromDbTextType(Module1.DbTextFieldGetType(m_instance));
 		GC.KeepAlive(this);
 		return returnValue;
 	}
@@ -61,7 +61,7 @@ public partial class CDbTextFieldWrapper : IDisposable
 	/// </summary>
 	public unsafe string GetFormatAndUnitString(System.Globalization.CultureInfo culture)
 	{
-		int precision = Module1.DbTextFieldGetAlignment(m_instance);
+		int precision = Module1.DbTextFieldGetPrecision(m_instance);
 
 		string format = LanbedexObjectDescription.GetFormatString(m_formatType, precision, culture);
 
@@ -88,25 +88,25 @@ public partial class CDbTextFieldWrapper : IDisposable
 
 	public unsafe void SetPrecision(int precision)
 	{
-		Module1.DbTextFieldSetAlignment(m_instance, precision);
+		Module1.DbTextFieldSetPrecision(m_instance, precision);
 		GC.KeepAlive(this);
 	}
 
 	public unsafe void SetOffset(int offset)
 	{
-		Module1.DbTextFieldSetKind(m_instance, offset);
+		Module1.DbTextFieldSetOffset(m_instance, offset);
 		GC.KeepAlive(this);
 	}
 
 	public unsafe void SetIndex(int index)
 	{
-		Module1.DbTextFieldSetFlags(m_instance, index);
+		Module1.DbTextFieldSetIndex(m_instance, index);
 		GC.KeepAlive(this);
 	}
 
 	public unsafe void SetType(int type)
 	{
-		Module1.DbTextFieldSetWidth(m_instance, type);
+		Module1.DbTextFieldSetType(m_instance, type);
 		GC.KeepAlive(this);
 	}
 

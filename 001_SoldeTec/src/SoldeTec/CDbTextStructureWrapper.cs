@@ -22,7 +22,7 @@ public class CDbTextStructureWrapper : IDisposable
 		{
 			if (unmanaged != null)
 			{
-				m_instance = Module1.DbTextStructureClone(unmanaged);
+				m_instance = Module1.DbTextStructureConstruct(unmanaged);
 			}
 			else
 			{

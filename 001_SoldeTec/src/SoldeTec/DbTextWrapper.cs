@@ -17,7 +17,7 @@ public partial class DbTextWrapper : IDisposable
 		{
 			if (unmanaged != null)
 			{
-				m_instance = Module1.DbTextClone(unmanaged);
+				m_instance = Module1.DbTextConstruct(unmanaged);
 			}
 			else
 			{
@@ -39,7 +39,7 @@ public partial class DbTextWrapper : IDisposable
 		{
 			if (unmanaged != null)
 			{
-				m_instance = Module1.DbTextClone(unmanaged);
+				m_instance = Module1.DbTextConstruct(unmanaged);
 			}
 			else
 			{
@@ -60,13 +60,13 @@ public partial class DbTextWrapper : IDisposable
 
 	public unsafe void ResetIterations()
 	{
-		Module1.DbTextSetCount(m_instance, 0);
+		Module1.DbTextSetPosition(m_instance, 0);
 		GC.KeepAlive(this);
 	}
 
 	public unsafe int GetCurrentRecordPosition()
 	{
-		int returnValue = Module1.DbTextGetLength(m_instance);
+		int returnValue = Module1.DbTextGetPosition(m_instance);
 		GC.KeepAlive(this);
 		return returnValue;
 	}
@@ -84,21 +84,21 @@ public partial class DbTextWrapper : IDisposable
 
 	public unsafe bool DbIsOpen()
 	{
-		bool returnValue = Module1.DbTextHasFormat(m_instance);
+		bool returnValue = Module1.DbTextIsOpen(m_instance);
 		GC.KeepAlive(this);
 		return returnValue;
 	}
 
 	public unsafe bool Flush()
 	{
-		bool returnValue = Module1.DbTextIsValid(m_instance);
+		bool returnValue = Module1.DbTextFlush(m_instance);
 		GC.KeepAlive(this);
 		return returnValue;
 	}
 
 	public unsafe bool Close()
 	{
-		bool returnValue = Module1.DbTextIsEmpty(m_instance);
+		bool returnValue = Module1.DbTextClose(m_instance);
 		GC.KeepAlive(this);
 		return returnValue;
 	}
@@ -288,7 +288,7 @@ public partial class DbTextWrapper : IDisposable
 
 	protected unsafe bool GetCurrentRecord()
 	{
-		bool returnValue = Module1.DbTextGetRecord(m_instance, Module1.DbTextGetLength(m_instance), null, null);
+		bool returnValue = Module1.DbTextGetRecord(m_instance, Module1.DbTextGetPosition(m_instance), null, null);
 		GC.KeepAlive(this);
 		return returnValue;
 	}
@@ -301,9 +301,9 @@ public partial class DbTextWrapper : IDisposable
 	{
 		if (m_instance != null)
 		{
-			if (Module1.DbTextHasFormat(m_instance))
+			if (Module1.DbTextIsOpen(m_instance))
 			{
-				Module1.DbTextIsEmpty(m_instance);
+				Module1.DbTextClose(m_instance);
 			}
 
 			DbText.CDbText* unmanaged = m_instance;

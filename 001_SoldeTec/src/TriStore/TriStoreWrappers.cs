@@ -217,7 +217,7 @@ namespace SoldeTec {
                 // If the allocation gives back null, the instance is left null and no native call
                 // is made on it.
                 if (memory != null)
-                    triangulation = Module1.TriangulationSetDispatch(memory, null);
+                    triangulation = Module1.TriangulationConstruct(memory, null);
                 else
                     triangulation = null;
                 constructed = true;
@@ -230,7 +230,7 @@ namespace SoldeTec {
             m_instance = triangulation;
         }
         public unsafe void SetColour(uint colour) {
-            Module1.TriangulationSetVersion(m_instance, colour);
+            Module1.TriangulationSetColour(m_instance, colour);
             // Keeping the wrapper reachable until the native call returns stops the finalizer from
             // freeing m_instance while the call still uses it. Every native call in this class
             // ends the same way for that reason.
@@ -272,25 +272,25 @@ namespace SoldeTec {
         }
         public unsafe double GetVolume() {
             double volume;
-            volume = Module1.TriangulationGetMinX(m_instance);
+            volume = Module1.TriangulationGetVolume(m_instance);
             System.GC.KeepAlive(this);
             return volume;
         }
         public unsafe uint GetColour() {
             uint colour;
-            colour = Module1.TriangulationGetVersion(m_instance);
+            colour = Module1.TriangulationGetColour(m_instance);
             System.GC.KeepAlive(this);
             return colour;
         }
         public unsafe int GetAccuracy() {
             int accuracy;
-            accuracy = Module1.TriangulationGetVertexCount(m_instance);
+            accuracy = Module1.TriangulationGetAccuracy(m_instance);
             System.GC.KeepAlive(this);
             return accuracy;
         }
         public unsafe int GetDTMPlane() {
             int plane;
-            plane = Module1.TriangulationGetTriangleCount(m_instance);
+            plane = Module1.TriangulationGetDtmPlane(m_instance);
             System.GC.KeepAlive(this);
             return plane;
         }
@@ -302,18 +302,18 @@ namespace SoldeTec {
         }
         public unsafe double GetSurfaceArea() {
             double area;
-            area = Module1.TriangulationGetMaxX(m_instance);
+            area = Module1.TriangulationGetSurfaceArea(m_instance);
             System.GC.KeepAlive(this);
             return area;
         }
         public unsafe double GetPlanSilhouetteArea() {
             double area;
-            area = Module1.TriangulationGetTolerance(m_instance);
+            area = Module1.TriangulationGetSilhouetteArea(m_instance);
             System.GC.KeepAlive(this);
             return area;
         }
         public unsafe void SetVolumeAndSurfaceArea(double dVolume, double dSurfaceArea) {
-            Module1.TriangulationSetOrigin(m_instance, dVolume, dSurfaceArea);
+            Module1.TriangulationSetVolumeAndSurfaceArea(m_instance, dVolume, dSurfaceArea);
             System.GC.KeepAlive(this);
         }
         public unsafe void SetPlanSilhouetteArea(double dSilhouetteArea) {
@@ -325,7 +325,7 @@ namespace SoldeTec {
             System.GC.KeepAlive(this);
         }
         public unsafe void SetExtentsValid([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool valid) {
-            Module1.TriangulationSetDirty(m_instance, valid);
+            Module1.TriangulationSetExtentsValid(m_instance, valid);
             System.GC.KeepAlive(this);
         }
         public unsafe System.Collections.Generic.IList<TriStorePoint> GetPoints() {
@@ -351,7 +351,7 @@ namespace SoldeTec {
             triangles = new System.Collections.Generic.List<TriStoreTriangle>();
             // GetTrianglesSize uses the same count call, so the list length always equals that
             // size when nothing changes in between.
-            count = Module1.TriangulationGetFlags(m_instance);
+            count = Module1.TriangulationGetTriangleCount(m_instance);
             index = default;
             if (0 < count) {
                 do {
@@ -364,7 +364,7 @@ namespace SoldeTec {
         }
         public unsafe int GetTrianglesSize() {
             int count;
-            count = Module1.TriangulationGetFlags(m_instance);
+            count = Module1.TriangulationGetTriangleCount(m_instance);
             System.GC.KeepAlive(this);
             return count;
         }
@@ -380,14 +380,14 @@ namespace SoldeTec {
             z = point.Z;
             y = point.Y;
             x = point.X;
-            id = Module1.TriangulationFindVertex(m_instance, x, y, z);
+            id = Module1.TriangulationAddVertex(m_instance, x, y, z);
             System.GC.KeepAlive(this);
             System.GC.KeepAlive(this);
             return id;
         }
         public unsafe int AddPointXYZ(double dX, double dY, double dZ) {
             int id;
-            id = Module1.TriangulationFindVertex(m_instance, dX, dY, dZ);
+            id = Module1.TriangulationAddVertex(m_instance, dX, dY, dZ);
             System.GC.KeepAlive(this);
             return id;
         }
@@ -437,14 +437,14 @@ namespace SoldeTec {
             System.GC.KeepAlive(this);
         }
         public unsafe void ReserveTriangleMemory(int tris, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool resize) {
-            Module1.TriangulationSetVisible(m_instance, tris, resize);
+            Module1.TriangulationReserveTriangles(m_instance, tris, resize);
             System.GC.KeepAlive(this);
         }
         public unsafe void ClearTriangulationGeometry() {
             int remainingPoints, remaining, triangleCount;
             // All triangles are removed before any point, because triangles refer to points by id.
             // Deleting points first would leave faces that point at missing vertices.
-            triangleCount = Module1.TriangulationGetFlags(m_instance);
+            triangleCount = Module1.TriangulationGetTriangleCount(m_instance);
             // The count is read once and index 0 is deleted each time, since every deletion moves
             // the later entries down. An empty surface skips the loop.
             if (0 < triangleCount) {
