@@ -503,7 +503,7 @@ namespace BrabeNix.DataHubHost
         {
             // Always passes true to the authentication service.
             var tokenInfo = await _authenticationService.GetAccessTokenAsync(true);
-            var token = Newtonsoft.Json.JsonConvert.SerializeObject(new acesssTokenJson()
+            var token = Newtonsoft.Json.JsonConvert.SerializeObject(new AccessTokenJson()
             {
                 accessToken = tokenInfo,
             });

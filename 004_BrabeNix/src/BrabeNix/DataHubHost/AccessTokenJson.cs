@@ -3,7 +3,7 @@ namespace BrabeNix.DataHubHost
     /// <summary>
     /// Serialised with the camelCase property name accessToken, which is the key the applet reads.
     /// </summary>
-    class acesssTokenJson
+    class AccessTokenJson
     {
         public string accessToken { get; set; }
     }
