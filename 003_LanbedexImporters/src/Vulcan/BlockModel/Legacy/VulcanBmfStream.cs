@@ -15,7 +15,7 @@ namespace Lanbedex.Importers.Vulcan.BlockModel.Legacy
         /// <summary>
         /// For example, an 8-byte T gives 256 elements per page.
         /// </summary>
-        private static readonly int NumElementsPerPage = 2048 / ElementSize;
+        private static readonly int NumElementsPerPage = BMFPage.PageDataLengthBytes / ElementSize;
 
         private readonly T _defaultValue;
         private readonly T _globalValue;
@@ -113,8 +113,8 @@ namespace Lanbedex.Importers.Vulcan.BlockModel.Legacy
                 }
                 else
                 {
-                    // The 8 is added to skip the page header in DataBuf.
-                    Buffer.BlockCopy(_page.DataBuf, ((elementNumInPage * ElementSize) + 8), buf, bufPos * ElementSize, numElementsInPage * ElementSize);
+                    // The header length is added to skip the page header in DataBuf.
+                    Buffer.BlockCopy(_page.DataBuf, ((elementNumInPage * ElementSize) + BMFPage.PageHeaderLengthBytes), buf, bufPos * ElementSize, numElementsInPage * ElementSize);
                     if (!_isSpecial)
                     {
                         // Stored default values are replaced with the global value unless the

@@ -140,13 +140,13 @@ namespace Lanbedex.Importers.Vulcan.BlockModel.V10
                 CheckCount(reader.BaseStream, stringCount, StringLength);
                 if (!namedVars.TryGetValue(i, out VulcanV10Variable v))
                 {
-                    reader.Skip(80 * stringCount);
+                    reader.Skip(StringLength * stringCount);
                     continue;
                 }
 
                 for (int j = 0; j < stringCount; ++j)
                 {
-                    v.Strings.Add(ReadString(reader.BaseStream, 80));
+                    v.Strings.Add(ReadString(reader.BaseStream, StringLength));
                 }
             }
         }
@@ -175,7 +175,7 @@ namespace Lanbedex.Importers.Vulcan.BlockModel.V10
             reader.Skip(8);
             reader.Skip(8);
             CheckCount(reader.BaseStream, indexLen, IndexEntryLength);
-            reader.Skip(indexLen * 8);  // skipping the index
+            reader.Skip(indexLen * IndexEntryLength);  // skipping the index
         }
 
         /// <summary>
