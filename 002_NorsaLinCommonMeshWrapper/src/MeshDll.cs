@@ -13,7 +13,7 @@ namespace NorsaLin.Common.MeshWrapper
       PolylineWrapper polylines,
       out TriangleMeshWrapper result)
     {
-      return MeshDll.SurfaceCreate(options, polylines, out result, (PolylineWrapper) null);
+      return MeshDll.SurfaceCreate(options, polylines, out result, null);
     }
 
     /// <summary>
@@ -24,7 +24,7 @@ namespace NorsaLin.Common.MeshWrapper
       BooleanOperation operation,
       out TriangleMeshWrapper result)
     {
-      return MeshDll.Boolean(TriangleMeshesWrapper, operation, (BooleanOptions) null, out result);
+      return MeshDll.Boolean(TriangleMeshesWrapper, operation, null, out result);
     }
 
     /// <summary>
@@ -61,7 +61,7 @@ namespace NorsaLin.Common.MeshWrapper
         meshes[i] = TriangleMeshesWrapper[i].Instance;
       CMeshDLL.tMeshTri* mesh = NativeMethods.ConstructMeshTri((CMeshDLL.tMeshTri*) NativeMethods.@new(152UL));
       ReturnCode code = (ReturnCode) NativeMethods.Boolean(meshes, count, (int) operation, options != null ? options.Instance : null, mesh);
-      GC.KeepAlive((object) TriangleMeshesWrapper);
+      GC.KeepAlive(TriangleMeshesWrapper);
       return MeshDll.Wrap(mesh, code, out result);
     }
 
@@ -71,7 +71,7 @@ namespace NorsaLin.Common.MeshWrapper
       if (code != ReturnCode.Ok)
       {
         result.Dispose();
-        result = (TriangleMeshWrapper) null;
+        result = null;
       }
       return code;
     }

@@ -14,31 +14,31 @@ namespace NorsaLin.Common.MeshWrapper
     /// </summary>
     public unsafe MeshOptions()
     {
-      CMeshDLL.tMeshOptions* instance1 = (CMeshDLL.tMeshOptions*) NativeMethods.@new(48UL);
-      bool instance2 = false;
-      CMeshDLL.tMeshOptions* tMeshOptionsPtr1;
+      CMeshDLL.tMeshOptions* memory = (CMeshDLL.tMeshOptions*) NativeMethods.@new(48UL);
+      bool constructed = false;
+      CMeshDLL.tMeshOptions* instance;
       try
       {
-        if ((IntPtr) instance1 != IntPtr.Zero)
+        if (memory != null)
         {
-          tMeshOptionsPtr1 = NativeMethods.ConstructMeshOptions(instance1, CMeshDLL.tMeshOptions.eConnectionPreference.eMESH_PREFER_CONSISTENT_SIMPLIFY, true, 0UL, -1, 1, 0UL);
-          instance2 = true;
+          instance = NativeMethods.ConstructMeshOptions(memory, CMeshDLL.tMeshOptions.eConnectionPreference.eMESH_PREFER_CONSISTENT_SIMPLIFY, true, 0UL, -1, 1, 0UL);
+          constructed = true;
         }
         else
         {
           // When allocation returns null, the wrapper holds a null pointer and every property
           // access will fault.
-          tMeshOptionsPtr1 = (CMeshDLL.tMeshOptions*) IntPtr.Zero;
-          instance2 = true;
+          instance = null;
+          constructed = true;
         }
       }
       finally
       {
-        if (!instance2)
-          NativeMethods.delete((void*) instance1, 48UL);
+        if (!constructed)
+          NativeMethods.delete(memory, 48UL);
       }
-      this.m_instance = tMeshOptionsPtr1;
-      GC.KeepAlive((object) this);
+      this.m_instance = instance;
+      GC.KeepAlive(this);
     }
 
     /// <summary>
@@ -50,10 +50,10 @@ namespace NorsaLin.Common.MeshWrapper
 
     protected unsafe void CleanUp()
     {
-      if ((IntPtr) this.m_instance == IntPtr.Zero)
+      if (this.m_instance == null)
         return;
-      NativeMethods.delete((void*) this.m_instance, 48UL);
-      this.m_instance = (CMeshDLL.tMeshOptions*) IntPtr.Zero;
+      NativeMethods.delete(this.m_instance, 48UL);
+      this.m_instance = null;
     }
 
     ~MeshOptions() => this.CleanUp();
@@ -86,8 +86,8 @@ namespace NorsaLin.Common.MeshWrapper
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
-      GC.KeepAlive((object) this);
+      GC.SuppressFinalize(this);
+      GC.KeepAlive(this);
     }
   }
 }

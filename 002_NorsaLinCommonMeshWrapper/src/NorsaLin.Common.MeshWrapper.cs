@@ -15,7 +15,7 @@ namespace NorsaLin.Common.MeshWrapper
         {
             if (m_instance != null)
             {
-                NativeMethods.delete((void*)m_instance, 240ul);
+                NativeMethods.delete(m_instance, 240ul);
                 m_instance = null;
             }
         }
@@ -41,7 +41,7 @@ namespace NorsaLin.Common.MeshWrapper
             {
                 if (!constructed)
                 {
-                    NativeMethods.delete((void*)memory, 240ul);
+                    NativeMethods.delete(memory, 240ul);
                 }
             }
             m_instance = instance;
@@ -117,7 +117,7 @@ namespace NorsaLin.Common.MeshWrapper
             {
                 if (!constructed)
                 {
-                    NativeMethods.delete((void*)memory);
+                    NativeMethods.delete(memory);
                 }
             }
             m_instance = instance;
@@ -142,7 +142,7 @@ namespace NorsaLin.Common.MeshWrapper
         {
             if (m_instance != null)
             {
-                NativeMethods.delete((void*)m_instance);
+                NativeMethods.delete(m_instance);
                 m_instance = null;
             }
         }
@@ -216,7 +216,7 @@ namespace NorsaLin.Common.MeshWrapper
             if (m_instance != null && m_cleanUp)
             {
                 NativeMethods.DestroyMeshTri(m_instance);
-                NativeMethods.delete((void*)m_instance, 152ul);
+                NativeMethods.delete(m_instance, 152ul);
                 m_instance = null;
             }
             // The coordinate and triangle vectors belong to this wrapper even when the mesh does
@@ -225,25 +225,25 @@ namespace NorsaLin.Common.MeshWrapper
             if (m_xCoords != null)
             {
                 NativeMethods.DestroyDoubleVector(m_xCoords);
-                NativeMethods.delete((void*)m_xCoords, 24ul);
+                NativeMethods.delete(m_xCoords, 24ul);
                 m_xCoords = null;
             }
             if (m_yCoords != null)
             {
                 NativeMethods.DestroyDoubleVector(m_yCoords);
-                NativeMethods.delete((void*)m_yCoords, 24ul);
+                NativeMethods.delete(m_yCoords, 24ul);
                 m_yCoords = null;
             }
             if (m_zCoords != null)
             {
                 NativeMethods.DestroyDoubleVector(m_zCoords);
-                NativeMethods.delete((void*)m_zCoords, 24ul);
+                NativeMethods.delete(m_zCoords, 24ul);
                 m_zCoords = null;
             }
             if (m_trianglePoints != null)
             {
                 NativeMethods.DestroyTrianglePointVector(m_trianglePoints);
-                NativeMethods.delete((void*)m_trianglePoints, 24ul);
+                NativeMethods.delete(m_trianglePoints, 24ul);
                 m_trianglePoints = null;
             }
         }
@@ -354,7 +354,7 @@ namespace NorsaLin.Common.MeshWrapper
             if (m_instance != null && m_cleanUp)
             {
                 NativeMethods.DestroyBooleanSplit(m_instance);
-                NativeMethods.delete((void*)m_instance, 192ul);
+                NativeMethods.delete(m_instance, 192ul);
                 m_instance = null;
             }
             if (mesh != null)
@@ -397,7 +397,7 @@ namespace NorsaLin.Common.MeshWrapper
                 // Only the native output block is released here. The BooleanSplit objects held in
                 // m_list are not disposed by this method.
                 NativeMethods.DestroyBooleanSplitsOut(m_instance);
-                NativeMethods.delete((void*)m_instance, 48ul);
+                NativeMethods.delete(m_instance, 48ul);
                 m_instance = null;
             }
         }
@@ -416,7 +416,7 @@ namespace NorsaLin.Common.MeshWrapper
             {
                 if (!constructed)
                 {
-                    NativeMethods.delete((void*)memory, 48ul);
+                    NativeMethods.delete(memory, 48ul);
                 }
             }
             m_instance = instance;
@@ -508,7 +508,7 @@ namespace NorsaLin.Common.MeshWrapper
             {
                 if (!constructed)
                 {
-                    NativeMethods.delete((void*)memory);
+                    NativeMethods.delete(memory);
                 }
             }
             m_instance = instance;
@@ -531,7 +531,7 @@ namespace NorsaLin.Common.MeshWrapper
             {
                 // This delete takes no size argument, unlike the sized deletes used by the classes
                 // above.
-                NativeMethods.delete((void*)m_instance);
+                NativeMethods.delete(m_instance);
                 m_instance = null;
             }
         }
@@ -577,7 +577,7 @@ namespace NorsaLin.Common.MeshWrapper
             {
                 if (!constructed)
                 {
-                    NativeMethods.delete((void*)memory);
+                    NativeMethods.delete(memory);
                 }
             }
             m_instance = instance;
@@ -598,7 +598,7 @@ namespace NorsaLin.Common.MeshWrapper
         {
             if (m_instance != null)
             {
-                NativeMethods.delete((void*)m_instance);
+                NativeMethods.delete(m_instance);
                 m_instance = null;
             }
         }
@@ -644,7 +644,7 @@ namespace NorsaLin.Common.MeshWrapper
             {
                 if (!constructed)
                 {
-                    NativeMethods.delete((void*)memory);
+                    NativeMethods.delete(memory);
                 }
             }
             m_instance = instance;
@@ -665,7 +665,7 @@ namespace NorsaLin.Common.MeshWrapper
         {
             if (m_instance != null)
             {
-                NativeMethods.delete((void*)m_instance);
+                NativeMethods.delete(m_instance);
                 m_instance = null;
             }
         }
@@ -709,14 +709,14 @@ namespace NorsaLin.Common.MeshWrapper
             if (m_projMatrix != null)
             {
                 NativeMethods.DestroyDoubleVector(m_projMatrix);
-                NativeMethods.delete((void*)m_projMatrix, 24ul);
+                NativeMethods.delete(m_projMatrix, 24ul);
                 m_projMatrix = null;
             }
             if (m_instance != null)
             {
                 *(long*)m_instance = 0L;
                 NativeMethods.DestroyDelaunayOptions(m_instance);
-                NativeMethods.delete((void*)m_instance, 136ul);
+                NativeMethods.delete(m_instance, 136ul);
                 m_instance = null;
             }
         }
@@ -735,7 +735,7 @@ namespace NorsaLin.Common.MeshWrapper
             {
                 if (!constructed)
                 {
-                    NativeMethods.delete((void*)memory, 136ul);
+                    NativeMethods.delete(memory, 136ul);
                 }
             }
             m_instance = instance;
@@ -751,7 +751,7 @@ namespace NorsaLin.Common.MeshWrapper
             if (m_projMatrix != null)
             {
                 NativeMethods.DestroyDoubleVector(m_projMatrix);
-                NativeMethods.delete((void*)m_projMatrix, 24ul);
+                NativeMethods.delete(m_projMatrix, 24ul);
                 m_projMatrix = null;
             }
             if (m_instance != null)
@@ -798,7 +798,7 @@ namespace NorsaLin.Common.MeshWrapper
             {
                 if (!constructed)
                 {
-                    NativeMethods.delete((void*)memory, 56ul);
+                    NativeMethods.delete(memory, 56ul);
                 }
             }
             m_instance = instance;
@@ -818,7 +818,7 @@ namespace NorsaLin.Common.MeshWrapper
         {
             if (m_instance != null)
             {
-                NativeMethods.delete((void*)m_instance, 56ul);
+                NativeMethods.delete(m_instance, 56ul);
                 m_instance = null;
             }
         }
@@ -869,7 +869,7 @@ namespace NorsaLin.Common.MeshWrapper
             {
                 if (!constructed)
                 {
-                    NativeMethods.delete((void*)memory, 64ul);
+                    NativeMethods.delete(memory, 64ul);
                 }
             }
             m_instance = instance;
@@ -888,7 +888,7 @@ namespace NorsaLin.Common.MeshWrapper
         {
             if (m_instance != null)
             {
-                NativeMethods.delete((void*)m_instance, 64ul);
+                NativeMethods.delete(m_instance, 64ul);
                 m_instance = null;
             }
         }

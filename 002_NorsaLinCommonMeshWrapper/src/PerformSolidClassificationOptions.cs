@@ -13,29 +13,29 @@ namespace NorsaLin.Common.MeshWrapper
     public unsafe PerformSolidClassificationOptions()
     {
       // One byte holds the single flag; if construction throws, the finally block frees it.
-      CMeshDLL.tPerformSolidClassificationOptions* instance1 = (CMeshDLL.tPerformSolidClassificationOptions*) NativeMethods.@new(1UL);
-      bool instance2 = false;
-      CMeshDLL.tPerformSolidClassificationOptions* solidClassificationOptionsPtr1;
+      CMeshDLL.tPerformSolidClassificationOptions* memory = (CMeshDLL.tPerformSolidClassificationOptions*) NativeMethods.@new(1UL);
+      bool constructed = false;
+      CMeshDLL.tPerformSolidClassificationOptions* instance;
       try
       {
-        if ((IntPtr) instance1 != IntPtr.Zero)
+        if (memory != null)
         {
-          solidClassificationOptionsPtr1 = NativeMethods.ConstructPerformSolidClassificationOptions(instance1);
-          instance2 = true;
+          instance = NativeMethods.ConstructPerformSolidClassificationOptions(memory);
+          constructed = true;
         }
         else
         {
-          solidClassificationOptionsPtr1 = (CMeshDLL.tPerformSolidClassificationOptions*) IntPtr.Zero;
-          instance2 = true;
+          instance = null;
+          constructed = true;
         }
       }
       finally
       {
-        if (!instance2)
-          NativeMethods.delete((void*) instance1);
+        if (!constructed)
+          NativeMethods.delete(memory);
       }
-      this.m_instance = solidClassificationOptionsPtr1;
-      GC.KeepAlive((object) this);
+      this.m_instance = instance;
+      GC.KeepAlive(this);
     }
 
     /// <summary>
@@ -47,10 +47,10 @@ namespace NorsaLin.Common.MeshWrapper
 
     protected unsafe void CleanUp()
     {
-      if ((IntPtr) this.m_instance == IntPtr.Zero)
+      if (this.m_instance == null)
         return;
-      NativeMethods.delete((void*) this.m_instance);
-      this.m_instance = (CMeshDLL.tPerformSolidClassificationOptions*) IntPtr.Zero;
+      NativeMethods.delete(this.m_instance);
+      this.m_instance = null;
     }
 
     ~PerformSolidClassificationOptions() => this.CleanUp();
@@ -78,8 +78,8 @@ namespace NorsaLin.Common.MeshWrapper
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
-      GC.KeepAlive((object) this);
+      GC.SuppressFinalize(this);
+      GC.KeepAlive(this);
     }
   }
 }

@@ -48,7 +48,7 @@ namespace NorsaLin.Common.MeshWrapper
         }
       }
       this.m_instance = NativeMethods.ConstructMeshPolyline((CMeshDLL.tMeshPolyline*)NativeMethods.@new(72UL), this.m_x, this.m_y, this.m_z, this.m_isBreak);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     internal unsafe CMeshDLL.tMeshPolyline* Instance => this.m_instance;
@@ -59,57 +59,57 @@ namespace NorsaLin.Common.MeshWrapper
     /// </summary>
     protected unsafe void CleanUp()
     {
-      if ((IntPtr)this.m_instance != IntPtr.Zero)
+      if (this.m_instance != null)
       {
         CMeshDLL.tMeshPolyline* instance = this.m_instance;
-        if ((IntPtr)instance != IntPtr.Zero)
+        if (instance != null)
         {
           NativeMethods.DestroyMeshPolyline(instance);
           // The size passed to delete must match the native allocation: 72 bytes for the polyline,
           // 24 for each vector.
-          NativeMethods.delete((void*)instance, 72UL);
+          NativeMethods.delete(instance, 72UL);
         }
-        this.m_instance = (CMeshDLL.tMeshPolyline*)IntPtr.Zero;
+        this.m_instance = null;
       }
-      if ((IntPtr)this.m_x != IntPtr.Zero)
+      if (this.m_x != null)
       {
         DxVectorWrapper* mX = this.m_x;
-        if ((IntPtr)mX != IntPtr.Zero)
+        if (mX != null)
         {
           NativeMethods.DestroyDoubleVector(mX);
-          NativeMethods.delete((void*)mX, 24UL);
+          NativeMethods.delete(mX, 24UL);
         }
-        this.m_x = (DxVectorWrapper*)IntPtr.Zero;
+        this.m_x = null;
       }
-      if ((IntPtr)this.m_y != IntPtr.Zero)
+      if (this.m_y != null)
       {
         DxVectorWrapper* mY = this.m_y;
-        if ((IntPtr)mY != IntPtr.Zero)
+        if (mY != null)
         {
           NativeMethods.DestroyDoubleVector(mY);
-          NativeMethods.delete((void*)mY, 24UL);
+          NativeMethods.delete(mY, 24UL);
         }
-        this.m_y = (DxVectorWrapper*)IntPtr.Zero;
+        this.m_y = null;
       }
-      if ((IntPtr)this.m_z != IntPtr.Zero)
+      if (this.m_z != null)
       {
         DxVectorWrapper* mZ = this.m_z;
-        if ((IntPtr)mZ != IntPtr.Zero)
+        if (mZ != null)
         {
           NativeMethods.DestroyDoubleVector(mZ);
-          NativeMethods.delete((void*)mZ, 24UL);
+          NativeMethods.delete(mZ, 24UL);
         }
-        this.m_z = (DxVectorWrapper*)IntPtr.Zero;
+        this.m_z = null;
       }
-      if ((IntPtr)this.m_isBreak != IntPtr.Zero)
+      if (this.m_isBreak != null)
       {
         DxUnsignedCharWrapper* mIsBreak = this.m_isBreak;
-        if ((IntPtr)mIsBreak != IntPtr.Zero)
+        if (mIsBreak != null)
         {
           NativeMethods.DestroyByteVector(mIsBreak);
-          NativeMethods.delete((void*)mIsBreak, 24UL);
+          NativeMethods.delete(mIsBreak, 24UL);
         }
-        this.m_isBreak = (DxUnsignedCharWrapper*)IntPtr.Zero;
+        this.m_isBreak = null;
       }
     }
 
@@ -137,9 +137,9 @@ namespace NorsaLin.Common.MeshWrapper
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
       // Keeps this object reachable until the native memory has been released.
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
   }
 }

@@ -14,45 +14,45 @@ namespace NorsaLin.Common.MeshWrapper
 
     protected unsafe void CleanUp()
     {
-      if ((IntPtr) this.m_instance == IntPtr.Zero)
+      if (this.m_instance == null)
         return;
       CMeshDLL.tReconstructOptions* instance = this.m_instance;
-      if ((IntPtr) instance != IntPtr.Zero)
+      if (instance != null)
       {
         // The native destructor runs before the memory is deleted, unlike the options classes that
         // only delete.
         NativeMethods.DestroyReconstructOptions(instance);
-        NativeMethods.delete((void*) instance);
+        NativeMethods.delete(instance);
       }
-      this.m_instance = (CMeshDLL.tReconstructOptions*) IntPtr.Zero;
+      this.m_instance = null;
     }
 
     public unsafe ReconstructOptions()
     {
-      CMeshDLL.tReconstructOptions* instance1 = (CMeshDLL.tReconstructOptions*) NativeMethods.@new(24UL);
-      bool instance2 = false;
-      CMeshDLL.tReconstructOptions* tReconstructOptionsPtr1;
+      CMeshDLL.tReconstructOptions* memory = (CMeshDLL.tReconstructOptions*) NativeMethods.@new(24UL);
+      bool constructed = false;
+      CMeshDLL.tReconstructOptions* instance;
       try
       {
-        if ((IntPtr) instance1 != IntPtr.Zero)
+        if (memory != null)
         {
           // Builds the options with a tolerance of 1e-5 and fixed flags, one of which is true.
-          tReconstructOptionsPtr1 = NativeMethods.ConstructReconstructOptions(instance1, false, false, 1E-05, false, false, false, true, false, false);
-          instance2 = true;
+          instance = NativeMethods.ConstructReconstructOptions(memory, false, false, 1E-05, false, false, false, true, false, false);
+          constructed = true;
         }
         else
         {
-          tReconstructOptionsPtr1 = (CMeshDLL.tReconstructOptions*) IntPtr.Zero;
-          instance2 = true;
+          instance = null;
+          constructed = true;
         }
       }
       finally
       {
-        if (!instance2)
-          NativeMethods.delete((void*) instance1);
+        if (!constructed)
+          NativeMethods.delete(memory);
       }
-      this.m_instance = tReconstructOptionsPtr1;
-      GC.KeepAlive((object) this);
+      this.m_instance = instance;
+      GC.KeepAlive(this);
     }
 
     ~ReconstructOptions() => this.CleanUp();
@@ -80,8 +80,8 @@ namespace NorsaLin.Common.MeshWrapper
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
-      GC.KeepAlive((object) this);
+      GC.SuppressFinalize(this);
+      GC.KeepAlive(this);
     }
   }
 }

@@ -14,39 +14,39 @@ namespace NorsaLin.Common.MeshWrapper
     /// </summary>
     protected unsafe void CleanUp()
     {
-      if ((IntPtr) this.m_instance == IntPtr.Zero)
+      if (this.m_instance == null)
         return;
-      NativeMethods.delete((void*) this.m_instance);
-      this.m_instance = (CMeshDLL.tSeparateOptions*) IntPtr.Zero;
+      NativeMethods.delete(this.m_instance);
+      this.m_instance = null;
     }
 
     public unsafe SeparateOptions()
     {
       // Allocates 8 bytes and constructs in place; the flag stays false only if the constructor
       // throws, and then the block is freed.
-      CMeshDLL.tSeparateOptions* instance1 = (CMeshDLL.tSeparateOptions*) NativeMethods.@new(8UL);
-      bool instance2 = false;
-      CMeshDLL.tSeparateOptions* tSeparateOptionsPtr1;
+      CMeshDLL.tSeparateOptions* memory = (CMeshDLL.tSeparateOptions*) NativeMethods.@new(8UL);
+      bool constructed = false;
+      CMeshDLL.tSeparateOptions* instance;
       try
       {
-        if ((IntPtr) instance1 != IntPtr.Zero)
+        if (memory != null)
         {
-          tSeparateOptionsPtr1 = NativeMethods.ConstructSeparateOptions(instance1);
-          instance2 = true;
+          instance = NativeMethods.ConstructSeparateOptions(memory);
+          constructed = true;
         }
         else
         {
-          tSeparateOptionsPtr1 = (CMeshDLL.tSeparateOptions*) IntPtr.Zero;
-          instance2 = true;
+          instance = null;
+          constructed = true;
         }
       }
       finally
       {
-        if (!instance2)
-          NativeMethods.delete((void*) instance1);
+        if (!constructed)
+          NativeMethods.delete(memory);
       }
-      this.m_instance = tSeparateOptionsPtr1;
-      GC.KeepAlive((object) this);
+      this.m_instance = instance;
+      GC.KeepAlive(this);
     }
 
     ~SeparateOptions() => this.CleanUp();
@@ -75,8 +75,8 @@ namespace NorsaLin.Common.MeshWrapper
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
-      GC.KeepAlive((object) this);
+      GC.SuppressFinalize(this);
+      GC.KeepAlive(this);
     }
   }
 }

@@ -17,10 +17,10 @@ namespace NorsaLin.Common.MeshWrapper
     protected unsafe void CleanUp()
     {
       // The null check and the zeroing below make cleanup safe to run more than once.
-      if ((IntPtr) this.m_instance == IntPtr.Zero)
+      if (this.m_instance == null)
         return;
-      NativeMethods.delete((void*) this.m_instance);
-      this.m_instance = (CMeshDLL.tSilhouetteOptions*) IntPtr.Zero;
+      NativeMethods.delete(this.m_instance);
+      this.m_instance = null;
     }
 
     ~SilhouetteOptions() => this.CleanUp();
@@ -41,8 +41,8 @@ namespace NorsaLin.Common.MeshWrapper
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
-      GC.KeepAlive((object) this);
+      GC.SuppressFinalize(this);
+      GC.KeepAlive(this);
     }
   }
 }

@@ -34,7 +34,7 @@ namespace NorsaLin.Common.MeshWrapper
       CMeshDLL.tMeshTri* instance = (CMeshDLL.tMeshTri*) NativeMethods.@new(152UL);
       this.m_instance = NativeMethods.ConstructMeshTri(instance, this.m_xCoords, this.m_yCoords, this.m_zCoords, this.m_trianglePoints, options != null ? options.Instance : null);
       this.m_cleanUp = true;
-      GC.KeepAlive((object) options);
+      GC.KeepAlive(options);
     }
 
     public unsafe IList<IMeshWrapperPoint3D> Points
@@ -44,7 +44,7 @@ namespace NorsaLin.Common.MeshWrapper
         List<IMeshWrapperPoint3D> points = new List<IMeshWrapperPoint3D>();
         for (int i = 0; i < this.m_instance->PointCount; i++)
           points.Add(new Point3D(this.m_instance->X[i], this.m_instance->Y[i], this.m_instance->Z[i]));
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
         return points;
       }
     }
@@ -57,7 +57,7 @@ namespace NorsaLin.Common.MeshWrapper
         int* corners = this.m_instance->Triangles;
         for (int i = 0; i < this.m_instance->TriangleCount; i++)
           triangles.Add(new TriangleVertices(corners[3 * i], corners[3 * i + 1], corners[3 * i + 2]));
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
         return triangles;
       }
     }

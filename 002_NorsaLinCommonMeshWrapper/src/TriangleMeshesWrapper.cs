@@ -18,42 +18,42 @@ namespace NorsaLin.Common.MeshWrapper
     {
       // Only the native vector is released here; the mesh wrappers in the managed list are not
       // disposed.
-      if ((IntPtr) this.m_instance == IntPtr.Zero)
+      if (this.m_instance == null)
         return;
       CMeshDLL.tTriMeshVector* instance = this.m_instance;
-      if ((IntPtr) instance != IntPtr.Zero)
+      if (instance != null)
       {
         NativeMethods.DestroyTriMeshVector(instance);
-        NativeMethods.delete((void*) instance, 16UL);
+        NativeMethods.delete(instance, 16UL);
       }
-      this.m_instance = (CMeshDLL.tTriMeshVector*) IntPtr.Zero;
+      this.m_instance = null;
     }
 
     public unsafe TriangleMeshesWrapper()
     {
       // Allocates 16 bytes for the native vector and frees them if the constructor throws.
-      CMeshDLL.tTriMeshVector* instance1 = (CMeshDLL.tTriMeshVector*) NativeMethods.@new(16UL);
-      bool instance2 = false;
-      CMeshDLL.tTriMeshVector* tTriMeshVectorPtr1;
+      CMeshDLL.tTriMeshVector* memory = (CMeshDLL.tTriMeshVector*) NativeMethods.@new(16UL);
+      bool constructed = false;
+      CMeshDLL.tTriMeshVector* instance;
       try
       {
-        if ((IntPtr) instance1 != IntPtr.Zero)
+        if (memory != null)
         {
-          tTriMeshVectorPtr1 = NativeMethods.ConstructTriMeshVector(instance1);
-          instance2 = true;
+          instance = NativeMethods.ConstructTriMeshVector(memory);
+          constructed = true;
         }
         else
         {
-          tTriMeshVectorPtr1 = (CMeshDLL.tTriMeshVector*) IntPtr.Zero;
-          instance2 = true;
+          instance = null;
+          constructed = true;
         }
       }
       finally
       {
-        if (!instance2)
-          NativeMethods.delete((void*) instance1, 16UL);
+        if (!constructed)
+          NativeMethods.delete(memory, 16UL);
       }
-      this.m_instance = tTriMeshVectorPtr1;
+      this.m_instance = instance;
       this.m_list = new List<TriangleMeshWrapper>();
     }
 
@@ -67,7 +67,7 @@ namespace NorsaLin.Common.MeshWrapper
       get
       {
         int count = this.m_list.Count;
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
         return count;
       }
     }
@@ -81,7 +81,7 @@ namespace NorsaLin.Common.MeshWrapper
         if (index >= 0 && index < this.m_list.Count)
         {
           TriangleMeshWrapper triangleMeshWrapper = this.m_list[index];
-          GC.KeepAlive((object) this);
+          GC.KeepAlive(this);
           return triangleMeshWrapper;
         }
         throw new ArgumentOutOfRangeException();
@@ -91,7 +91,7 @@ namespace NorsaLin.Common.MeshWrapper
     public virtual IEnumerator GetEnumerator2()
     {
       IEnumerator enumerator = (IEnumerator) this.m_list.GetEnumerator();
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return enumerator;
     }
 
@@ -103,7 +103,7 @@ namespace NorsaLin.Common.MeshWrapper
     public virtual IEnumerator<TriangleMeshWrapper> GetEnumerator()
     {
       IEnumerator<TriangleMeshWrapper> enumerator = (IEnumerator<TriangleMeshWrapper>) this.m_list.GetEnumerator();
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return enumerator;
     }
 
@@ -123,8 +123,8 @@ namespace NorsaLin.Common.MeshWrapper
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
-      GC.KeepAlive((object) this);
+      GC.SuppressFinalize(this);
+      GC.KeepAlive(this);
     }
   }
 }
