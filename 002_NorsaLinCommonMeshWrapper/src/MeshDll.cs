@@ -20,11 +20,11 @@ namespace NorsaLin.Common.MeshWrapper
     /// Runs the boolean with null options.
     /// </summary>
     public static ReturnCode Boolean(
-      IList<TriangleMeshWrapper> TriangleMeshesWrapper,
+      IList<TriangleMeshWrapper> triangleMeshes,
       BooleanOperation operation,
       out TriangleMeshWrapper result)
     {
-      return MeshDll.Boolean(TriangleMeshesWrapper, operation, null, out result);
+      return MeshDll.Boolean(triangleMeshes, operation, null, out result);
     }
 
     /// <summary>
@@ -50,18 +50,18 @@ namespace NorsaLin.Common.MeshWrapper
     /// Runs the boolean operation on the meshes. The result is null unless the code is Ok.
     /// </summary>
     public static unsafe ReturnCode Boolean(
-      IList<TriangleMeshWrapper> TriangleMeshesWrapper,
+      IList<TriangleMeshWrapper> triangleMeshes,
       BooleanOperation operation,
       BooleanOptions options,
       out TriangleMeshWrapper result)
     {
-      int count = TriangleMeshesWrapper != null ? TriangleMeshesWrapper.Count : 0;
+      int count = triangleMeshes != null ? triangleMeshes.Count : 0;
       CMeshDLL.tMeshTri** meshes = stackalloc CMeshDLL.tMeshTri*[count];
       for (int i = 0; i < count; i++)
-        meshes[i] = TriangleMeshesWrapper[i].Instance;
+        meshes[i] = triangleMeshes[i].Instance;
       CMeshDLL.tMeshTri* mesh = NativeMethods.ConstructMeshTri((CMeshDLL.tMeshTri*) NativeMethods.@new(152UL));
       ReturnCode code = (ReturnCode) NativeMethods.Boolean(meshes, count, (int) operation, options != null ? options.Instance : null, mesh);
-      GC.KeepAlive(TriangleMeshesWrapper);
+      GC.KeepAlive(triangleMeshes);
       return MeshDll.Wrap(mesh, code, out result);
     }
 

@@ -454,7 +454,7 @@ namespace NorsaLin.Common.MeshWrapper
             }
         }
 
-        public virtual global::System.Collections.IEnumerator GetEnumerator2()
+        public virtual global::System.Collections.IEnumerator GetNonGenericEnumerator()
         {
             // Both enumerators walk the managed list. Changing m_list during enumeration throws,
             // as List does.
@@ -465,7 +465,7 @@ namespace NorsaLin.Common.MeshWrapper
 
         global::System.Collections.IEnumerator global::System.Collections.IEnumerable.GetEnumerator()
         {
-            return GetEnumerator2();
+            return GetNonGenericEnumerator();
         }
 
         public virtual global::System.Collections.Generic.IEnumerator<BooleanSplit> GetEnumerator()

@@ -88,7 +88,7 @@ namespace NorsaLin.Common.MeshWrapper
       }
     }
 
-    public virtual IEnumerator GetEnumerator2()
+    public virtual IEnumerator GetNonGenericEnumerator()
     {
       IEnumerator enumerator = (IEnumerator) this.m_list.GetEnumerator();
       GC.KeepAlive(this);
@@ -96,9 +96,9 @@ namespace NorsaLin.Common.MeshWrapper
     }
 
     /// <summary>
-    /// The non-generic enumerator is forwarded to GetEnumerator2.
+    /// The non-generic enumerator is forwarded to GetNonGenericEnumerator.
     /// </summary>
-    IEnumerator IEnumerable.GetEnumerator() => this.GetEnumerator2();
+    IEnumerator IEnumerable.GetEnumerator() => this.GetNonGenericEnumerator();
 
     public virtual IEnumerator<TriangleMeshWrapper> GetEnumerator()
     {

@@ -111,9 +111,7 @@ public partial class TriAttributeDefinitionWrapper : IDisposable
 			return null;
 		default:
 		{
-			string s0 = " is not valid.";
-			string s1 = m_formatType.ToString();
-			throw new Exception("Format Type " + s1 + s0);
+			throw new Exception("Format Type " + m_formatType + " is not valid.");
 		}
 		}
 	}

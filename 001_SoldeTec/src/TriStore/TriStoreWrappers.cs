@@ -160,10 +160,10 @@ namespace SoldeTec {
         private double m_x;
         private double m_y;
         private double m_z;
-        internal TriStorePoint(double p1, double p2, double p3) {
-            m_x = p1;
-            m_y = p2;
-            m_z = p3;
+        internal TriStorePoint(double x, double y, double z) {
+            m_x = x;
+            m_y = y;
+            m_z = z;
         }
         /// <summary>
         /// The same 397 combination is used as for triangles, applied to the hash of each
