@@ -345,7 +345,7 @@ namespace BrabeNix.ProjectContent
 					bulkPublishRequest.PublishRequests.Add(stagedEntry.ToPublishRequest());
 				}
 				// ToDictionary throws if two staged entries share an EntityId. The catch below
-				// would then log it and nothing would be sent.
+				// then logs and rethrows it, and nothing is sent.
 				var entityLinkMap = stagedEntries.ToDictionary(o => o.EntityLink.EntityId, o => o.EntityLink);
 				var response = await _nexusCommsService.PublishEntitiesAsync(bulkPublishRequest);
 				// Only references whose EntityId matches a staged link update local state. Both
