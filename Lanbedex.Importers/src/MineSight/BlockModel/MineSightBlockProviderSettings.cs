@@ -51,9 +51,9 @@ public class MineSightSubBlockField
     {
         _codeItem = codeItem;
         // Bits needed to hold a value index: ceil(log2((Max - Min) / Prec)). For example Min 0,
-        // Max 10, Prec 0.1 gives 100 steps and 7 bits. A zero range gives log of 0, which is
-        // negative infinity before the int cast.
-        FieldRLELength = (int)(Math.Ceiling(Math.Log((_codeItem.Max - _codeItem.Min) / _codeItem.Prec, 2)));
+        // Max 10, Prec 0.1 gives 100 steps and 7 bits. A zero range (log of 0, negative infinity)
+        // needs no bits.
+        FieldRLELength = (int)Math.Max(0, Math.Ceiling(Math.Log((_codeItem.Max - _codeItem.Min) / _codeItem.Prec, 2)));
     }
 
     public int TableID => _codeItem.Idx;
