@@ -68,13 +68,13 @@ public class VulcanTests
 
     // Legacy: a 32-byte header, then 2056-byte pages: the definition text, a tree node over
     // the au page, the au page and the rock page.
-    static byte[] Legacy(byte corruptFlag = 0)
+    static byte[] Legacy(byte corruptFlag = 0, string rockDefaults = "default='ore'")
     {
         var json = "{dim_x=2, dim_y=1, dim_z=1, lower_x=0, lower_y=0, lower_z=0, upper_x=20, upper_y=10, upper_z=10,"
             + " orientation_1=0, orientation_2=0, orientation_3=90, origin_x=100, origin_y=200, origin_z=300,"
             + " voxel_length_x=1, voxel_length_y=1, voxel_length_z=1,"
             + " var0={name='au', type='double', location=2088, default='-99', global='0'},"
-            + " var1={name='rock', type='namedbyte', location=6200, default='ore', string_0='ore', string_1='waste'}}";
+            + " var1={name='rock', type='namedbyte', location=6200, " + rockDefaults + ", string_0='ore', string_1='waste'}}";
         return new Bin(false).Text("TBMS2.0", 20).Raw(new[] { corruptFlag }).Z(3).L(32)
             .Raw(Page(0, 2, json.Length, Encoding.ASCII.GetBytes(json)))
             .Raw(Page(1, 1, 8, BitConverter.GetBytes(4144L)))
@@ -98,5 +98,10 @@ public class VulcanTests
 
         Assert.Throws<VulcanFileCorruptException>(() => new VulcanBlockProvider(new MemoryStream(Legacy(1)), new VulcanBlockProviderSettings { DoCorruptCheck = true }));
         Assert.Equal(2, new VulcanBlockProvider(new MemoryStream(Legacy(1)), Settings).BlockCount);
+
+        // A default that is none of the variable's strings: stored values stay as they are.
+        var noDefault = new VulcanBlockProvider(new MemoryStream(Legacy(rockDefaults: "default='none', global='waste'")), Settings);
+        Assert.True(noDefault.Open());
+        Assert.Equal(new[] { "waste", "ore" }, Cols.ReadAll(noDefault).Select(b => b.V[1]));
     }
 }

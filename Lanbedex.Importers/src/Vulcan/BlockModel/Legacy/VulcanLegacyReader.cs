@@ -155,6 +155,9 @@ internal class VulcanLegacyReader : VulcanBlockReaderBase
                     var def = geomVar.Strings.IndexOf(geomVar.Default);
                     var glb = geomVar.Strings.IndexOf(geomVar.Global ?? geomVar.Default);
 
+                    // A default that is none of the strings replaces no stored value.
+                    if (def == -1)
+                        def = Math.Max(glb, 0);
                     if (glb == -1)
                         glb = def;
 
