@@ -16,7 +16,8 @@ namespace Lanbedex.Drillhole.V2
         /// </summary>
         public Javelin_Client_Context()
         {
-            var connection_string = "Data Source=db.example:26257/defaultdb?sslmode=disable;USER ID=root;Password=;Application Name=Drillhole";
+            // the user and password come from the PostgreSQL environment (PGUSER, PGPASSWORD or PGPASSFILE)
+            var connection_string = "Host=db.example;Port=26257;Database=defaultdb;Application Name=Drillhole";
 
             NpgsqlConnectionStringBuilder builder = new NpgsqlConnectionStringBuilder(connection_string);
             connection_ = new NpgsqlConnection(builder.ConnectionString);
