@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Lanbedex.Importers.MineSight.BlockModel;
 using Microsoft.Data.Sqlite;
 using Xunit;
@@ -24,7 +25,7 @@ public class MineSightTests
     // Two blocks, one word each.
     static readonly byte[] Bmf = new Bin(false).I(152 | 12 << 16).I(0 | 22 << 16).Bytes;
 
-    static MineSightBlockProvider Open(byte[] pcf, byte[] bmf, int cx = 2, bool sub = true, string auRange = "0, 10", int data = 4 | 202 << 3 | (4 | 302 << 3) << 13)
+    static MineSightBlockProvider Open(byte[] pcf, byte[] bmf, int cx = 2, bool sub = true, int auMax = 10, int data = 4 | 202 << 3 | (4 | 302 << 3) << 13)
     {
         var dir = Path.GetDirectoryName(Cols.TempFile("x"));
         var s = new MineSightBlockProviderSettings
@@ -38,9 +39,10 @@ public class MineSightTests
         var cmd = db.CreateCommand();
         // Block 0's sub-blocks 0-3 hold AU code 202, 4-7 code 302 (3-bit runs, 10-bit values).
         cmd.CommandText = "CREATE TABLE blockinfo(NX, NY, NZ, CX, CY, CZ); INSERT INTO blockinfo VALUES (2, 1, 1, $cx, 2, 2);"
-            + "CREATE TABLE codeitems(Name, Idx, Min, Max, Prec); INSERT INTO codeitems VALUES ('AU ', 1, " + auRange + ", 0.01);"
+            + "CREATE TABLE codeitems(Name, Idx, Min, Max, Prec); INSERT INTO codeitems VALUES ('AU ', 1, 0, $auMax, 0.01);"
             + "CREATE TABLE blocks1(Key, Data); INSERT INTO blocks1 VALUES (0, $data);";
         cmd.Parameters.AddWithValue("$cx", cx);
+        cmd.Parameters.AddWithValue("$auMax", auMax);
         cmd.Parameters.AddWithValue("$data", BitConverter.GetBytes(data));
         cmd.ExecuteNonQuery();
         if (!sub) s.FilePathSubBlock = null;
@@ -67,9 +69,9 @@ public class MineSightTests
         Assert.Throws<NotSupportedException>(() => p.LoadBlock(0, new Cols()));
 
         // A constant sub-block field (minimum equals maximum) packs run counts alone.
-        using var constant = Open(Pcf("m15.dat"), Bmf, auRange: "5, 5", data: 4 | 4 << 3);
+        using var constant = Open(Pcf("m15.dat"), Bmf, auMax: 0, data: 4 | 4 << 3);
         Assert.True(constant.Open());
-        var read = System.Threading.Tasks.Task.Run(() => Cols.ReadAll(constant).Count);
+        var read = Task.Run(() => Cols.ReadAll(constant).Count);
         Assert.True(read.Wait(TimeSpan.FromSeconds(5)));
         Assert.Equal(9, read.Result);
 
